@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Login button in the setting popup; it runs the same flow as the main Facebook button.
+/// </summary>
+public class BT_Login : MonoBehaviour
+{
+	public GameObject Img;
+	public BT_Facebook mBT_Facebook;
+
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+	
+	public void SetVisible(bool isView)
+	{
+		Img.SetActive(isView);
+	}
+
+	public void Click_Button()
+	{
+		mBT_Facebook.Click_Button();
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to EventButtonBase.
+/// </summary>
+public class ButtonSpecialSale : EventButtonBase
+{
+}

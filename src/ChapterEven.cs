@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to ChapterManager.
+/// </summary>
+public class ChapterEven: ChapterManager
+{
+}

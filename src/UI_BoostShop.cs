@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UI_BoostShop : MonoBehaviour 
+{
+	void Start ()
+	{
+	}
+	
+	void Update ()
+	{	
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UI_Heart : MonoBehaviour 
+{
+	public void Start()
+	{
+	}
+}

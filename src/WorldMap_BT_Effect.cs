@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class WorldMap_BT_Effect : MonoBehaviour 
+{
+	public GameObject Img_Disable;
+	
+	void Start ()
+	{
+	}
+	
+	void Update ()
+	{
+	}
+	
+	/// <summary>
+	/// Shows the disabled overlay while the effect sound is off.
+	/// </summary>
+	private void SetState()
+	{
+		
+		if(TPPreferenceManager.GetIsEffectSound())
+		{
+			Img_Disable.SetActive(false);
+		}else
+		{
+			Img_Disable.SetActive(true);
+		}
+	}
+	
+	/// <summary>
+	/// Flips the stored setting, then redraws the overlay from that stored value.
+	/// </summary>
+	public void ClickButton()
+	{
+		if(TPPreferenceManager.GetIsEffectSound())
+		{
+			TPPreferenceManager.SetIsEffectSound(false);
+			SetState();
+			
+		}else
+		{
+			TPPreferenceManager.SetIsEffectSound(true);
+			SetState();
+			
+		}
+	}
+}
