@@ -7,7 +7,21 @@ public class StaticSet
 	{
 		Android,
 		Amazon,
-		iOS
+		iOS,
+		// The Google Play build is the Android one; the protocols name it in these ways.
+		Google = Android,
+		GooglePlay = Android,
+		Google_Market = Android,
+		Android_Google = Android,
+	};
+
+	/// <summary>
+	/// Sent to a request's progress object when the request starts and when its reply is in.
+	/// </summary>
+	public enum ProgressState
+	{
+		Started,
+		Finished,
 	};
 
 	public static PP_PlatformType GamePlatformType = PP_PlatformType.Android;

@@ -135,8 +135,8 @@ public class WebClient : Singleton<WebClient>
 	public void Request(string _apiURL, 
 	                    Dictionary<string, string> _postData, 
 	                    ResponseDelegate _callResponseDelegate, 
-	                    string _progressGameObjectName, 
-	                    string _progressMethodName)
+	                    string _progressGameObjectName = null, 
+	                    string _progressMethodName = null)
 	{
 		// startTime is a single field shared by all requests; overlapping requests overwrite it.
 		startTime = DateTime.UtcNow;

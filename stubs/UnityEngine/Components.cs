@@ -89,10 +89,12 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>The device's screen: a phone held upright unless the host turns it.</summary>
 	public static class Screen
 	{
 		public static int width = 720;
 		public static int height = 1280;
+		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 	}
 
 	public class Animator : Behaviour

@@ -84,6 +84,8 @@ namespace StandIn
 
 		public static IEnumerable<GameObject> Roots { get { return roots.Where(r => !r.destroyed).ToList(); } }
 
+		internal static IEnumerable<GameObject> SceneRoots { get { return roots.Where(r => !r.destroyed && !persistent.Contains(r)).ToList(); } }
+
 		internal static IEnumerable<GameObject> AllActiveObjects()
 		{
 			foreach (GameObject root in roots.ToList())

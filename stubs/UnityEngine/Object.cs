@@ -149,7 +149,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T AddComponent<T>() where T : Component, new()
+		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
 		}

@@ -5,6 +5,12 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
+
+		/// <summary>The scene's top objects (not those kept across loads).</summary>
+		public GameObject[] GetRootGameObjects()
+		{
+			return System.Linq.Enumerable.ToArray(StandIn.Engine.SceneRoots);
+		}
 	}
 
 	public static class SceneManager

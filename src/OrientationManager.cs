@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Follows the device's orientation; when it turns, every object of the scene gets
+/// BroadcastMessage_ChangeOrientation to lay itself out again.
+/// </summary>
+public class OrientationManager : Singleton<OrientationManager>
+{
+	public static ScreenOrientation currentOrientation = ScreenOrientation.Portrait;
+	
+	public static float ScreenWidth = 720f;
+	public static float ScreenHeight = 1280f;
+	
+	void Awake()
+	{
+		ReadScreen();
+	}
+	
+	void Update()
+	{
+		if(Screen.orientation != currentOrientation)
+		{
+			ChangeOrientation();
+		}
+	}
+	
+	private static void ReadScreen()
+	{
+		currentOrientation = Screen.orientation;
+		
+		// Screen.width/height are the device held upright; landscape swaps them.
+		float shortSide = Mathf.Min(Screen.width, Screen.height);
+		float longSide = Mathf.Max(Screen.width, Screen.height);
+		ScreenWidth = IsPortrait() ? shortSide : longSide;
+		ScreenHeight = IsPortrait() ? longSide : shortSide;
+	}
+	
+	public static bool IsPortrait()
+	{
+		return currentOrientation == ScreenOrientation.Portrait || currentOrientation == ScreenOrientation.PortraitUpsideDown;
+	}
+	
+	/// <summary>
+	/// Height of the visible area in world units (the 2D camera shows one unit per pixel).
+	/// </summary>
+	public float GetScreenExtentsHeight()
+	{
+		return ScreenHeight;
+	}
+	
+	public void ChangeOrientation()
+	{
+		ReadScreen();
+		
+		foreach(GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+		{
+			root.BroadcastMessage("BroadcastMessage_ChangeOrientation", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
