@@ -37,6 +37,7 @@ public class Loader : MonoBehaviour
 	
 	void Start ()
 	{
+		TutorialChecker.CurrentTutorialState = TutorialChecker.DefTutorialState.Lobby;
 		PP_SoundManager.PlaySound_BGMLobby();
 		
 		BroadcastMessage_ChangeOrientation();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using PP_DefType;
+using static PP_DefType;
 using System.Collections.Generic;
 
 /**
@@ -115,7 +115,7 @@ public class MessageSlot : MonoBehaviour
             go.transform.localScale = Vector3.one;
             go.SetActive(true);
 
-            FriendImageFrame mFriendImageFrame = go.GetComponent<FriendImageFrame>();
+            global::FriendImageFrame mFriendImageFrame = go.GetComponent<global::FriendImageFrame>();
             mFriendImageFrame.SetFriendInfo(fList[i]);
         }
     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using PP_DefType;
+using static PP_DefType;
 using System.Collections.Generic;
 
 /**

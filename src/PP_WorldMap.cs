@@ -183,6 +183,9 @@ public class PP_WorldMap : Singleton<PP_WorldMap>
 				// rather than after the map refresh.
 				GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().ShowLoading(false);
 			}
+			// Lobby holds only for the first map start after the title screen.
+			if (TutorialChecker.CurrentTutorialState == TutorialChecker.DefTutorialState.Lobby)
+				TutorialChecker.CurrentTutorialState = TutorialChecker.DefTutorialState.None;
 			// The start point and stage refresh are skipped when the tutorial launched, because
 			// the map is being left immediately.
 			if (!flag)

@@ -298,6 +298,15 @@ public class PP_WorldMap_StartPoint : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Builds the popup queue for the scene the map was entered from and shows it; PopupBase's
+	/// AddStartPopup reaches the queue through this.
+	/// </summary>
+	public void AddShowPopupList()
+	{
+		CheckAndShow();
+	}
+
+	/// <summary>
 	/// Shows the head of the queue and removes it first, passing this method as the close callback,
 	/// so popups appear one at a time until the list is empty. An empty list simply returns.
 	/// </summary>

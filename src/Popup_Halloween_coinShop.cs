@@ -99,7 +99,7 @@ public class Popup_Halloween_coinShop : MonoBehaviour {
                 // ahead.
                 if( System.Convert.ToInt32(data.price) <= System.Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.jewel) ) {//보석이 충분 할 때
                     coinType = 1;
-                    Protocol_Exchange_Jewel.Request("halloweencoin", "1");
+                    Protocol_Exchange_Jewel.Request("halloweencoin", "1", null);
                 }
                 else {
                     // Not enough gems opens the gem shop pop-up, not mPopup_NeedMoreJewels.
@@ -115,7 +115,7 @@ public class Popup_Halloween_coinShop : MonoBehaviour {
             if (data.lid.Equals("2")) {
                 if (System.Convert.ToInt32(data.price) <= System.Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.jewel)) {//보석이 충분 할 때
                     coinType = 2;
-                    Protocol_Exchange_Jewel.Request("halloweencoin", "2");
+                    Protocol_Exchange_Jewel.Request("halloweencoin", "2", null);
                 }
                 else {
                     ShowNeedJewelPopup();
@@ -130,7 +130,7 @@ public class Popup_Halloween_coinShop : MonoBehaviour {
             if (data.lid.Equals("3")) {
                 if (System.Convert.ToInt32(data.price) <= System.Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.jewel)) {//보석이 충분 할 때
                     coinType = 3;
-                    Protocol_Exchange_Jewel.Request("halloweencoin", "3");
+                    Protocol_Exchange_Jewel.Request("halloweencoin", "3", null);
                 }
                 else {
                     ShowNeedJewelPopup();

@@ -127,7 +127,7 @@ public class Popup_Halloween_lifeShop : MonoBehaviour
 	{
 		// Looks up the price entry by its lid string; if no entry has lid "1" the loop ends and
 		// nothing happens.
-		for(int i = 0; i < PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs.Count; i++)
+		for(int i = 0; i < PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs.Length; i++)
 		{
 			if(PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs[i].lid.Equals("1"))
 			{
@@ -151,7 +151,7 @@ public class Popup_Halloween_lifeShop : MonoBehaviour
 	
 	public void BuyItem_2()
 	{
-		for(int i = 0; i < PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs.Count; i++)
+		for(int i = 0; i < PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs.Length; i++)
 		{
 			if(PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs[i].lid.Equals("2"))
 			{
@@ -173,7 +173,7 @@ public class Popup_Halloween_lifeShop : MonoBehaviour
 	
 	public void BuyItem_3()
 	{
-		for(int i = 0; i < PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs.Count; i++)
+		for(int i = 0; i < PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs.Length; i++)
 		{
 			if(PP_GamePlayDatas.GAMEINFOs.LIFEPRICEINFO.LIFEPRICEs[i].lid.Equals("3"))
 			{
