@@ -1,5 +1,4 @@
 using System;
-using Digit;
 using UnityEngine;
 using System.Text;
 
