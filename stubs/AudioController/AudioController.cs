@@ -73,10 +73,10 @@ public class AudioObject
 		this.endTime = endTime;
 	}
 
-	public string audioID { get; private set; }
-	public string category { get; private set; }
+	internal string audioID { get; private set; }
+	internal string category { get; private set; }
 
-	public bool IsPlaying()
+	internal bool IsPlaying()
 	{
 		return Time.time < endTime;
 	}

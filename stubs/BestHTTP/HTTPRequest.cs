@@ -40,6 +40,7 @@ namespace BestHTTP
 		readonly Uri uri;
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		CancellationTokenSource timeout;
+		Task sending;
 		volatile HTTPRequestStates state = HTTPRequestStates.Initial;
 		string failure;
 
@@ -63,7 +64,8 @@ namespace BestHTTP
 			if (state != HTTPRequestStates.Initial) return this;
 			state = HTTPRequestStates.Processing;
 			timeout = new CancellationTokenSource(Engine.NetworkTimeout);
-			Engine.TrackNetwork(Post(timeout.Token));
+			sending = Post(timeout.Token);
+			Engine.TrackNetwork(sending);
 			return this;
 		}
 
@@ -93,11 +95,15 @@ namespace BestHTTP
 
 		bool Done { get { return state >= HTTPRequestStates.Finished; } }
 
-		/// <summary>True while the request is still on its way (a coroutine waits on it); a failure is
-		/// logged when the wait ends.</summary>
+		/// <summary>True while the request is still on its way (a coroutine waits on it, and the next
+		/// frame waits for it again); a failure is logged when the wait ends.</summary>
 		public bool MoveNext()
 		{
-			if (!Done) return true;
+			if (!Done)
+			{
+				if (sending != null) Engine.TrackNetwork(sending);
+				return true;
+			}
 			if (failure != null) UnityEngine.Debug.Log("HTTPRequest " + uri + ": " + failure);
 			failure = null;
 			return false;

@@ -24,10 +24,10 @@ namespace GAFInternal.Core
 
 	public abstract class GAFMovieClipInternal : MonoBehaviour, IGAFMovieClip
 	{
-		public uint frameCount = 30;
-		public float frameRate = 30f;
-		public bool playAutomatically = true;
-		public bool loop = true;
+		[SerializeField] uint frameCount = 30;
+		[SerializeField] float frameRate = 30f;
+		[SerializeField] bool playAutomatically = true;
+		[SerializeField] bool loop = true;
 
 		uint currentFrame = 1;
 		bool playing;

@@ -54,7 +54,7 @@ namespace PathologicalGames
 
 	public sealed class SpawnPool : MonoBehaviour
 	{
-		public string poolName = "";
+		[SerializeField] internal string poolName = "";
 
 		readonly List<Transform> spawned = new List<Transform>();
 		readonly Dictionary<Transform, string> prefabOf = new Dictionary<Transform, string>();

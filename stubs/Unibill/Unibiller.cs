@@ -16,8 +16,6 @@ using UnityEngine;
 public enum UnibillState
 {
 	SUCCESS,
-	SUCCESS_WITH_ERRORS,
-	CRITICAL_ERROR,
 }
 
 public class PurchasableItem
@@ -154,7 +152,7 @@ namespace Unibill
 			Message = message;
 		}
 
-		public PurchasableItem PurchasedItem { get; private set; }
-		public string Message { get; private set; }
+		internal PurchasableItem PurchasedItem { get; private set; }
+		internal string Message { get; private set; }
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class iTweenPath : MonoBehaviour
 {
-	public string pathName = "";
+	[SerializeField] string pathName = "";
 	public List<Vector3> nodes = new List<Vector3> { Vector3.zero, Vector3.zero };
 
 	static readonly Dictionary<string, iTweenPath> paths = new Dictionary<string, iTweenPath>();

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class tk2dCameraAnchor : MonoBehaviour
 {
-	public enum Anchor
+	enum Anchor
 	{
 		UpperLeft, UpperCenter, UpperRight,
 		MiddleLeft, MiddleCenter, MiddleRight,

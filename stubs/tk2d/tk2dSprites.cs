@@ -9,13 +9,7 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	{
 		LowerLeft,
 		LowerCenter,
-		LowerRight,
-		MiddleLeft,
 		MiddleCenter,
-		MiddleRight,
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
 	}
 
 	[SerializeField] string spriteName = "";
@@ -69,7 +63,7 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 	[SerializeField] Vector2 _dimensions = new Vector2(50f, 50f);
 	[SerializeField] Anchor _anchor = Anchor.LowerLeft;
 
-	public float borderLeft = 0.2f, borderBottom = 0.2f, borderRight = 0.2f, borderTop = 0.2f;
+	[SerializeField] float borderLeft = 0.2f, borderBottom = 0.2f, borderRight = 0.2f, borderTop = 0.2f;
 
 	public Vector2 dimensions
 	{
@@ -95,10 +89,10 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 /// <summary>How a collection made at run time maps texture pixels to world units.</summary>
 public class tk2dSpriteCollectionSize
 {
-	public float orthoSize = 1f;
-	public float targetHeight = 640f;
-	public float pixelsPerMeter = 100f;
-	public bool explicitSize;
+	internal float orthoSize = 1f;
+	internal float targetHeight = 640f;
+	internal float pixelsPerMeter = 100f;
+	internal bool explicitSize;
 
 	public static tk2dSpriteCollectionSize Explicit(float orthoSize, float targetHeight)
 	{
@@ -114,8 +108,8 @@ public class tk2dSpriteCollectionSize
 /// <summary>The pictures a sprite draws from; one made from a texture keeps that texture and region.</summary>
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
-	public Texture texture;
-	public Rect region;
-	public Vector2 anchor;
-	public tk2dSpriteCollectionSize size;
+	internal Texture texture;
+	internal Rect region;
+	internal Vector2 anchor;
+	internal tk2dSpriteCollectionSize size;
 }

@@ -7,8 +7,8 @@ using UnityEngine;
 
 public class tk2dUILayout : MonoBehaviour
 {
-	public Vector3 bMin = new Vector3(0f, -1f, 0f);
-	public Vector3 bMax = new Vector3(1f, 0f, 0f);
+	[SerializeField] internal Vector3 bMin = new Vector3(0f, -1f, 0f);
+	[SerializeField] internal Vector3 bMax = new Vector3(1f, 0f, 0f);
 
 	/// <summary>The items in order (kept per object: a copy starts with none).</summary>
 	public readonly List<tk2dUILayoutItem> layoutItems = new List<tk2dUILayoutItem>();
@@ -16,15 +16,15 @@ public class tk2dUILayout : MonoBehaviour
 	public int ItemCount { get { return layoutItems.Count; } }
 }
 
+/// <summary>A layout's place in a container; the sizer never stretches its items, so every item
+/// keeps its layout's own size.</summary>
 public class tk2dUILayoutItem
 {
-	public tk2dUILayout layout;
-	public GameObject gameObj;
-	public bool fixedSize;
+	internal tk2dUILayout layout;
 
 	public static tk2dUILayoutItem FixedSizeLayoutItem()
 	{
-		return new tk2dUILayoutItem { fixedSize = true };
+		return new tk2dUILayoutItem();
 	}
 }
 
@@ -34,13 +34,13 @@ public abstract class tk2dUILayoutContainer : tk2dUILayout
 	readonly List<Action> changeHandlers = new List<Action>();
 
 	/// <summary>Raised after the items were laid out again.</summary>
-	public event Action OnChangeContent
+	internal event Action OnChangeContent
 	{
 		add { changeHandlers.Add(value); }
 		remove { changeHandlers.Remove(value); }
 	}
 
-	protected Vector2 innerSize = Vector2.zero;
+	internal Vector2 innerSize = Vector2.zero;
 
 	/// <summary>Parents the layout's object under this container, adds the item last and lays out.</summary>
 	public void AddLayout(tk2dUILayout layout, tk2dUILayoutItem item)
@@ -51,32 +51,31 @@ public abstract class tk2dUILayoutContainer : tk2dUILayout
 	public void AddLayoutAtIndex(tk2dUILayout layout, tk2dUILayoutItem item, int index)
 	{
 		item.layout = layout;
-		item.gameObj = layout.gameObject;
 		layoutItems.Insert(index, item);
 		layout.transform.parent = transform;
 		Refresh();
 	}
 
-	public Vector2 GetInnerSize() { return innerSize; }
+	internal Vector2 GetInnerSize() { return innerSize; }
 
-	public void Refresh()
+	internal void Refresh()
 	{
 		DoChildLayout();
 		foreach (Action changed in changeHandlers.ToArray()) changed();
 	}
 
-	protected abstract void DoChildLayout();
+	internal abstract void DoChildLayout();
 }
 
 public class tk2dUILayoutContainerSizer : tk2dUILayoutContainer
 {
-	public bool horizontal;
-	public float spacing;
-	public Vector2 margin = Vector2.zero;
+	[SerializeField] internal bool horizontal;
+	[SerializeField] internal float spacing;
+	[SerializeField] internal Vector2 margin = Vector2.zero;
 
 	/// <summary>Each item's box starts where the one before ended (plus spacing): rightwards from
 	/// margin.x, or downwards from -margin.y. Items whose object is gone are skipped.</summary>
-	protected override void DoChildLayout()
+	internal override void DoChildLayout()
 	{
 		float cursor = horizontal ? margin.x : -margin.y;
 		float across = 0f;

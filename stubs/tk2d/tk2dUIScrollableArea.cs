@@ -5,10 +5,10 @@ using UnityEngine;
 
 public class tk2dUIScrollableArea : MonoBehaviour
 {
-	public enum Axes { XAxis, YAxis }
+	internal enum Axes { XAxis, YAxis }
 
-	public Axes scrollAxes = Axes.YAxis;
-	public GameObject contentContainer;
+	[SerializeField] internal Axes scrollAxes = Axes.YAxis;
+	[SerializeField] internal GameObject contentContainer;
 	[SerializeField] tk2dUILayoutContainer contentLayoutContainer;
 	[SerializeField] float contentLength = 1f;
 	[SerializeField] float visibleAreaLength = 1f;
