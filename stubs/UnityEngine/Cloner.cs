@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Instantiate's copy of a hierarchy. Every object and component is
 // copied; a game component keeps the fields the engine's serializer keeps (public or
-// [SerializeField]) and a stand-in component all of its own; references to objects inside the copied
+// [SerializeField]) and a stand-in component all of its own but [NonSerialized] ones; references to objects inside the copied
 // hierarchy point at their copies.
 using System;
 using System.Collections;
@@ -28,7 +28,7 @@ namespace StandIn
 
 		static GameObject CopyObjects(GameObject source, Transform parent, Dictionary<UnityEngine.Object, UnityEngine.Object> map)
 		{
-			GameObject copy = new GameObject(source.name);
+			GameObject copy = GameObject.CreateDetached(source.name, false);
 			copy.mActiveSelf = source.mActiveSelf;
 			copy.tag = source.tag;
 			copy.layer = source.layer;
@@ -58,7 +58,7 @@ namespace StandIn
 			List<FieldInfo> list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(UnityEngine.Object); t = t.BaseType)
 				list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(f => !f.IsInitOnly));
+					.Where(f => !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0));
 			return list;
 		}
 

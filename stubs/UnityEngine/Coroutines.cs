@@ -154,19 +154,19 @@ namespace StandIn
 					co.child = c;
 					return;
 				}
+				CustomYieldInstruction custom = current as CustomYieldInstruction;
+				if (custom != null)
+				{
+					if (!custom.keepWaiting) continue;
+					co.wait = custom;
+					return;
+				}
 				IEnumerator nested = current as IEnumerator;
 				if (nested != null)
 				{
 					Coroutine child = Start(co.owner, nested, null);
 					if (child == null || child.done) continue;
 					co.child = child;
-					return;
-				}
-				CustomYieldInstruction custom = current as CustomYieldInstruction;
-				if (custom != null)
-				{
-					if (!custom.keepWaiting) continue;
-					co.wait = custom;
 					return;
 				}
 				co.startFrame = Engine.FrameCount;

@@ -65,10 +65,15 @@ namespace StandIn
 		/// <summary>A stand-in with static state registers here to be cleared by Reset.</summary>
 		public static void OnReset(Action a) { resetHooks.Add(a); }
 
+		static readonly object logLock = new object();
+
 		internal static void Log(string line, bool error)
 		{
-			Action<string, bool> h = Logged;
-			if (h != null) h(line, error);
+			lock (logLock)
+			{
+				Action<string, bool> h = Logged;
+				if (h != null) h(line, error);
+			}
 		}
 
 		// ---- the object registry ----

@@ -104,18 +104,26 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name)
+		/// <summary>A new object at the top of the scene.</summary>
+		public GameObject(string name) : this(name, false)
+		{
+			Engine.AddRoot(this);
+		}
+
+		GameObject(string name, bool asset)
 		{
 			this.name = name;
+			isAsset = asset;
 			AddComponentInternal(new Transform());
 		}
 
-		internal static GameObject CreateAsset(string name)
+		/// <summary>An object of a scene or prefab file being read, or of a copy being made: not in the scene yet.</summary>
+		internal static GameObject CreateDetached(string name, bool asset)
 		{
-			GameObject go = new GameObject(name);
-			go.isAsset = true;
-			return go;
+			return new GameObject(name, asset);
 		}
+
+		internal static GameObject CreateAsset(string name) { return CreateDetached(name, true); }
 
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }

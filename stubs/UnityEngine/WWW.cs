@@ -79,7 +79,16 @@ namespace UnityEngine
 			}
 		}
 
-		public override bool keepWaiting { get { return !task.IsCompleted; } }
+		/// <summary>While the reply is out, each next frame waits for it too.</summary>
+		public override bool keepWaiting
+		{
+			get
+			{
+				if (task.IsCompleted) return false;
+				Engine.TrackNetwork(task);
+				return true;
+			}
+		}
 
 		public void Dispose() { }
 	}
