@@ -518,7 +518,7 @@ public class CannonManager : MonoBehaviour
                 {
                     if (PP_GamePlayDatas.PuddingTile[Cannon_3List[i].PosX, j] != null)
                     {
-                        if (PP_GamePlayDatas.PuddingTile[Cannon_3List[i].PosX, j].PuddingMagicType != PP_DefType.PUDDING_MAGIC_TYPE.NONE)
+                        if (PP_GamePlayDatas.PuddingTile[Cannon_3List[i].PosX, j].PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL)
                         {
                             TemListDestroy.Add(PP_GamePlayDatas.PuddingTile[Cannon_3List[i].PosX, j]);
                         }
@@ -535,7 +535,7 @@ public class CannonManager : MonoBehaviour
                 {
                     if (PP_GamePlayDatas.PuddingTile[Cannon_3List[i].PosX, j] != null)
                     {
-                        if (PP_GamePlayDatas.PuddingTile[Cannon_3List[i].PosX, j].PuddingMagicType != PP_DefType.PUDDING_MAGIC_TYPE.NONE)
+                        if (PP_GamePlayDatas.PuddingTile[Cannon_3List[i].PosX, j].PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL)
                         {
                             TemListDestroy.Add(PP_GamePlayDatas.PuddingTile[Cannon_3List[i].PosX, j]);
                         }
@@ -552,7 +552,7 @@ public class CannonManager : MonoBehaviour
                 {
                     if (PP_GamePlayDatas.PuddingTile[j, Cannon_3List[i].PosY] != null)
                     {
-                        if (PP_GamePlayDatas.PuddingTile[j, Cannon_3List[i].PosY].PuddingMagicType != PP_DefType.PUDDING_MAGIC_TYPE.NONE)
+                        if (PP_GamePlayDatas.PuddingTile[j, Cannon_3List[i].PosY].PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL)
                         {
                             TemListDestroy.Add(PP_GamePlayDatas.PuddingTile[j, Cannon_3List[i].PosY]);
                         }
@@ -569,7 +569,7 @@ public class CannonManager : MonoBehaviour
                 {
                     if (PP_GamePlayDatas.PuddingTile[j, Cannon_3List[i].PosY] != null)
                     {
-                        if (PP_GamePlayDatas.PuddingTile[j, Cannon_3List[i].PosY].PuddingMagicType != PP_DefType.PUDDING_MAGIC_TYPE.NONE)
+                        if (PP_GamePlayDatas.PuddingTile[j, Cannon_3List[i].PosY].PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL)
                         {
                             TemListDestroy.Add(PP_GamePlayDatas.PuddingTile[j, Cannon_3List[i].PosY]);
                         }

@@ -28,7 +28,7 @@ public class GamePlay_PopUp_GameStart : MonoBehaviour
 		SetStageConditions () ;
 		
 		Img_Background.SetActive (true) ;
-		GamePlay.RefreshAllSceneText (Img_Background) ;
+		PP_GamePlay.RefreshAllSceneText (Img_Background) ;
 	}
 	
 	public void ClosePopup ()

@@ -25,7 +25,7 @@ public class GamePlay_PopUp_LevelFailed : MonoBehaviour
 	public GameObject bg_clearCondition01;
 	public GameObject bg_clearCondition02;
 	public WorldMap_Panel_TopFriendRankBoard mWorldMap_Panel_TopFriendRankBoard;
-	public GamePlay mGamePlay;
+	public PP_GamePlay mGamePlay;
 	public HeartManager mHeartManager;
 	public PP_GameScoreManager mGameScoreManager;
 	// Use this for initialization

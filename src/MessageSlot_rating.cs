@@ -45,7 +45,7 @@ public class MessageSlot_rating : MonoBehaviour
         }
 
         // Text is refreshed after the label is chosen, so the newly active label is included.
-        GamePlay.RefreshAllSceneText(gameObject);
+        PP_GamePlay.RefreshAllSceneText(gameObject);
     }
 
     /**

@@ -306,7 +306,7 @@ public class PP_BT_Itm_hammer : MonoBehaviour
 
         System.Collections.Generic.List<PP_Data_Pudding> dragPuddingList = new System.Collections.Generic.List<PP_Data_Pudding>();
 
-        if (PP_GamePlayDatas.PuddingTile[targetPosX, targetPosY].PuddingMagicType != PP_DefType.PUDDING_MAGIC_TYPE.NONE)
+        if (PP_GamePlayDatas.PuddingTile[targetPosX, targetPosY].PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL)
         {
             mPP_MagicPuddingManager.SetStartPoint();
         }

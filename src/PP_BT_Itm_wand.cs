@@ -110,7 +110,7 @@ public class PP_BT_Itm_wand : MonoBehaviour {
 	/// </summary>
 	public void CheckItemView()
 	{
-     	List<PP_ITEM> ItemList = PP_GamePlayDatas.GAMEINFOs.ITEMINFO.ITEMs;
+     	PP_ITEM[] ItemList = PP_GamePlayDatas.GAMEINFOs.ITEMINFO.ITEMs;
      
      	foreach(PP_ITEM mPP_ITEM in ItemList)
      	{
@@ -199,7 +199,7 @@ public class PP_BT_Itm_wand : MonoBehaviour {
 		// Arming: with stock above zero it shows the mask, otherwise it opens the buy popup.
 		if(isActive == false)
 		{
-		 	List<PP_ITEM> ItemList = PP_GamePlayDatas.GAMEINFOs.ITEMINFO.ITEMs;
+		 	PP_ITEM[] ItemList = PP_GamePlayDatas.GAMEINFOs.ITEMINFO.ITEMs;
 	     
 	     	foreach(PP_ITEM mPP_ITEM in ItemList)
 	     	{

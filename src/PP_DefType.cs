@@ -155,6 +155,7 @@ public class PP_DefType
         /// EMPTY_1 is the value the background builder treats as no cell.
         /// </summary>
         EMPTY_1             = 0,
+        NONE                = EMPTY_1,
         EMPTY_2             = 1,
         NORMAL              = 2,
         NORMAL_MAGIC        = 3,
@@ -221,10 +222,15 @@ public class PP_DefType
 		CROSS         = 3
     };
     
+    public enum BACTERIA_DIR { UP = 0, DOWN = 1, RIGHT = 2, LEFT = 3 }
+
+    public enum MSG_ID { PAUSE = (int)GameEndLogData.Def_MissionType.MISSION_FAIL_EXIT }
+
     //푸딩 삭제 타입
     public enum DESTROY_TYPE
     {
         NORMAL = 0,
+        NONE = NORMAL,
         MAGICPUDDING = 1
     }
 }

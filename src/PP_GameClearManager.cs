@@ -398,7 +398,7 @@ public class PP_GameClearManager : MonoBehaviour {
 				if( PP_GamePlayDatas.PuddingTile[i, j].PuddingType == PP_DefType.PUDDING_TYPE.NORMAL )
 				{
 					count++;
-					if( PP_GamePlayDatas.PuddingTile[i, j].PuddingMagicType != PP_DefType.MAGIC_TYPE.NONE )
+					if( PP_GamePlayDatas.PuddingTile[i, j].PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL )
 					{
 						isExistMagicPudding = true;
 					}
@@ -667,7 +667,7 @@ public class PP_GameClearManager : MonoBehaviour {
 			for( int j = 0; j < PP_GamePlayDatas.PuddingTile.GetLength(1); j++ )
 			{
 				if( PP_GamePlayDatas.PuddingTile[i, j].PuddingType == PP_DefType.PUDDING_TYPE.NORMAL && 
-				    ( PP_GamePlayDatas.PuddingTile[i, j].PuddingMagicType != PP_DefType.MAGIC_TYPE.NONE ) )
+				    ( PP_GamePlayDatas.PuddingTile[i, j].PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL ) )
 				{
 					MagicCheck = true;
 					// This break exits only the inner loop; the outer loop keeps scanning, which

@@ -24,7 +24,7 @@ public class PP_GamePlay_PopUp_GameStart : MonoBehaviour
         SetStageConditions();
 
         Img_Background.gameObject.SetActive(true);
-        GamePlay.RefreshAllSceneText(Img_Background);
+        PP_GamePlay.RefreshAllSceneText(Img_Background);
     }
 
     public void ClosePopup()

@@ -30,7 +30,7 @@ public class PP_GamePlay_PopUp_LevelFailed : MonoBehaviour {
 	public GameObject bg_clearCondition02;
 	public WorldMap_Panel_TopFriendRankBoard mWorldMap_Panel_TopFriendRankBoard;
 
-	public GamePlay mGamePlay;
+	public PP_GamePlay mGamePlay;
 	public HeartManager mHeartManager;
 	
 	#endregion

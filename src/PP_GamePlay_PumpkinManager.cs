@@ -118,7 +118,7 @@ public class PP_GamePlay_PumpkinManager : MonoBehaviour {
 	bool IsCheckAvalabelToChangeCandy(int ranX, int ranY)
 	{		
 		if(PP_GamePlayDatas.PuddingTile[ranX,ranY].PuddingType == PP_DefType.PUDDING_TYPE.NORMAL && 
-		   PP_GamePlayDatas.PuddingTile[ranX,ranY].PuddingMagicType == PP_DefType.PUDDING_MAGICTYPE.NONE)
+		   PP_GamePlayDatas.PuddingTile[ranX,ranY].PuddingMagicType == PP_DefType.PUDDING_MAGIC.NORMAL)
 		{
 			return true;
 		}

@@ -281,7 +281,7 @@ public class PP_Popup_RankAndStage:MonoBehaviour{
 		mPP_Bottom_Friend.SetFirendsList(_stageNum);
 		
 		SetFailPopupView();
-		GamePlay.RefreshAllSceneText(this.gameObject);
+		PP_GamePlay.RefreshAllSceneText(this.gameObject);
 		
 	}
 	
@@ -419,7 +419,7 @@ public class PP_Popup_RankAndStage:MonoBehaviour{
 		Label_StageNum.text = "LEVEL " + _stageNum.ToString();
 		mPP_Bottom_Friend.SetFirendsList(_stageNum);
 		
-		GamePlay.RefreshAllSceneText(gameObject);
+		PP_GamePlay.RefreshAllSceneText(gameObject);
 		
 		// The reward numbers are read from PP_GamePlayDatas, which the finished game must fill in
 		// before this is called.
@@ -544,7 +544,7 @@ public class PP_Popup_RankAndStage:MonoBehaviour{
 		SetClearConditions(_stageNum);
 		mPP_Bottom_Friend.SetFirendsList(_stageNum);
 		
-		GamePlay.RefreshAllSceneText(gameObject);
+		PP_GamePlay.RefreshAllSceneText(gameObject);
 		
 		// A tutorial is set off only on its first visit to level 4, 13 or 21, and only when no
 		// other tutorial is running. GameStageNum is set first so the tutorial sees the right

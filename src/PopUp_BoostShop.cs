@@ -20,7 +20,7 @@ public class PopUp_BoostShop : MonoBehaviour
         this.gameObject.SetActive(true);
 
         // Text is refreshed after activation so the popup's labels are included.
-        GamePlay.RefreshAllSceneText(this.gameObject);
+        PP_GamePlay.RefreshAllSceneText(this.gameObject);
     }
 
     public void ClickClose()

@@ -58,7 +58,7 @@ public class PopUp_Coin : MonoBehaviour
 			Switch.SetActive(true);
 			isTween = true;
 			HOTween.To(Main.transform, StaticSet.PopUpOpenTime, new TweenParms().Prop("localPosition", new Vector3(0f, 0f, 0f)).Ease(EaseType.EaseOutBack).OnComplete(TweenComp));
-			GamePlay.RefreshAllSceneText(base.gameObject);
+			PP_GamePlay.RefreshAllSceneText(base.gameObject);
 		}
 	}
 

@@ -186,7 +186,7 @@ public class PopUp_Heart : MonoBehaviour
 		isTween = true;
 		HOTween.To(Main.transform, StaticSet.PopUpOpenTime, new TweenParms().Prop("localPosition", new Vector3(0f, 0f, 0f)).Ease(EaseType.EaseOutBack)
 			.OnComplete((TweenDelegate.TweenCallback)TweenComp));
-		GamePlay.RefreshAllSceneText(base.gameObject);
+		PP_GamePlay.RefreshAllSceneText(base.gameObject);
 		// Refreshed on every open because the ad count and life count may have changed since the
 		// last showing.
 		SetAds();

@@ -69,7 +69,7 @@ public class PopUp_Ruby : MonoBehaviour {
 		Switch.SetActive(true);
 		isTween = true;
 		HOTween.To(Main.transform, StaticSet.PopUpOpenTime , new TweenParms().Prop("localPosition", new Vector3(0,0,0)).Ease(EaseType.EaseOutBack).OnComplete(TweenComp));
-		GamePlay.RefreshAllSceneText(gameObject);
+		PP_GamePlay.RefreshAllSceneText(gameObject);
 		SetRubyCount();
 
 		if(PP_SceneManager.CurrentSceneName.Equals("WorldMap"))
@@ -101,7 +101,7 @@ public class PopUp_Ruby : MonoBehaviour {
 		Switch.SetActive(true);
 		isTween = true;
 		HOTween.To(Main.transform, StaticSet.PopUpOpenTime , new TweenParms().Prop("localPosition", new Vector3(0,0,0)).Ease(EaseType.EaseOutBack).OnComplete(TweenComp));
-		GamePlay.RefreshAllSceneText(gameObject);
+		PP_GamePlay.RefreshAllSceneText(gameObject);
 		SetRubyCount();
 
 		if(PP_SceneManager.CurrentSceneName.Equals("WorldMap"))

@@ -64,7 +64,7 @@ public class PopupBase : MonoBehaviour
 		PP_ChapterMover.AddTouch(gameObject.name);
 		mPP_CallBackDelegate = _mPP_CallBackDelegate;
 		
-		GamePlay.RefreshAllSceneText(gameObject);
+		PP_GamePlay.RefreshAllSceneText(gameObject);
 		
 		
 		// Starts 900 units to the left, then eases to the centre over PopUpOpenTime.

@@ -56,7 +56,7 @@ public class Popup_Halloween_coinShop : MonoBehaviour {
 
         isTween = true;
         HOTween.To( Main.transform, StaticSet.PopUpOpenTime, new TweenParms().Prop("localPosition", new Vector3(0,0,0)).Ease(EaseType.EaseOutBack).OnComplete(TweenComp) );
-        GamePlay.RefreshAllSceneText(gameObject);//EasyFontTextMesh SetText
+        PP_GamePlay.RefreshAllSceneText(gameObject);//EasyFontTextMesh SetText
     }
 
     public void TweenComp() {

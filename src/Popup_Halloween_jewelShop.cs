@@ -76,7 +76,7 @@ public class Popup_Halloween_jewelShop : MonoBehaviour {
 
         isTween = true;
         HOTween.To(Main.transform, StaticSet.PopUpOpenTime, new TweenParms().Prop("localPosition", new Vector3(0, 0, 0)).Ease(EaseType.EaseOutBack).OnComplete(TweenComp));
-        GamePlay.RefreshAllSceneText(gameObject);//EasyFontTextMesh SetText
+        PP_GamePlay.RefreshAllSceneText(gameObject);//EasyFontTextMesh SetText
         SetRubyCount();
 
         // Analytics are logged only in the WorldMap or GamePlay scenes. Any other scene logs
@@ -103,7 +103,7 @@ public class Popup_Halloween_jewelShop : MonoBehaviour {
 
         isTween = true;
         HOTween.To(Main.transform, StaticSet.PopUpOpenTime, new TweenParms().Prop("localPosition", new Vector3(0, 0, 0)).Ease(EaseType.EaseOutBack).OnComplete(TweenComp));
-        GamePlay.RefreshAllSceneText(gameObject);//EasyFontTextMesh SetText
+        PP_GamePlay.RefreshAllSceneText(gameObject);//EasyFontTextMesh SetText
         SetRubyCount();
 
         if (PP_SceneManager.CurrentSceneName.Equals("WorldMap")) {

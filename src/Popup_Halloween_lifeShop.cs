@@ -80,7 +80,7 @@ public class Popup_Halloween_lifeShop : MonoBehaviour
 			.OnComplete(TweenComp)
 		);
 		
-		GamePlay.RefreshAllSceneText(gameObject);
+		PP_GamePlay.RefreshAllSceneText(gameObject);
 	}
 	
 	public void TweenComp()

@@ -112,7 +112,7 @@ public class Popup_NewYear : MonoBehaviour
 			.OnComplete(TweenComp)
 		);
 		
-		GamePlay.RefreshAllSceneText(gameObject);
+		PP_GamePlay.RefreshAllSceneText(gameObject);
 	}
 	
 	public void TweenComp()

@@ -91,7 +91,7 @@ public class Popup_RankAndStage : MonoBehaviour
 		Label_StageNum.text = _stageNum.ToString();
 		SetClearConditions(_stageNum, clearScoreSwitch, clearMoveSwitch, clearDestroySwitch, clearMaterialSwitch, clearCollectSurgar);
 		
-		GamePlay.RefreshAllSceneText(this.gameObject);
+		PP_GamePlay.RefreshAllSceneText(this.gameObject);
 		
 		mWorldMap_Popup_RankAndStage_Items.SetItems(CurrentStageNum);
 		mWorldMap_Panel_TopFriendRankBoard.SetFriendList(CurrentStageNum);

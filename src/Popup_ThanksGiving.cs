@@ -84,7 +84,7 @@ public class Popup_ThanksGiving : MonoBehaviour
 			.OnComplete(TweenComp)
 		);
 		
-		GamePlay.RefreshAllSceneText(gameObject);
+		PP_GamePlay.RefreshAllSceneText(gameObject);
 	}
 	
 	public void TweenComp()

@@ -94,7 +94,7 @@ public class WorldMapNavigatorManager : Singleton<WorldMapNavigatorManager>, IIn
                 AdjustNaviPos();
                 alphaValue = mAlphaMin;
                 NaviMove(mPosOpen, mAlphaMax);
-                GamePlay.RefreshAllSceneText(gameObject);
+                PP_GamePlay.RefreshAllSceneText(gameObject);
             }else{
                 mIsOpened = false;
                 alphaValue = mAlphaMax;
