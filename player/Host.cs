@@ -121,7 +121,7 @@ namespace Player
 					case "key": Need(words, 2); Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
 					case "wait": Need(words, 2); Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 					case "show": output.Write(Show(words.Length > 1 ? words[1] : null)); break;
-					case "quit": Engine.QuitRequested = true; break;
+					case "quit": Application.Quit(); break;
 					default: throw new ArgumentException("unknown command '" + words[0] + "'");
 				}
 				return true;

@@ -17,14 +17,14 @@ public class BT_EffectOnOff : MonoBehaviour
 	/// </summary>
 	public void ClickButton()
 	{
-		if(TPPreferenceManager.GetIsEffectSound() == true)
+		if(PP_PreferenceManager.GetIsEffectSound() == true)
 		{
-			TPPreferenceManager.SetIsEffectSound(false);
+			PP_PreferenceManager.SetIsEffectSound(false);
 			mLabel.Text = "EffectSound Off";
 		}
 		else
 		{
-			TPPreferenceManager.SetIsEffectSound(true);
+			PP_PreferenceManager.SetIsEffectSound(true);
 			mLabel.Text = "EffectSound On";
 		}
 	}

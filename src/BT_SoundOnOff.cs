@@ -17,14 +17,14 @@ public class BT_SoundOnOff : MonoBehaviour
 	/// </summary>
 	public void ClickButton()
 	{
-		if(TPPreferenceManager.GetIsMusicSound() == true)
+		if(PP_PreferenceManager.GetIsMusicSound() == true)
 		{
-			TPPreferenceManager.SetIsMusicSound(false);
+			PP_PreferenceManager.SetIsMusicSound(false);
 			mLabel.Text = "Music Off";
 		}
 		else
 		{
-			TPPreferenceManager.SetIsMusicSound(true);
+			PP_PreferenceManager.SetIsMusicSound(true);
 			mLabel.Text = "Music On";
 		}
 	}

@@ -18,13 +18,13 @@ public class Block : MonoBehaviour
 
     private DropModeManager mDropModeManager;
     private BlockPercentChecker mBlockPercentChecker;
-    private GameMoveManager mGameMoveManager;
+    private PP_GameMoveManager mGameMoveManager;
     private BlockChecker mBlockChecker;
-    private GameBlockSetter mGameBlockSetter;
+    private PP_GamePuddingSetter mGameBlockSetter;
     private BlockDestroyer mBlockDestroyer;
     private BlockMover mBlockMover;
     private GameViewer mGameViewer;
-    private GameClearManager mGameClearManager;
+    private PP_GameClearManager mGameClearManager;
     private BombManager mBombManager;
 
     private int tweenCount;
@@ -39,7 +39,7 @@ public class Block : MonoBehaviour
         }
         if (mGameMoveManager == null)
         {
-            mGameMoveManager = GameObject.Find("GameMoveManager").GetComponent<GameMoveManager>();
+            mGameMoveManager = GameObject.Find("GameMoveManager").GetComponent<PP_GameMoveManager>();
         }
         if (mBlockChecker == null)
         {
@@ -59,7 +59,7 @@ public class Block : MonoBehaviour
         }
         if (mGameClearManager == null)
         {
-            mGameClearManager = GameObject.Find("GameClearManager").GetComponent<GameClearManager>();
+            mGameClearManager = GameObject.Find("GameClearManager").GetComponent<PP_GameClearManager>();
         }
         if (mDropModeManager == null)
         {
@@ -71,7 +71,7 @@ public class Block : MonoBehaviour
         }
         if (mGameBlockSetter == null)
         {
-            mGameBlockSetter = GameObject.Find("GameBlockSetter").GetComponent<GameBlockSetter>();
+            mGameBlockSetter = GameObject.Find("GameBlockSetter").GetComponent<PP_GamePuddingSetter>();
         }
     }
 

@@ -14,7 +14,7 @@ public class BlockDestroyer : MonoBehaviour {
     public GameScoreManager mGameScoreManager;
     public ChampaginPointChecker mChampaginPointChecker;
     public GamePlay_Img_Goals mGamePlay_Img_Goals;
-    public GameClearManager mGameClearManager;
+    public PP_GameClearManager mGameClearManager;
     #endregion
 
     #region Methods.Public

@@ -9,7 +9,7 @@ using UnityEngine;
 public class BombManager : MonoBehaviour
 {
     #region Members
-    public GameBlockSetter mGameBlockSetter;
+    public PP_GamePuddingSetter mGameBlockSetter;
     public BlockDestroyer mBlockDestroyer;
     public GameScoreManager mGameScoreManager;
     public ChampaginPointChecker mChampaginPointChecker;

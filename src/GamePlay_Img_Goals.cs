@@ -30,7 +30,7 @@ public class GamePlay_Img_Goals : MonoBehaviour
 	
 	public DefGoalType goalType ;
 	
-	public GameClearManager mGameClearManager ;
+	public PP_GameClearManager mGameClearManager ;
 	
 	// Use this for initialization
 	void Start ()

@@ -16,7 +16,7 @@ public class GamePlay_ItemManager : MonoBehaviour
 	
 	public GameObject BT_5Moves ;
 	
-	public GameMoveManager mGameMoveManager ;
+	public PP_GameMoveManager mGameMoveManager ;
 	public WorldMap_Popup_BuyItem mWorldMap_Popup_BuyItem ;
 	
 	[HideInInspector]

@@ -32,6 +32,6 @@ public class GamePlay_PopUp_GamePause : MonoBehaviour
 		// Leaves without releasing the touch lock, since the scene changes.
 		Img_Background.SetActive (false) ;
 		
-		GameObject.Find ("TPSceneManager").GetComponent<TPSceneManager>().MoveToScene ("WorldMap") ;
+		GameObject.Find ("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene ("WorldMap") ;
 	}
 }

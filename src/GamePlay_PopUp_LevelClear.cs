@@ -31,7 +31,7 @@ public class GamePlay_PopUp_LevelClear : MonoBehaviour
 	}
 	public void MoveWorldMap()
 	{
-		GameObject.Find("TPSceneManager").GetComponent<TPSceneManager>().MoveToScene("WorldMap");
+		GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("WorldMap");
 	}
 	/// <summary>
 	/// All labels and stars are set before Switch is activated, so the popup never appears with

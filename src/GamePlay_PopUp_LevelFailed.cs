@@ -20,7 +20,7 @@ public class GamePlay_PopUp_LevelFailed : MonoBehaviour
 	public GameObject Icn_check02;
 	public GameObject Icn_x02;
 	
-	public GameClearManager mGameClearManager;
+	public PP_GameClearManager mGameClearManager;
 
 	public GameObject bg_clearCondition01;
 	public GameObject bg_clearCondition02;
@@ -38,7 +38,7 @@ public class GamePlay_PopUp_LevelFailed : MonoBehaviour
 		Debug.Log("MoveWorldMap()");
 		// The fail result and the final score are sent before the scene changes.
 		PP_Protocol_GameEnd.Request(PP_GamePlayDatas.GameStageNum.ToString(), "fail", mGameScoreManager.CurrentScore.ToString(), PP_GamePlayDatas.Session_Key);
-		GameObject.Find("TPSceneManager").GetComponent<TPSceneManager>().MoveToScene("WorldMap");
+		GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("WorldMap");
 	}
 	public void RetryGame()
 	{

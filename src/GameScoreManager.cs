@@ -10,7 +10,7 @@ public class GameScoreManager : MonoBehaviour
 	public ChampaginPointChecker mChampaginPointChecker;
 	public EasyFontTextMesh Label_Score;
 	public double currentScore=0; 
-	public GameClearManager mGameClearManager;
+	public PP_GameClearManager mGameClearManager;
 	public BlockPercentChecker mBlockPercentChecker;
 
 	public tk2dSlicedSprite Img_ScoreGauge;

@@ -38,7 +38,7 @@ public class GameStartManager : MonoBehaviour
             GamePlayDatas.Session_Key = xmlOBTAREX_GameStart.session_key;
             GamePlayDatas.GameStageNum = currentStageNum;
 
-            GameObject.Find("TPSceneManager").GetComponent<TPSceneManager>().MoveToScene("GamePlay");
+            GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("GamePlay");
         }
     }
 }

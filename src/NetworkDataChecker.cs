@@ -7,10 +7,10 @@ using System.Collections.Generic;
 /// </summary>
 public class NetworkDataChecker : MonoBehaviour {
 
-    public GameBlockSetter mGameBlockSetter;
-    public GameClearManager mGameClearManager;
+    public PP_GamePuddingSetter mGameBlockSetter;
+    public PP_GameClearManager mGameClearManager;
     public DropModeManager mDropModeManager;
-    public GameMoveManager mGameMoveManager;
+    public PP_GameMoveManager mGameMoveManager;
     public BlockPercentChecker mBlockPercentChecker;
 
     public void DistributeNetworkDatas()
@@ -266,9 +266,9 @@ public class NetworkDataChecker : MonoBehaviour {
         mGameClearManager.CollectSugar = int.Parse(data.pollutionRemoveGoal);
 
 
-        mGameClearManager.star_point_1 = double.Parse(data.star_point_1);
-        mGameClearManager.star_point_2 = double.Parse(data.star_point_2);
-        mGameClearManager.star_point_3 = double.Parse(data.star_point_3);
+        mGameClearManager.star_point_1 = (int)double.Parse(data.star_point_1);
+        mGameClearManager.star_point_2 = (int)double.Parse(data.star_point_2);
+        mGameClearManager.star_point_3 = (int)double.Parse(data.star_point_3);
 
         mBlockPercentChecker.RemoveCubePer = int.Parse(data.removeCubePer);
 

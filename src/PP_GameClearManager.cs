@@ -520,6 +520,48 @@ public class PP_GameClearManager : MonoBehaviour {
 		CurrentCollectSugar += count;
 	}
 
+	#region Block game goals
+	// The older block game's goals, set from its level data by NetworkDataChecker: moves as a
+	// limit, a share of the blocks to clear, ingredients and sugar cubes to collect.
+	[HideInInspector] public bool ClearMoveSwitch;
+	[HideInInspector] public bool ClearDestroySwitch;
+	[HideInInspector] public bool ClearMaterialSwitch;
+	[HideInInspector] public bool ClearSugarSwitch;
+
+	public void AddCollectMaterial( int count )
+	{
+		CurrentCollectMaterial += count;
+	}
+
+	public bool CheckMaterialForClear()
+	{
+		return CurrentCollectMaterial >= CollectMaterial;
+	}
+
+	public bool CheckSugarForClear()
+	{
+		return CurrentCollectSugar >= CollectSugar;
+	}
+
+	/// <summary>
+	/// The share of blocks destroyed has reached the level's RemoveCubePer.
+	/// </summary>
+	public bool CheckPercentForClear()
+	{
+		BlockPercentChecker percentChecker = GameObject.Find("BlockPercentChecker").GetComponent<BlockPercentChecker>();
+		return percentChecker.CalcDestroyPercent() * 100f >= percentChecker.RemoveCubePer;
+	}
+
+	/// <summary>
+	/// False once so many blocks were missed that the share to clear can no longer be reached.
+	/// </summary>
+	public bool CheckPercentForMiss()
+	{
+		BlockPercentChecker percentChecker = GameObject.Find("BlockPercentChecker").GetComponent<BlockPercentChecker>();
+		return percentChecker.CalcMissPercent() * 100f <= 100 - percentChecker.RemoveCubePer;
+	}
+	#endregion
+
 	public void Add1_CurrentBreakTargetCount()
 	{
 		CurrentBreakTargetCount += 1;

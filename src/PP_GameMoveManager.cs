@@ -41,6 +41,23 @@ public class PP_GameMoveManager : MonoBehaviour
 		return CurrentMoves;
 	}
 
+	// The older block game: a level may have no move limit, and its item adds five moves.
+	[HideInInspector] public bool isUnlimited;
+
+	/// <summary>
+	/// True while a move is left, always on a level without a limit.
+	/// </summary>
+	public bool CheckMoves()
+	{
+		return isUnlimited || CurrentMoves > 0;
+	}
+
+	public void Add5Moves()
+	{
+		CurrentMoves += 5;
+		SetMoveCurrentView();
+	}
+
 	public void Add1Moves()
 	{
 		PP_SoundManager.PlaySound_Add1Move();

@@ -32,7 +32,7 @@ public class PP_GamePlay_Img_Goals : MonoBehaviour {
 		CollectSugar
 	}
 	public DefGoalType goalType;
-	public GameClearManager mGameClearManager;
+	public PP_GameClearManager mGameClearManager;
 	/// <summary>
 	/// Only refreshes widgets that SetGoals has already turned on; GetA1Star and None need no
 	/// update.

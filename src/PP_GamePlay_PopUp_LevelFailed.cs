@@ -24,7 +24,7 @@ public class PP_GamePlay_PopUp_LevelFailed : MonoBehaviour {
 	public GameObject Icn_check02;
 	public GameObject Icn_x02;
 
-	public GameClearManager mGameClearManager;
+	public PP_GameClearManager mGameClearManager;
 
 	public GameObject bg_clearCondition01;
 	public GameObject bg_clearCondition02;
@@ -47,7 +47,7 @@ public class PP_GamePlay_PopUp_LevelFailed : MonoBehaviour {
 	#region Public Function
 	public void MoveWorldMap()
 	{
-		GameObject.Find ("TPSceneManager").GetComponent<TPSceneManager> ().MoveToScene ("WorldMap");
+		GameObject.Find ("PP_SceneManager").GetComponent<PP_SceneManager> ().MoveToScene ("WorldMap");
 	}
 
 	/// <summary>

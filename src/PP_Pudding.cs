@@ -750,13 +750,13 @@ public class PP_Pudding : MonoBehaviour
 
     DropModeManager mDropModeManager;
     BlockPercentChecker mBlockPercentChecker;
-    GameMoveManager mGameMoveManager;
+    PP_GameMoveManager mGameMoveManager;
     BlockChecker mBlockChecker;
-    GameBlockSetter mGameBlockSetter;
+    PP_GamePuddingSetter mGameBlockSetter;
     BlockDestroyer mBlockDestroyer;
     BlockMover mBlockMover;
     GameViewer mGameViewer;
-    GameClearManager mGameClearManager;
+    PP_GameClearManager mGameClearManager;
     BombManager mBombManager;
 
     private int tweenCount = 0;

@@ -10,7 +10,7 @@ public class StagePlayManager : MonoBehaviour
 	
 	void Awake ()
 	{
-		LastPlayStage = TPPreferenceManager.GetLastClearStageNum();
+		LastPlayStage = PP_PreferenceManager.GetLastClearStageNum();
 	}
 	
 	void Start ()

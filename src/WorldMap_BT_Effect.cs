@@ -18,7 +18,7 @@ public class WorldMap_BT_Effect : MonoBehaviour
 	private void SetState()
 	{
 		
-		if(TPPreferenceManager.GetIsEffectSound())
+		if(PP_PreferenceManager.GetIsEffectSound())
 		{
 			Img_Disable.SetActive(false);
 		}else
@@ -32,14 +32,14 @@ public class WorldMap_BT_Effect : MonoBehaviour
 	/// </summary>
 	public void ClickButton()
 	{
-		if(TPPreferenceManager.GetIsEffectSound())
+		if(PP_PreferenceManager.GetIsEffectSound())
 		{
-			TPPreferenceManager.SetIsEffectSound(false);
+			PP_PreferenceManager.SetIsEffectSound(false);
 			SetState();
 			
 		}else
 		{
-			TPPreferenceManager.SetIsEffectSound(true);
+			PP_PreferenceManager.SetIsEffectSound(true);
 			SetState();
 			
 		}

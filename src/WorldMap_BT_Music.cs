@@ -19,7 +19,7 @@ public class WorldMap_BT_Music : MonoBehaviour
 	private void SetState()
 	{
 		
-		if(TPPreferenceManager.GetIsMusicSound())
+		if(PP_PreferenceManager.GetIsMusicSound())
 		{
 			Img_Disable.SetActive(false);
 		}else
@@ -33,13 +33,13 @@ public class WorldMap_BT_Music : MonoBehaviour
 	/// </summary>
 	public void ClickButton()
 	{
-		if(TPPreferenceManager.GetIsMusicSound())
+		if(PP_PreferenceManager.GetIsMusicSound())
 		{
-			TPPreferenceManager.SetIsMusicSound(false);
+			PP_PreferenceManager.SetIsMusicSound(false);
 			SetState();
 		}else
 		{
-			TPPreferenceManager.SetIsMusicSound(true);
+			PP_PreferenceManager.SetIsMusicSound(true);
 			SetState();
 		}
 	}

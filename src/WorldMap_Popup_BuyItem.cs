@@ -65,7 +65,7 @@ public class WorldMap_Popup_BuyItem : MonoBehaviour
 	/// </summary>
 	public void ClickClose()
 	{
-		if(GameObject.Find("TPSceneManager").GetComponent<TPSceneManager>().CurrentSceneName.Equals("GamePlay"))
+		if(PP_SceneManager.CurrentSceneName.Equals("GamePlay"))
 		{
 			BlockTouchManager.RemoveTouch("WorldMap_Popup_BuyItem");
 		}
@@ -105,7 +105,7 @@ public class WorldMap_Popup_BuyItem : MonoBehaviour
 	/// </summary>
 	public void ShowBuyItem(string _gameObjectName, string _methodName, ItemType _itemType)
 	{
-		if(GameObject.Find("TPSceneManager").GetComponent<TPSceneManager>().CurrentSceneName.Equals("GamePlay"))
+		if(PP_SceneManager.CurrentSceneName.Equals("GamePlay"))
 		{
 			BlockTouchManager.AddTouch("WorldMap_Popup_BuyItem");
 		}
