@@ -99,6 +99,14 @@ namespace GameServer
 			mState.RegisterFacebookUser(accessToken, uid, name, firstName);
 		}
 
+		readonly List<string> mRequests = new List<string>();
+
+		/// <summary>The endpoints asked for so far, in order ("m_xml_version.php", ...).</summary>
+		public IList<string> Requests
+		{
+			get { lock (mRequests) return mRequests.ToArray(); }
+		}
+
 		/// <summary>How often m_xml_save_log has recorded the given log_type.</summary>
 		public int LogCount(string logType)
 		{
@@ -132,6 +140,7 @@ namespace GameServer
 				if (slash >= 0) endpoint = endpoint.Substring(slash + 1);
 
 				Dictionary<string, string> fields = ReadFields(context.Request);
+				lock (mRequests) mRequests.Add(endpoint);
 				string reply = mState.Handle(endpoint, fields);
 
 				if (reply == null)

@@ -337,7 +337,8 @@ namespace StandIn
 			{
 				string scene = pendingScene;
 				pendingScene = null;
-				LoadSceneNow(scene);
+				try { LoadSceneNow(scene); }
+				catch (Exception e) when (e is IOException || e is FormatException) { Debug.LogException(e); }
 			}
 		}
 
