@@ -57,6 +57,7 @@ namespace Player
 			Application.persistentDataPath = save;
 			Application.internetReachability = options.Offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 			Application.platform = RuntimePlatform.Android;
+			Screen.orientation = ScreenOrientation.Portrait;
 
 			if (options.Server != null) Server = options.Server;
 			else
@@ -65,6 +66,10 @@ namespace Player
 				ownsServer = true;
 			}
 			ServerSettings.ServerURL = Server.Url;
+			// The server knows the people of the Facebook stand-in by their tokens, as the real one
+			// would ask Facebook.
+			foreach (Facebook.Unity.FacebookUser user in Facebook.Unity.FB.Users)
+				Server.RegisterFacebookUser(Facebook.Unity.AccessToken.TokenOf(user.Id), user.Id, user.Name);
 
 			Engine.Logged += OnLog;
 			Engine.LoadSceneNow("Loader");
@@ -148,6 +153,7 @@ namespace Player
 					case "drag": Need(words, 3); Drag(words.Skip(1).ToArray()); break;
 					case "key": Need(words, 2); Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
 					case "wait": Need(words, 2); Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+					case "rotate": Need(words, 2); Rotate(words[1]); break;
 					case "show": output.Write(Show(words.Length > 1 ? words[1] : null)); break;
 					case "quit": Application.Quit(); break;
 					default: throw new ArgumentException("unknown command '" + words[0] + "'");
@@ -231,6 +237,18 @@ namespace Player
 			}
 			Input.HostRelease();
 			Engine.Tick();
+			Engine.Run(Settle);
+		}
+
+		/// <summary>Turns the device: "portrait" or "landscape" (the screen's long side across).</summary>
+		public void Rotate(string orientation)
+		{
+			switch (orientation)
+			{
+				case "portrait": Screen.orientation = ScreenOrientation.Portrait; break;
+				case "landscape": Screen.orientation = ScreenOrientation.LandscapeLeft; break;
+				default: throw new ArgumentException("rotate portrait|landscape");
+			}
 			Engine.Run(Settle);
 		}
 

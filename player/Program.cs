@@ -16,7 +16,7 @@ namespace Player
   --server-data FILE  the data the game server stand-in answers from
   --verbose           print the game's log lines too
 Commands, one a line: send OBJECT METHOD [ARG] | tap OBJECT | drag OBJECT OBJECT ... |
-  key KEYCODE | wait SECONDS | show [OBJECT] | help | quit";
+  key KEYCODE | wait SECONDS | rotate portrait|landscape | show [OBJECT] | help | quit";
 
 		public static int Main(string[] args)
 		{

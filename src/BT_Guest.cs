@@ -62,7 +62,7 @@ public class BT_Guest : MonoBehaviour
 					// The loop bound is inclusive, so keys 0 through MaxLevel are removed.
 					for(int i = 0; i <= StaticSet.MaxLevel; i++)
 					{
-						PlayerPrefs.DeleteKey("StaClick_Button_GuestModerCountFacebook_"+i);
+						PlayerPrefs.DeleteKey("StarCountFacebook_"+i);
 					}
 					
 					PlayerPrefs.DeleteKey("LastClearStageNumFacebook");

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Logout button in the setting popup; it runs the same flow as the main Facebook button.
+/// Logout button in the setting popup; it logs out as the main Facebook button's login/logout does.
 /// </summary>
 public class BT_LogOut : MonoBehaviour
 {
@@ -27,6 +27,6 @@ public class BT_LogOut : MonoBehaviour
 	
 	public void Click_Button()
 	{
-		mBT_Facebook.Click_Button();
+		mBT_Facebook.Click_LoginLogout();
 	}
 }

@@ -23,7 +23,7 @@ public class BT_Play : MonoBehaviour
 				{
 					for(int i = 0; i <= StaticSet.MaxLevel; i++)
 					{
-						PlayerPrefs.DeleteKey("StaClick_Button_GuestModerCountFacebook_"+i);
+						PlayerPrefs.DeleteKey("StarCountFacebook_"+i);
 					}
 					
 					PlayerPrefs.DeleteKey("LastClearStageNumFacebook");

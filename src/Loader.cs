@@ -37,7 +37,6 @@ public class Loader : MonoBehaviour
 	
 	void Start ()
 	{
-		TutorialChecker.CurrentTutorialState = TutorialChecker.DefTutorialState.Lobby;
 		PP_SoundManager.PlaySound_BGMLobby();
 		
 		BroadcastMessage_ChangeOrientation();

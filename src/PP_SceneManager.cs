@@ -47,10 +47,19 @@ public class PP_SceneManager : MonoBehaviour
 		Loading_Background.SetActive(false);
 	}
 	
+	/// <summary>
+	/// The first map after the title is the lobby, where a new player is taken into the first
+	/// tutorial (PP_WorldMap).
+	/// </summary>
 	public void MoveToScene(string sceneName)
 	{
 		BeforeSceneName = CurrentSceneName;
 		CurrentSceneName = sceneName;
+		
+		if(BeforeSceneName.Equals("Loader") && sceneName.Equals("WorldMap"))
+		{
+			TutorialChecker.CurrentTutorialState = TutorialChecker.DefTutorialState.Lobby;
+		}
 		
 		ShowLoading(false);
 		StartCoroutine("MoveToScene_Coroutine", sceneName);

@@ -33,7 +33,7 @@ public class TutorialChecker : MonoBehaviour
     public enum DefTutorialState
     {
         None = 0,
-        Lobby,          // first map start after the title screen (set by Loader, cleared by PP_WorldMap)
+        Lobby,          // first map start after the title screen (set by PP_SceneManager, cleared by PP_WorldMap)
         Tutorial001_1,
         Tutorial001_2,
         Tutorial001_3,

@@ -51,10 +51,13 @@ namespace Facebook.Unity
 		public string UserId { get; private set; }
 		public IEnumerable<string> Permissions { get; private set; }
 
+		/// <summary>The token a person of the local data logs in with.</summary>
+		public static string TokenOf(string userId) { return "local-token-" + userId; }
+
 		internal AccessToken(string userId, IEnumerable<string> permissions)
 		{
 			UserId = userId;
-			TokenString = "local-token-" + userId;
+			TokenString = TokenOf(userId);
 			Permissions = permissions.ToList();
 		}
 	}
@@ -76,6 +79,16 @@ namespace Facebook.Unity
 		static FB()
 		{
 			Engine.OnReset(() => { due.Clear(); IsInitialized = false; AccessToken.CurrentAccessToken = null; me = null; friends = null; SentRequests.Clear(); });
+		}
+
+		/// <summary>The people of the local data: the player first, then the friends.</summary>
+		public static IList<FacebookUser> Users
+		{
+			get
+			{
+				LoadData();
+				return new[] { me }.Concat(friends).ToList();
+			}
 		}
 
 		public static bool IsInitialized { get; private set; }

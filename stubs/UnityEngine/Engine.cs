@@ -356,9 +356,9 @@ namespace StandIn
 		/// <summary>Unloads the scene's objects (not those kept across loads) and loads scenes/NAME.txt.</summary>
 		public static void LoadSceneNow(string name)
 		{
+			List<GameObject> loaded = SceneFile.LoadScene(name);
 			foreach (GameObject root in roots.ToList())
 				if (!persistent.Contains(root)) DestroyNow(root);
-			List<GameObject> loaded = SceneFile.LoadScene(name);
 			ActiveScene = name;
 			foreach (GameObject go in loaded) AddRoot(go);
 			foreach (GameObject go in loaded) Activate(go);

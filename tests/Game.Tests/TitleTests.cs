@@ -1,4 +1,6 @@
-// The title scene: the game starts, asks the server for the version, and shows the title screen.
+// The title scene: the start with its version check, guest and Facebook play, settings, update
+// notices, the back key and turning the device.
+using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -8,13 +10,17 @@ namespace Game.Tests
 {
 	public class TitleTests
 	{
+		static FacebookManager Facebook { get { return GameObject.Find("FacebookManager").GetComponent<FacebookManager>(); } }
+
+		static bool Shown(string name) { return GameObject.Find(name + "/Switch") != null; }
+
 		[Fact]
 		public void StartShowsTitleAfterVersionReply()
 		{
 			using (Game game = new Game())
 			{
 				Assert.Equal(new[] { "m_xml_version.php" }, game.Host.Server.Requests);
-				Assert.True(Object.FindObjectOfType(typeof(FacebookManager)) is FacebookManager fb && fb.isInit);
+				Assert.True(Facebook.isInit);
 				Assert.Contains("BGM_LOBBY_0001", AudioController.Playing);
 				string screen = game.Screen();
 				Assert.Contains("BT_Guest", screen);
@@ -24,7 +30,7 @@ namespace Game.Tests
 				Assert.Empty(game.Host.Errors);
 			}
 		}
-	
+
 		[Fact]
 		public void StartWithoutServerShowsReconnect()
 		{
@@ -34,7 +40,170 @@ namespace Game.Tests
 			{
 				Assert.Contains("ReConnectUI", game.Screen("PP_SceneManager"));
 				Assert.DoesNotContain("Loading", game.Screen("PP_SceneManager"));
-				Assert.False(((FacebookManager)Object.FindObjectOfType(typeof(FacebookManager))).isInit);
+				Assert.False(Facebook.isInit);
+			}
+		}
+
+		[Fact]
+		public void GuestPlaysOnlineThenOfflineFromTheSave()
+		{
+			using (Game game = new Game())
+			{
+				PlayerPrefs.SetInt("PlayTutorial_1", 1);
+				game.Do("send BT_Guest Click_GuestMode");
+				Assert.Contains("m_xml_gameinfo_nf.php", game.Host.Server.Requests);
+				Assert.Equal(SyncManager.DefCurrentGameState.Guest, SyncManager.CurrentGameState);
+				Assert.Equal("WorldMap", Engine.ActiveScene);
+				Assert.True(File.Exists(Path.Combine(game.SaveFolder, "GameData.xml")));
+				Assert.Empty(game.Host.Errors);
+
+				PP_GamePlayDatas.GAMEINFOs.coin = "777";
+				SyncManager.SaveDeviceGameData();
+				using (Game offline = new Game(offline: true, saveFolder: game.SaveFolder, server: game.Host.Server))
+				{
+					offline.Do("send BT_Guest Click_GuestMode");
+					Assert.Equal("WorldMap", Engine.ActiveScene);
+					Assert.Equal("777", PP_GamePlayDatas.GAMEINFOs.coin);
+					Assert.Empty(offline.Host.Errors);
+				}
+			}
+		}
+
+		[Fact]
+		public void FacebookConnectPlaysThenStaysLoggedInUntilLogout()
+		{
+			using (Game game = new Game())
+			{
+				PlayerPrefs.SetInt("PlayTutorial_1", 1);
+				game.Do("send BT_Facebook Click_Button");
+				Assert.Equal(SyncManager.DefCurrentGameState.Facebook, SyncManager.CurrentGameState);
+				Assert.Contains("m_xml_gameinfo.php", game.Host.Server.Requests);
+				Assert.Equal("WorldMap", Engine.ActiveScene);
+				Assert.Empty(game.Host.Errors);
+
+				using (Game again = new Game(saveFolder: game.SaveFolder, server: game.Host.Server))
+				{
+					Assert.True(Facebook.isLogin);
+					string title = again.Screen("Loader");
+					Assert.Contains("BT_Play", title);
+					Assert.DoesNotContain("BT_Guest", title);
+					Assert.DoesNotContain("Img  [btn_facebook]", title);
+
+					again.Do("send BT_Facebook Click_LoginLogout");
+					title = again.Screen("Loader");
+					Assert.DoesNotContain("BT_Play", title);
+					Assert.Contains("BT_Guest", title);
+					Assert.Equal(SyncManager.DefCurrentGameState.Guest, SyncManager.CurrentGameState);
+
+					again.Do("send BT_Facebook Click_Button");
+					Assert.Equal("WorldMap", Engine.ActiveScene);
+				}
+			}
+		}
+
+		[Fact]
+		public void PlayButtonGoesOnToTheMap()
+		{
+			using (Game game = new Game())
+			{
+				PlayerPrefs.SetInt("PlayTutorial_1", 1);
+				game.Do("send BT_Facebook Click_Button");
+				using (Game again = new Game(saveFolder: game.SaveFolder, server: game.Host.Server))
+				{
+					again.Do("send BT_Play Click_Button");
+					Assert.Equal("WorldMap", Engine.ActiveScene);
+					Assert.Equal(SyncManager.DefCurrentGameState.Facebook, SyncManager.CurrentGameState);
+					Assert.Empty(again.Host.Errors);
+				}
+			}
+		}
+
+		[Fact]
+		public void SettingsToggleMusicEffectsAndNotifications()
+		{
+			using (Game game = new Game())
+			{
+				game.Do("send BT_Setting ClickButton");
+				Assert.True(Shown("PP_Popup_Setting_Loader"));
+
+				game.Do("send PP_Popup_Setting_Loader Click_MusicButton");
+				Assert.False(PP_PreferenceManager.GetIsMusicSound());
+				Assert.Equal(0f, AudioController.GetCategoryVolume("BGMs"));
+				game.Do("send PP_Popup_Setting_Loader Click_MusicButton");
+				Assert.True(PP_PreferenceManager.GetIsMusicSound());
+				Assert.Equal(1f, AudioController.GetCategoryVolume("BGMs"));
+
+				game.Do("send PP_Popup_Setting_Loader Click_EffectSoundButton");
+				Assert.False(PP_PreferenceManager.GetIsEffectSound());
+				Assert.Equal(0f, AudioController.GetCategoryVolume("Effects"));
+
+				game.Do("send PP_Popup_Setting_Loader Click_NotificationButton");
+				game.Do("send PP_Popup_Setting_Loader Click_Noti_FullLife");
+				Assert.False(PP_PreferenceManager.GetNotification_Life());
+				game.Do("send PP_Popup_Setting_Loader Click_Noti_OpenStage");
+				Assert.False(PP_PreferenceManager.GetNotification_OpenStage());
+
+				game.Do("send PP_Popup_Setting_Loader ClosePopup");
+				Assert.False(Shown("PP_Popup_Setting_Loader"));
+				Assert.Empty(game.Host.Errors);
+			}
+		}
+
+		static string DataWithVersions(string latest, string min)
+		{
+			string data = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data.xml"));
+			data = System.Text.RegularExpressions.Regex.Replace(data, "<VERSION [^>]*/>", "<VERSION latest_version=\"" + latest + "\" min_version=\"" + min + "\"/>");
+			string file = Path.Combine(Path.GetTempPath(), "data-" + System.Guid.NewGuid().ToString("N") + ".xml");
+			File.WriteAllText(file, data);
+			return file;
+		}
+
+		[Fact]
+		public void NewerVersionShowsNoticeAndForcedOneBlocks()
+		{
+			using (Game game = new Game(serverData: DataWithVersions("172", "100")))
+			{
+				Assert.True(Shown("Popup_UpdateNotice_android"));
+				Assert.False(Shown("PopupRestrictedUpdate"));
+				game.Do("send Popup_UpdateNotice_android Click_Update");
+				Assert.False(Shown("Popup_UpdateNotice_android"));
+				Assert.StartsWith("market://", Application.LastOpenedURL);
+			}
+			using (Game game = new Game(serverData: DataWithVersions("172", "172")))
+			{
+				Assert.True(Shown("PopupRestrictedUpdate"));
+				Assert.False(Shown("Popup_UpdateNotice_android"));
+				game.Do("send PopupRestrictedUpdate Click_Update");
+				Assert.True(Shown("PopupRestrictedUpdate"));
+				Assert.StartsWith("market://", Application.LastOpenedURL);
+			}
+		}
+
+		[Fact]
+		public void BackKeyTogglesQuitPopup()
+		{
+			using (Game game = new Game())
+			{
+				game.Do("key Escape");
+				Assert.True(Shown("Popup_QuitGame"));
+				game.Do("send Popup_QuitGame ClickCancleButton");
+				Assert.False(Shown("Popup_QuitGame"));
+				game.Do("key Escape");
+				game.Do("send Popup_QuitGame ClickOKButton");
+				Assert.True(game.Host.Quit);
+			}
+		}
+
+		[Fact]
+		public void TurningTheDeviceLaysOutTheTitle()
+		{
+			using (Game game = new Game())
+			{
+				Assert.Equal(-280f, GameObject.Find("BT_Facebook").transform.localPosition.y);
+				game.Do("rotate landscape");
+				Assert.Equal(ScreenOrientation.LandscapeLeft, OrientationManager.currentOrientation);
+				Assert.Equal(-140f, GameObject.Find("BT_Facebook").transform.localPosition.y);
+				Assert.Equal(-215f, GameObject.Find("BT_Guest").transform.localPosition.y);
 			}
 		}
 	}
