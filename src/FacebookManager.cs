@@ -265,7 +265,7 @@ public class FacebookManager : MonoBehaviour
 	public void ShowAppRequest_SendBoostForRecv(string[] toIds)
 	{
 		AppRequest("Here are bonus moves for you!", toIds, "boost", delegate (string recvURL) {
-			Protocol_Action_Booster_Send.Request("send_boost", recvURL, "PP_Popup_MessageCenter", "FacebookSendComplete_SendBoostForRecv");
+			Protocol_Action_Booster_Send.Request("send_boost", recvURL, "PP_Popup_MessageCenter", "FacebookSendComplete_RecvBoost_Send");
 		});
 	}
 	
