@@ -52,7 +52,7 @@ namespace Player
 			if (options.Fresh && Directory.Exists(save)) Directory.Delete(save, true);
 			Directory.CreateDirectory(save);
 
-			ResetGameStatics();
+			Relaunch.ResetGameStatics();
 			Engine.Reset();
 			Application.persistentDataPath = save;
 			Application.internetReachability = options.Offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -85,50 +85,6 @@ namespace Player
 				Console.Error.WriteLine("error: " + line);
 			}
 			else if (options.Verbose) Console.Error.WriteLine("log: " + line);
-		}
-
-		static Dictionary<FieldInfo, object> initialStatics;
-
-		/// <summary>The game's static fields as the program started: taken the first time, put back each
-		/// later time (a new launch of the app in the same process, as the tests do).</summary>
-		static void ResetGameStatics()
-		{
-			Assembly game = typeof(Loader).Assembly;
-			if (initialStatics == null)
-			{
-				initialStatics = new Dictionary<FieldInfo, object>();
-				foreach (Type t in game.GetTypes())
-				{
-					if (t.ContainsGenericParameters) continue;
-					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = Copy(f.GetValue(null));
-				}
-				return;
-			}
-			foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, Copy(pair.Value));
-		}
-
-		/// <summary>A new collection with the same items; any other value as it is.</summary>
-		static object Copy(object value)
-		{
-			Array array = value as Array;
-			if (array != null) return array.Clone();
-			System.Collections.IDictionary dict = value as System.Collections.IDictionary;
-			if (dict != null)
-			{
-				System.Collections.IDictionary copy = (System.Collections.IDictionary)Activator.CreateInstance(value.GetType());
-				foreach (System.Collections.DictionaryEntry e in dict) copy.Add(e.Key, e.Value);
-				return copy;
-			}
-			System.Collections.IList list = value as System.Collections.IList;
-			if (list != null)
-			{
-				System.Collections.IList copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
-				foreach (object item in list) copy.Add(item);
-				return copy;
-			}
-			return value;
 		}
 
 		public void Dispose()
