@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using System.Collections;
 
 /// <summary>
 /// Follows the device's orientation; when it turns, every object of the scene gets
@@ -49,9 +50,22 @@ public class OrientationManager : Singleton<OrientationManager>
 		return ScreenHeight;
 	}
 	
+	/// <summary>
+	/// The orientation is read at once; the layout message goes out on the next frame, as the
+	/// screen turns, when the scene's caller has finished starting its managers (the world map
+	/// loads its chapters from it, into the loader that its start has just reset).
+	/// </summary>
 	public void ChangeOrientation()
 	{
 		ReadScreen();
+		
+		StopCoroutine("ChangeOrientation_Coroutine");
+		StartCoroutine("ChangeOrientation_Coroutine");
+	}
+	
+	private IEnumerator ChangeOrientation_Coroutine()
+	{
+		yield return null;
 		
 		foreach(GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
 		{

@@ -41,6 +41,14 @@ namespace StandIn
 		/// <summary>Forgets every object and setting, for a fresh start (each test begins here).</summary>
 		public static void Reset()
 		{
+			// The last run's objects compare equal to null, as after a restart of the app (a
+			// static reference the game kept, like a singleton's, then finds the new ones).
+			foreach (GameObject root in roots)
+				foreach (GameObject go in root.transform.SelfAndDescendants())
+				{
+					go.destroyed = true;
+					foreach (Component c in go.components) c.destroyed = true;
+				}
 			roots.Clear();
 			persistent.Clear();
 			pendingStart.Clear();

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's event system (UnityEngine.EventSystems): the drag handler
-// interfaces and the pointer data the host hands them when it drags over an object that has them.
+// interfaces and the pointer data the scene's EventSystem (EventSystem.cs) hands them on a drag.
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
