@@ -25,8 +25,13 @@ public class ChapterNaviButton : MonoBehaviour
 	[HideInInspector]
 	public List<PP_FRIENDS> FriendsList = new List<PP_FRIENDS>();
 	
+	/// <summary>
+	/// Named after its chapter, as the map's Chapter_N and Stage_N objects are, so that each copy
+	/// of the template can be told apart.
+	/// </summary>
 	void Start()
 	{
+		name = string.Format("ChapterNavi_{0}", ChapterNum);
 		AdjustButton();
 	}
 	
