@@ -76,6 +76,13 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Lets the server know the local Facebook player's token (stubs/Facebook/facebook.txt).</summary>
+		static void RegisterFacebookPlayer(Game game)
+		{
+			string uid = File.ReadAllLines(Path_("stubs/Facebook/facebook.txt")).First(l => l.StartsWith("me ")).Split(' ')[1];
+			game.Host.Server.RegisterFacebookUser("local-token-" + uid, uid, "Me");
+		}
+
 		static GameObject On(string name) { return GameObject.Find(name); }
 		static string Text(string name) { return On(name).GetComponent<tk2dTextMesh>().text; }
 		static string EasyText(string name) { return On(name).GetComponent<EasyFontTextMesh>().Text; }
@@ -87,6 +94,25 @@ namespace Game.Tests
 		{
 			if (File.Exists(Path.Combine(SceneFile.Root, "GamePlay.txt"))) Assert.Empty(game.Host.Errors);
 			else Assert.Equal("FileNotFoundException: Scene 'GamePlay' is not in scenes/", Assert.Single(game.Host.Errors).Split('\n')[0]);
+		}
+
+		[Fact]
+		public void DebugFb()
+		{
+			using (Game game = Guest())
+			{
+				string uid = File.ReadAllLines(Path_("stubs/Facebook/facebook.txt")).First(l => l.StartsWith("me ")).Split(' ')[1];
+				game.Host.Server.RegisterFacebookUser("local-token-" + uid, uid, "Me");
+				game.Do("tap Slot_ConnectFacebook_A/BT_Setting");
+				game.Do("tap btn_Facebook");
+				Console.WriteLine("DBG " + PP_SceneManager.CurrentSceneName + " " + SyncManager.CurrentGameState + " " + string.Join(",", game.Host.Server.Requests));
+				Console.WriteLine(string.Join("\n", game.Host.Errors));
+				Console.WriteLine(game.Screen("UI_Top"));
+				game.Do("tap Stage_1");
+				game.Do("tap BT_Play");
+				Console.WriteLine("DBG " + PP_SceneManager.CurrentSceneName + " " + SyncManager.CurrentGameState + " " + string.Join(",", game.Host.Server.Requests));
+				Console.WriteLine(string.Join("\n", game.Host.Errors));
+			}
 		}
 
 		[Fact]
@@ -249,6 +275,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FacebookPlayerStartsAStageThroughTheServer()
+		{
+			using (Game game = new Game())
+			{
+				RegisterFacebookPlayer(game);
+				PlayerPrefs.SetInt("PlayTutorial_1", 1);
+				game.Do("send BT_Facebook Click_Button");
+				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
+				Assert.Equal(SyncManager.DefCurrentGameState.Facebook, SyncManager.CurrentGameState);
+
+				// After the title a Facebook player's queue shows the free spin, the daily bonus
+				// (it closes itself) and the friend invitation.
+				game.Do("tap Popup_MagicSpin/Switch/Main/Btn_Close");
+				Assert.NotNull(On("Popup_DailyBonus/Switch"));
+				game.Do("wait 3");
+				game.Do("tap Popup_InviteFriends/Switch/Main/BT_Close");
+				Assert.False(PP_ChapterMover.IsTouch());
+
+				game.Do("tap Stage_1");
+				game.Do("tap BT_Play");
+				Assert.Equal("m_xml_game_start.php", game.Host.Server.Requests.Last());
+				Assert.Equal("GamePlay", PP_SceneManager.CurrentSceneName);
+				Assert.NotEqual("100", PP_GamePlayDatas.Session_Key);
+				Assert.Equal("1", PP_GamePlayDatas.GID);
+				Assert.Equal(4, PP_PreferenceManager.GetHeartCount());
+				AssertNoErrorsButMissingGamePlay(game);
+			}
+		}
+
+		[Fact]
 		public void PlayWithoutHeartsOpensTheLivesShop()
 		{
 			using (Game game = Guest(() =>
@@ -320,6 +376,17 @@ namespace Game.Tests
 				game.Do("tap PP_Popup_Setting_Lobby/Switch/Main/btn_Close");
 				Assert.Null(On("PP_Popup_Setting_Lobby/Switch"));
 				Assert.False(PP_ChapterMover.IsTouch());
+
+				// Logging in brings the map back as the Facebook player's; logging out leaves it a guest.
+				RegisterFacebookPlayer(game);
+				game.Do("tap Slot_ConnectFacebook_A/BT_Setting");
+				game.Do("tap btn_Facebook");
+				Assert.Equal(SyncManager.DefCurrentGameState.Facebook, SyncManager.CurrentGameState);
+				Assert.Equal("m_xml_gameinfo.php", game.Host.Server.Requests.Last());
+				Assert.Null(On("Slot_ConnectFacebook_A"));
+				game.Do("tap UI_Top/BT_Setting");
+				game.Do("tap btn_Facebook");
+				Assert.Equal(SyncManager.DefCurrentGameState.Guest, SyncManager.CurrentGameState);
 				Assert.Empty(game.Host.Errors);
 			}
 		}
