@@ -76,13 +76,6 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Lets the server know the local Facebook player's token (stubs/Facebook/facebook.txt).</summary>
-		static void RegisterFacebookPlayer(Game game)
-		{
-			string uid = File.ReadAllLines(Path_("stubs/Facebook/facebook.txt")).First(l => l.StartsWith("me ")).Split(' ')[1];
-			game.Host.Server.RegisterFacebookUser("local-token-" + uid, uid, "Me");
-		}
-
 		static GameObject On(string name) { return GameObject.Find(name); }
 		static string Text(string name) { return On(name).GetComponent<tk2dTextMesh>().text; }
 		static string EasyText(string name) { return On(name).GetComponent<EasyFontTextMesh>().Text; }
@@ -94,25 +87,6 @@ namespace Game.Tests
 		{
 			if (File.Exists(Path.Combine(SceneFile.Root, "GamePlay.txt"))) Assert.Empty(game.Host.Errors);
 			else Assert.Equal("FileNotFoundException: Scene 'GamePlay' is not in scenes/", Assert.Single(game.Host.Errors).Split('\n')[0]);
-		}
-
-		[Fact]
-		public void DebugFb()
-		{
-			using (Game game = Guest())
-			{
-				string uid = File.ReadAllLines(Path_("stubs/Facebook/facebook.txt")).First(l => l.StartsWith("me ")).Split(' ')[1];
-				game.Host.Server.RegisterFacebookUser("local-token-" + uid, uid, "Me");
-				game.Do("tap Slot_ConnectFacebook_A/BT_Setting");
-				game.Do("tap btn_Facebook");
-				Console.WriteLine("DBG " + PP_SceneManager.CurrentSceneName + " " + SyncManager.CurrentGameState + " " + string.Join(",", game.Host.Server.Requests));
-				Console.WriteLine(string.Join("\n", game.Host.Errors));
-				Console.WriteLine(game.Screen("UI_Top"));
-				game.Do("tap Stage_1");
-				game.Do("tap BT_Play");
-				Console.WriteLine("DBG " + PP_SceneManager.CurrentSceneName + " " + SyncManager.CurrentGameState + " " + string.Join(",", game.Host.Server.Requests));
-				Console.WriteLine(string.Join("\n", game.Host.Errors));
-			}
 		}
 
 		[Fact]
@@ -279,7 +253,6 @@ namespace Game.Tests
 		{
 			using (Game game = new Game())
 			{
-				RegisterFacebookPlayer(game);
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
 				game.Do("send BT_Facebook Click_Button");
 				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
@@ -378,7 +351,6 @@ namespace Game.Tests
 				Assert.False(PP_ChapterMover.IsTouch());
 
 				// Logging in brings the map back as the Facebook player's; logging out leaves it a guest.
-				RegisterFacebookPlayer(game);
 				game.Do("tap Slot_ConnectFacebook_A/BT_Setting");
 				game.Do("tap btn_Facebook");
 				Assert.Equal(SyncManager.DefCurrentGameState.Facebook, SyncManager.CurrentGameState);
