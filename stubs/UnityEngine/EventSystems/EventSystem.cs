@@ -13,6 +13,7 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : MonoBehaviour
 	{
 		static bool hooked;
+		static EventSystem current;
 		static GameObject dragObject;
 		static bool dragging;
 		static Vector2 pressPosition;
@@ -22,7 +23,7 @@ namespace UnityEngine.EventSystems
 
 		static EventSystem()
 		{
-			Engine.OnReset(() => { hooked = false; dragObject = null; dragging = false; });
+			Engine.OnReset(() => { hooked = false; current = null; dragObject = null; dragging = false; });
 		}
 
 		void Awake()
@@ -30,6 +31,13 @@ namespace UnityEngine.EventSystems
 			if (hooked) return;
 			hooked = true;
 			Engine.EarlyUpdate += CheckInput;
+		}
+
+		void OnEnable() { current = this; }
+
+		void OnDisable()
+		{
+			if (current == this) current = null;
 		}
 
 		/// <summary>The hit object or its nearest parent with an active drag handler, or null.</summary>
@@ -62,8 +70,15 @@ namespace UnityEngine.EventSystems
 			return new PointerEventData { position = p, pressPosition = pressPosition };
 		}
 
+		/// <summary>Without an active EventSystem in the scene no event is sent.</summary>
 		static void CheckInput()
 		{
+			if (current == null)
+			{
+				dragObject = null;
+				dragging = false;
+				return;
+			}
 			Vector2 p = Input.mousePosition;
 			if (Input.GetMouseButtonDown(0))
 			{
