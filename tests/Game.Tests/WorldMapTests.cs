@@ -13,16 +13,16 @@ namespace Game.Tests
 {
 	public class WorldMapTests
 	{
-		static string Path_(string relative) { return Path.Combine(SceneFile.Root, "..", relative); }
+		static string InRepo(string relative) { return Path.Combine(SceneFile.Root, "..", relative); }
 
 		/// <summary>A guest on the map, the first run's tutorial played; prefs are set on the title first.</summary>
-		static Game Guest(Action onTitle = null, bool closeNewStagePopup = true)
+		static Game Guest(Action onTitle = null)
 		{
 			Game game = new Game();
 			PlayerPrefs.SetInt("PlayTutorial_1", 1);
 			if (onTitle != null) onTitle();
 			game.Do("send BT_Guest Click_GuestMode");
-			if (closeNewStagePopup) game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
+			game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
 			return game;
 		}
 
@@ -41,7 +41,7 @@ namespace Game.Tests
 			{
 				// The stages past 20 are copies of stage 20.
 				data = folder + ".xml";
-				XDocument doc = XDocument.Load(Path_("stubs/GameServer/data.xml"));
+				XDocument doc = XDocument.Load(InRepo("stubs/GameServer/data.xml"));
 				doc.Root.Element("GAMEOPTION").Elements().First(o => (string)o.Attribute("option") == "MOBILE_MAX_LEVEL").SetAttributeValue("value", maxLevel);
 				XElement games = doc.Root.Element("GAMEINFO");
 				XElement last = games.Elements("GAME").Last();
