@@ -55,8 +55,8 @@ public class WorldMapLoader : MonoBehaviour {
     /// objects come later through AdjustMap or LoadMap.
     /// </summary>
     public void Managed_Start(LoadMapCompleteDelegate loadMapCompleteDelegate){     
-        // The static initializer can have run before the game info came (a new launch in the same
-        // process keeps the type initialized), so the chapter count is read again here.
+        // The static initializer may have run before the game info came, when the chapter count
+        // was not known yet, so it is read again here.
         mMaxChpater = StaticSet.MaxStage;
         ResetChapterObjectList();
         mChapterObjectList       = new List<GameObject>();     
