@@ -55,9 +55,6 @@ public class WorldMapLoader : MonoBehaviour {
     /// objects come later through AdjustMap or LoadMap.
     /// </summary>
     public void Managed_Start(LoadMapCompleteDelegate loadMapCompleteDelegate){     
-        // The static initializer may have run before the game info came, when the chapter count
-        // was not known yet, so it is read again here.
-        mMaxChpater = StaticSet.MaxStage;
         ResetChapterObjectList();
         mChapterObjectList       = new List<GameObject>();     
         int chapter = System.Convert.ToInt32( PP_GamePlayDatas.GAMEINFOs.level_zone );

@@ -17,6 +17,7 @@ namespace Game.Tests
 		[Fact]
 		public void StartShowsTitleAfterVersionReply()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game())
 			{
 				Assert.Equal(new[] { "m_xml_version.php" }, game.Host.Server.Requests);
@@ -34,6 +35,7 @@ namespace Game.Tests
 		[Fact]
 		public void StartWithoutServerShowsReconnect()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			GameServer.Server down = GameServer.Server.Start(0);
 			down.Stop();
 			using (Game game = new Game(server: down))
@@ -47,6 +49,7 @@ namespace Game.Tests
 		[Fact]
 		public void GuestPlaysOnlineThenOfflineFromTheSave()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game())
 			{
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
@@ -72,6 +75,7 @@ namespace Game.Tests
 		[Fact]
 		public void FacebookConnectPlaysThenStaysLoggedInUntilLogout()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game())
 			{
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
@@ -104,6 +108,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayButtonGoesOnToTheMap()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game())
 			{
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
@@ -121,6 +126,7 @@ namespace Game.Tests
 		[Fact]
 		public void SettingsToggleMusicEffectsAndNotifications()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game())
 			{
 				game.Do("send BT_Setting ClickButton");
@@ -161,6 +167,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewerVersionShowsNoticeAndForcedOneBlocks()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game(serverData: DataWithVersions("172", "100")))
 			{
 				Assert.True(Shown("Popup_UpdateNotice_android"));
@@ -182,6 +189,7 @@ namespace Game.Tests
 		[Fact]
 		public void BackKeyTogglesQuitPopup()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game())
 			{
 				game.Do("key Escape");
@@ -197,6 +205,7 @@ namespace Game.Tests
 		[Fact]
 		public void TurningTheDeviceLaysOutTheTitle()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game())
 			{
 				Assert.Equal(-280f, GameObject.Find("BT_Facebook").transform.localPosition.y);

@@ -92,6 +92,7 @@ namespace Game.Tests
 		[Fact]
 		public void MapComesUpWithChaptersAndSavedStars()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Returning r = new Returning(12, 2, onFirstMap: () =>
 			{
 				PP_PreferenceManager.SetStarCount(1, 3);
@@ -130,6 +131,7 @@ namespace Game.Tests
 		[Fact]
 		public void DragScrollsAndLoadsChaptersHomeAndNavigatorGoBack()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Returning r = new Returning(41, 5, maxLevel: 60))
 			{
 				Game game = r.Game;
@@ -167,6 +169,7 @@ namespace Game.Tests
 		[Fact]
 		public void StageOpensItsPopupUnlessLocked()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = Guest())
 			{
 				game.Do("tap Stage_2");
@@ -192,6 +195,7 @@ namespace Game.Tests
 		[Fact]
 		public void BoostsTakeCoinsAndGiveThemBack()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Returning r = new Returning(41, 5, maxLevel: 60))
 			{
 				Game game = r.Game;
@@ -234,6 +238,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayUsesAHeartAndMovesToGamePlay()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = Guest())
 			{
 				game.Do("tap Stage_1");
@@ -251,6 +256,7 @@ namespace Game.Tests
 		[Fact]
 		public void FacebookPlayerStartsAStageThroughTheServer()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = new Game())
 			{
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
@@ -280,6 +286,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayWithoutHeartsOpensTheLivesShop()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = Guest(() =>
 			{
 				PP_PreferenceManager.SetHeartCount(0);
@@ -300,6 +307,7 @@ namespace Game.Tests
 		[Fact]
 		public void HeartsRefillOnePerPeriodUpToTheMaximum()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			int period = HeartManager.FeedHeartTimeSec;
 			using (Game game = Guest(() =>
 			{
@@ -326,6 +334,7 @@ namespace Game.Tests
 		[Fact]
 		public void SettingsTurnSoundsAndNotificationsOnAndOff()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Game game = Guest())
 			{
 				game.Do("tap Slot_ConnectFacebook_A/BT_Setting");
