@@ -211,6 +211,10 @@ public class FacebookManager : MonoBehaviour
 		});
 	}
 	
+	/// <summary>
+	/// isOneMore: more friends are left after these, so the popup sends the next ones when this
+	/// request is through.
+	/// </summary>
 	public void ShowAppRequest_InviteFriends(string[] toIds, bool isOneMore)
 	{
 		AppRequest("Come and play with me!", toIds, "invite", delegate (string recvURL) {
@@ -218,13 +222,18 @@ public class FacebookManager : MonoBehaviour
 		});
 	}
 	
+	// The sendtype of a request is the message the friends find in their message centre:
+	// "normal" a life, "request" asking for a life, "response" the life asked for,
+	// "key_request" asking for a key, "booster_request" asking for bonus moves,
+	// "booster_respond" bonus moves.
+	
 	/// <summary>
 	/// A life for each friend (message centre: send to all).
 	/// </summary>
 	public void ShowAppRequest_SendAll(string[] toIds, bool isOneMore)
 	{
 		AppRequest("Here is a life for you!", toIds, "life", delegate (string recvURL) {
-			Protocol_Action_Item_Send.Request("send_life", recvURL, isOneMore ? "PP_Popup_MessageCenter_OneMore" : "PP_Popup_MessageCenter");
+			Protocol_Action_Item_Send.Request("normal", recvURL, isOneMore ? "PP_Popup_MessageCenter_OneMore" : "PP_Popup_MessageCenter");
 		});
 	}
 	
@@ -234,59 +243,75 @@ public class FacebookManager : MonoBehaviour
 	public void ShowAppRequest_SendSpecipic(string[] toIds)
 	{
 		AppRequest("Here is a life for you!", toIds, "life", delegate (string recvURL) {
-			Protocol_Action_Item_Send.Request("send_life", recvURL, "PP_Popup_MessageCenter_RecvLife_AcceptSend");
+			Protocol_Action_Item_Send.Request("normal", recvURL, "PP_Popup_MessageCenter_RecvLife_AcceptSend");
+		});
+	}
+	
+	/// <summary>
+	/// A life from a friend's row of a ranking; the row is told when it is sent.
+	/// </summary>
+	public void ShowAppRequest_SendHeart(string[] toIds, string slotName)
+	{
+		AppRequest("Here is a life for you!", toIds, "life", delegate (string recvURL) {
+			Protocol_Action_Item_Send.Request("normal", recvURL, "Normal_" + slotName);
 		});
 	}
 	
 	public void ShowAppRequest_SendHeartForRequest(string[] toIds)
 	{
 		AppRequest("Here is the life you asked for!", toIds, "life", delegate (string recvURL) {
-			Protocol_Action_Item_Send.Request("send_life", recvURL, "PP_Popup_MessageCenter_ReqLife_Send");
+			Protocol_Action_Item_Send.Request("response", recvURL, "PP_Popup_MessageCenter_ReqLife_Send");
 		});
 	}
 	
 	public void ShowAppRequest_SendBoostForRequest(string[] toIds)
 	{
 		AppRequest("Here are the bonus moves you asked for!", toIds, "boost", delegate (string recvURL) {
-			Protocol_Action_Item_Send.Request("send_boost", recvURL, "FacebookSendComplete_ReqBoost_Send");
-		});
-	}
-	
-	public void ShowAppRequest_SendKeyForRequest(string[] toIds)
-	{
-		AppRequest("Here is the key you asked for!", toIds, "key", delegate (string recvURL) {
-			Protocol_Action_Key_Send.Request("send_key", recvURL, "FacebookSendComplete_ReqKey_Send");
+			Protocol_Action_Item_Send.Request("booster_respond", recvURL, "FacebookSendComplete_ReqBoost_Send");
 		});
 	}
 	
 	/// <summary>
-	/// Thanks friends who sent bonus moves with bonus moves of one's own.
+	/// Protocol_Action_Key_Send turns the recipients into "uid=box" pairs from their key requests.
+	/// </summary>
+	public void ShowAppRequest_SendKeyForRequest(string[] toIds)
+	{
+		AppRequest("Here is the key you asked for!", toIds, "key", delegate (string recvURL) {
+			Protocol_Action_Key_Send.Request("key", recvURL, "FacebookSendComplete_ReqKey_Send");
+		});
+	}
+	
+	/// <summary>
+	/// Takes the bonus moves friends sent (the server adds them) and sends them bonus moves back.
 	/// </summary>
 	public void ShowAppRequest_SendBoostForRecv(string[] toIds)
 	{
 		AppRequest("Here are bonus moves for you!", toIds, "boost", delegate (string recvURL) {
-			Protocol_Action_Booster_Send.Request("send_boost", recvURL, "PP_Popup_MessageCenter", "FacebookSendComplete_RecvBoost_Send");
+			Protocol_Action_Booster_Accept.Request(recvURL, "PP_Popup_MessageCenter", "FacebookSendComplete_RecvBoost_Send");
 		});
 	}
 	
-	public void RequestHeartAppRequest_Popup_AskLives(string[] toIds, bool isClosePopup)
+	/// <summary>
+	/// isOneMore: more friends are left after these (the popup's send goes on with them).
+	/// </summary>
+	public void RequestHeartAppRequest_Popup_AskLives(string[] toIds, bool isOneMore)
 	{
 		AppRequest("Please send me a life!", toIds, "ask_life", delegate (string recvURL) {
-			Protocol_Action_Item_Send.Request("request_life", recvURL, isClosePopup ? "Popup_AskLives" : "Popup_AskLives_OneMore");
+			Protocol_Action_Item_Send.Request("request", recvURL, isOneMore ? "Popup_AskLives_OneMore" : "Popup_AskLives");
 		});
 	}
 	
-	public void AppRequest_Popup_AskKeys(string[] toIds, bool isClosePopup)
+	public void AppRequest_Popup_AskKeys(string[] toIds, bool isOneMore)
 	{
 		AppRequest("Please send me a key!", toIds, "ask_key", delegate (string recvURL) {
-			Protocol_Action_Key_Request.Request("request_key", recvURL, isClosePopup ? "Normal" : "More");
+			Protocol_Action_Key_Request.Request("key_request", recvURL, isOneMore ? "More" : "Normal");
 		});
 	}
 	
-	public void AskAddMove_AppRequest(string[] toIds, bool isSendAll)
+	public void AskAddMove_AppRequest(string[] toIds, bool isOneMore)
 	{
 		AppRequest("Please send me bonus moves!", toIds, "ask_boost", delegate (string recvURL) {
-			Protocol_Action_Booster_Send.Request("request_boost", recvURL, "Popup_AskBonusMoves", "FacebookSendComplete");
+			Protocol_Action_Booster_Send.Request("booster_request", recvURL, "PP_Popup_AskBonusMoves", isOneMore ? "FacebookSendComplete_OneMore" : "FacebookSendComplete");
 		});
 	}
 	#endregion

@@ -48,7 +48,7 @@ public class Protocol_Action_Key_Send
 					{
 						if (i == myList.Count - 1)
 						{
-							if (message.senduid.Equals(myList[i].ToString()))
+							if (myList[i].ToString().Equals(message.senduid))
 							{
 								recvURL = recvURL + myList[i].ToString() + "=";
 								recvURL = recvURL + message.target_box;
@@ -56,7 +56,7 @@ public class Protocol_Action_Key_Send
 						}
 						else
 						{
-							if (message.senduid.Equals(myList[i].ToString()))
+							if (myList[i].ToString().Equals(message.senduid))
 							{
 								recvURL = recvURL + myList[i].ToString() + "=";
 								recvURL = recvURL + message.target_box + "&";

@@ -113,6 +113,31 @@ public class WorldMap_Friend_slot : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The send button: a life to this friend through a Facebook request; the row hears back by
+	/// its name.
+	/// </summary>
+	public void Click_Send()
+	{
+		PP_SoundManager.PlaySound_ButtonClick();
+
+		GameObject.Find("FacebookManager").GetComponent<FacebookManager>().ShowAppRequest_SendHeart(new string[] { mUid }, gameObject.name);
+	}
+
+	/// <summary>
+	/// A tap on a friend's row collects that friend's bonus; the player's own row and the
+	/// computer players have none.
+	/// </summary>
+	public void Click_FriendBonus()
+	{
+		if (FindFriend(mUid) == null || mUid == PP_GamePlayDatas.MyFBID)
+			return;
+
+		PP_SoundManager.PlaySound_ButtonClick();
+
+		Protocol_Collect_Friend_Bonus.Request(mUid, gameObject.name, "Protocol_Collect_Friend_Bonus_Response");
+	}
+
+	/// <summary>
 	/// Protocol_Action_Item_Send's answer for a life sent from this row: the friend can't be sent
 	/// another until the game info says so again.
 	/// </summary>

@@ -1,8 +1,11 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): init, login of the local player, logout,
 // graph calls for the player's friends and names, app requests and link shares, answered from what
-// it is given: the player and friends listed in facebook.txt beside it (or the file FACEBOOK_DATA
-// names). A login lasts until logout, across runs, like the SDK's cached token. Results arrive on
-// the next frame, as the SDK's callbacks do.
+// it is given: the player, the friends who play the game and the friends who could be invited,
+// listed in facebook.txt beside it (or the file FACEBOOK_DATA names). A login lasts until logout,
+// across runs, like the SDK's cached token. Results arrive on the next frame, as the SDK's callbacks
+// do. The profile pictures of these people (https://graph.facebook.com/ID/picture, which the game
+// builds itself) are answered in this process through the WWW stand-in, with one placeholder
+// picture for all of them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,11 +77,26 @@ namespace Facebook.Unity
 		static readonly List<Action> due = new List<Action>();
 		static FacebookUser me;
 		static List<FacebookUser> friends;
+		static List<FacebookUser> invitable;
 		static int requestCount;
+
+		/// <summary>The placeholder profile picture: a 1x1 grey PNG.</summary>
+		static readonly byte[] Picture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGM4AAAAwgDBUl5XUQAAAABJRU5ErkJggg==");
+		const string PictureHost = "https://graph.facebook.com/";
 
 		static FB()
 		{
-			Engine.OnReset(() => { due.Clear(); IsInitialized = false; AccessToken.CurrentAccessToken = null; me = null; friends = null; SentRequests.Clear(); });
+			Engine.OnReset(() => { due.Clear(); IsInitialized = false; AccessToken.CurrentAccessToken = null; me = null; friends = null; invitable = null; SentRequests.Clear(); });
+			lock (UnityEngine.WWW.Answered) UnityEngine.WWW.Answered[PictureHost] = PictureOf;
+		}
+
+		/// <summary>"https://graph.facebook.com/ID/picture" of a person of the data: the placeholder; else not found.</summary>
+		static byte[] PictureOf(string url)
+		{
+			string[] path = url.Substring(PictureHost.Length).Split('?')[0].Split('/');
+			if (path.Length != 2 || path[1] != "picture") return null;
+			bool known = FindUser(path[0]) != null || invitable.Any(f => f.Id == path[0]);
+			return known ? Picture : null;
 		}
 
 		/// <summary>The people of the local data: the player first, then the friends.</summary>
@@ -119,6 +137,7 @@ namespace Facebook.Unity
 			string file = Environment.GetEnvironmentVariable("FACEBOOK_DATA");
 			if (string.IsNullOrEmpty(file)) file = Path.Combine(AppContext.BaseDirectory, "Facebook", "facebook.txt");
 			friends = new List<FacebookUser>();
+			invitable = new List<FacebookUser>();
 			foreach (string raw in File.ReadAllLines(file))
 			{
 				string line = raw.Trim();
@@ -127,6 +146,7 @@ namespace Facebook.Unity
 				FacebookUser user = new FacebookUser { Id = parts[1], Name = parts.Length > 2 ? parts[2] : parts[1] };
 				if (parts[0] == "me") me = user;
 				else if (parts[0] == "friend") friends.Add(user);
+				else if (parts[0] == "invitable") invitable.Add(user);
 			}
 			if (me == null) throw new InvalidDataException(file + " names no 'me' line");
 		}
@@ -199,14 +219,17 @@ namespace Facebook.Unity
 			return "{\"id\":\"" + u.Id + "\",\"name\":\"" + u.Name.Replace("\"", "\\\"") + "\"}";
 		}
 
-		/// <summary>Sends a request to the given friends (all friends when none are given).</summary>
+		/// <summary>
+		/// Sends a request to the given friends, who may be friends who play or friends who could be
+		/// invited (all friends who play when none are given).
+		/// </summary>
 		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds,
 			int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
 		{
 			Later(() =>
 			{
 				Result r = new Result();
-				string[] recipients = (to ?? friends.Select(f => f.Id)).Where(id => FindUser(id) != null && id != me.Id).ToArray();
+				string[] recipients = (to ?? friends.Select(f => f.Id)).Where(id => (FindUser(id) != null || invitable.Any(f => f.Id == id)) && id != me.Id).ToArray();
 				if (!IsLoggedIn) r.Error = "not logged in";
 				else if (recipients.Length == 0) r.Cancelled = true;
 				else

@@ -169,10 +169,11 @@ namespace GameServer
 
 		/// <summary>
 		/// m_xml_check_free_key → ELLAFEN_CheckFreeKey {profile, TBOXINFO}. For the first unopened
-		/// box the player has reached and still lacks keys for: the first call starts the free-key
-		/// timer (key_waiting_time); a call after it ran out adds a free key (a SENDER with the
-		/// player's own uid) and starts it again while keys are still missing. free_key_waiting_time
-		/// in the reply is the time left.
+		/// box the player has reached and still lacks keys for: the free-key timer (key_waiting_time)
+		/// runs from when the player reached it (TboxInfo) or from this call; each call after it ran
+		/// out adds a free key (a SENDER with the player's own uid), as the game takes one key a
+		/// call once its own clock for the same wait has run out (PP_Popup_UnlockNextStage).
+		/// free_key_waiting_time in the reply is the time left.
 		/// </summary>
 		XElement CheckFreeKey(Dictionary<string, string> fields)
 		{
@@ -193,7 +194,7 @@ namespace GameServer
 				else if ((Now - state.FreeKeyStart.Value).TotalSeconds >= box.KeyWaitingTime - 5)
 				{
 					state.Senders.Add(p.Uid);
-					state.FreeKeyStart = KeysHeld(p, box) >= box.KeysNeeded ? (DateTime?)null : Now;
+					if (KeysHeld(p, box) >= box.KeysNeeded) state.FreeKeyStart = null;
 				}
 			}
 

@@ -100,19 +100,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// m_action_item_send (sendtype, recvURL): a life or a life request to friends. sendtype is
-		/// the message type the friends get when it is one the message centre knows ("normal" a
-		/// life, "request" asking for one, "response" a life for a request, "coin"); "life" is taken
-		/// as "normal". Sending to a friend answers that friend's messages to the player ("response"
-		/// answers "request"; "normal" sent back answers "normal").
+		/// m_action_item_send (sendtype, recvURL): sendtype is the message the friends get: "normal"
+		/// a life, "request" asking for a life, "response" the life asked for, "booster_respond"
+		/// bonus moves asked for (FacebookManager). Sending answers the friends' messages to the
+		/// player: "response" their "request"s, "booster_respond" their "booster_request"s, and a
+		/// life ("normal") sent back their lives.
 		/// </summary>
 		XElement ActionItemSend(Dictionary<string, string> fields)
 		{
 			Player p = PlayerOf(fields, true);
 			string type = Field(fields, "sendtype") ?? "normal";
-			if (type == "life" || type == "heart") type = "normal";
-			List<KeyValuePair<string, string>> recipients = Recipients(Field(fields, "recvURL"));
-			List<string> uids = recipients.Select(r => r.Key).ToList();
+			List<string> uids = Recipients(Field(fields, "recvURL")).Select(r => r.Key).ToList();
 			DateTime now = Now;
 			foreach (string uid in uids)
 			{
@@ -122,6 +120,7 @@ namespace GameServer
 			}
 			if (type == "response") Remove(p, uids, "request");
 			if (type == "normal") Remove(p, uids, "normal");
+			if (type == "booster_respond") Remove(p, uids, "booster_request");
 			return Done(uids.Count);
 		}
 
@@ -187,8 +186,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// m_action_booster_accept (recvURL = senders) → SOLITAIRE_Action_Booster_Accept: each
-		/// "booster_respond" from them gives one bonus-moves item (iid 4); total_reward is how many.
+		/// m_action_booster_accept (recvURL = the senders, who were just sent bonus moves back) →
+		/// SOLITAIRE_Action_Booster_Accept: each "booster_respond" from them gives one bonus-moves
+		/// item (iid 4), total_reward is how many, and each of them gets a "booster_respond" back.
 		/// </summary>
 		XElement ActionBoosterAccept(Dictionary<string, string> fields)
 		{
@@ -196,6 +196,7 @@ namespace GameServer
 			List<string> uids = Recipients(Field(fields, "recvURL")).Select(r => r.Key).ToList();
 			int accepted = Remove(p, uids.Count > 0 ? uids : null, "booster_respond");
 			p.Stock["4"] = p.StockOf("4") + accepted;
+			foreach (string uid in uids) Deliver(p, uid, "booster_respond", null);
 
 			XElement reply = Solitaire();
 			reply.SetAttributeValue("jewel", S(p.Jewel));

@@ -180,6 +180,11 @@ namespace GameServer
 			}
 			string token = (string)seed.Attribute("token");
 			if (!string.IsNullOrEmpty(token)) mByToken[token] = player;
+			// Messages the seed has sent, waiting in the recipients' message centres.
+			foreach (XElement sent in seed.Elements("SENT"))
+			{
+				Deliver(player, (string)sent.Attribute("to") ?? string.Empty, (string)sent.Attribute("type") ?? "normal", (string)sent.Attribute("target_box"));
+			}
 		}
 
 		/// <summary>
@@ -348,9 +353,19 @@ namespace GameServer
 			return left <= 0 ? 0 : (int)Math.Ceiling(left);
 		}
 
-		/// <summary>TBOXINFO: the boxes with opened, KEYSENDER and free_key_waiting_time of the player.</summary>
+		/// <summary>
+		/// TBOXINFO: the boxes with opened, KEYSENDER and free_key_waiting_time of the player. The
+		/// free-key timer of the box the player has reached without its keys starts when it is
+		/// first shown.
+		/// </summary>
 		XElement TboxInfo(Player p)
 		{
+			BoxData current = CurrentBox(p);
+			if (current != null && p.GameLevel >= current.LevelRequirement && KeysHeld(p, current) < current.KeysNeeded
+				&& p.Box(current.Tid).FreeKeyStart == null)
+			{
+				p.Box(current.Tid).FreeKeyStart = Now;
+			}
 			XElement info = new XElement("TBOXINFO");
 			foreach (BoxData box in mData.Boxes)
 			{

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): WWW and WWWForm, doing real HTTP with HttpClient. A
-// WWW is yielded from a coroutine and is done when the reply (or the failure) has arrived.
+// WWW is yielded from a coroutine and is done when the reply (or the failure) has arrived. Addresses
+// another stand-in serves (WWW.Answered) are answered in this process instead.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +35,12 @@ namespace UnityEngine
 	{
 		internal static readonly HttpClient client = new HttpClient();
 
+		/// <summary>
+		/// Addresses answered in this process by another stand-in, by the start of the url: the
+		/// answer is the body, or null for "404 Not Found".
+		/// </summary>
+		public static readonly Dictionary<string, Func<string, byte[]>> Answered = new Dictionary<string, Func<string, byte[]>>();
+
 		readonly Task task;
 		byte[] mBytes = new byte[0];
 		string mError;
@@ -49,6 +56,14 @@ namespace UnityEngine
 
 		async Task Fetch(string url, WWWForm form)
 		{
+			Func<string, byte[]> answer;
+			lock (Answered) answer = Answered.Where(a => url.StartsWith(a.Key, StringComparison.Ordinal)).Select(a => a.Value).FirstOrDefault();
+			if (answer != null)
+			{
+				mBytes = answer(url) ?? new byte[0];
+				if (mBytes.Length == 0) mError = "404 Not Found";
+				return;
+			}
 			try
 			{
 				HttpResponseMessage reply = form == null

@@ -74,7 +74,8 @@ public class tk2dUILayoutContainerSizer : tk2dUILayoutContainer
 	[SerializeField] internal Vector2 margin = Vector2.zero;
 
 	/// <summary>Each item's box starts where the one before ended (plus spacing): rightwards from
-	/// margin.x, or downwards from -margin.y. Items whose object is gone are skipped.</summary>
+	/// margin.x, or downwards from -margin.y; across, every box starts at the margin (its top at
+	/// -margin.y, or its left at margin.x). Items whose object is gone are skipped.</summary>
 	internal override void DoChildLayout()
 	{
 		float cursor = horizontal ? margin.x : -margin.y;
@@ -89,13 +90,13 @@ public class tk2dUILayoutContainerSizer : tk2dUILayoutContainer
 			Vector3 p = t.localPosition;
 			if (horizontal)
 			{
-				t.localPosition = new Vector3(cursor - item.layout.bMin.x, p.y, p.z);
+				t.localPosition = new Vector3(cursor - item.layout.bMin.x, -margin.y - item.layout.bMax.y, p.z);
 				cursor += size.x;
 				across = Mathf.Max(across, size.y);
 			}
 			else
 			{
-				t.localPosition = new Vector3(p.x, cursor - item.layout.bMax.y, p.z);
+				t.localPosition = new Vector3(margin.x - item.layout.bMin.x, cursor - item.layout.bMax.y, p.z);
 				cursor -= size.y;
 				across = Mathf.Max(across, size.x);
 			}
