@@ -169,7 +169,9 @@ namespace StandIn
 					co.child = child;
 					return;
 				}
-				co.startFrame = Engine.FrameCount;
+				// Moved on between frames (by the host's input, which a device takes within a
+				// frame), the routine goes on a frame later, after what that frame loads.
+				co.startFrame = Engine.InFrame ? Engine.FrameCount : Engine.FrameCount + 1;
 				return;
 			}
 		}
