@@ -1,0 +1,313 @@
+// Playing a stage: the GamePlay scene built from the stage's level data, chains dragged over the
+// puddings, the fall and refill, and the ends of a stage (win, out of moves, no chain left).
+// Stages 21-24 of the server data have boards whose chains are known: rows of one colour each
+// (red, yellow, orange from the bottom row up), so every row is a chain of 7 and no two rows join.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class GamePlayTests
+	{
+		const PP_DefType.PUDDING_COLOR Red = PP_DefType.PUDDING_COLOR.RED;
+		const PP_DefType.PUDDING_COLOR Yellow = PP_DefType.PUDDING_COLOR.YELLOW;
+		const PP_DefType.PUDDING_COLOR Orange = PP_DefType.PUDDING_COLOR.ORANGE;
+
+		/// <summary>A guest (the title's guest button) starts the stage as the game-start reply does:
+		/// the stage number set, then the GamePlay scene. The goals slide has closed when it returns.</summary>
+		// TODO when the world map lands: title → guest → map → stage popup → PlayGame.
+		static Game Play(int stage)
+		{
+			Game game = new Game();
+			game.Do("send BT_Guest Click_GuestMode");
+			PlayerPrefs.SetInt("PlayTutorial_" + stage, 1);
+			PP_GamePlayDatas.Session_Key = "100";
+			PP_GamePlayDatas.GameStageNum = stage;
+			GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("GamePlay");
+			game.Do("wait 2.5");
+			return game;
+		}
+
+		/// <summary>The errors logged, but for the load of the world map, whose scene is not here yet.</summary>
+		static List<string> Errors(Game game)
+		{
+			return game.Host.Errors.Where(e => !e.Contains("Scene 'WorldMap'") && !e.Contains("PP_WorldMap.Managed_Start")).ToList();
+		}
+
+		static PP_Data_Pudding Tile(int x, int y) { return PP_GamePlayDatas.PuddingTile[x, y]; }
+
+		/// <summary>A drag over the puddings of these cells, by their objects' names, as a player names them.</summary>
+		static void Drag(Game game, params int[] xy)
+		{
+			List<string> names = new List<string>();
+			for (int i = 0; i < xy.Length; i += 2) names.Add(Tile(xy[i], xy[i + 1]).PuddingGameObject.name);
+			game.Do("drag " + string.Join(" ", names));
+		}
+
+		static string Text(string path) { return GameObject.Find(path).GetComponent<EasyFontTextMesh>().Text; }
+
+		static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+		static PP_DefType.PUDDING_COLOR Stripe(int y) { return new[] { Red, Yellow, Orange }[y % 3]; }
+
+		static int Score() { return (int)((PP_GameScoreManager)Object.FindObjectOfType(typeof(PP_GameScoreManager))).CurrentScore; }
+
+		static int Moves() { return GameObject.Find("GameMoveManager").GetComponent<PP_GameMoveManager>().CurrentMoves; }
+
+		/// <summary>The board is still: every cell of the 7 x 9 board holds a shown pudding at its place.</summary>
+		static void AssertBoardFull()
+		{
+			for (int x = 0; x < 7; x++)
+				for (int y = 0; y < 9; y++)
+				{
+					PP_Data_Pudding t = Tile(x, y);
+					Assert.Equal(PP_DefType.PUDDING_TYPE.NORMAL, t.PuddingType);
+					Assert.True(t.PuddingGameObject.activeInHierarchy, "no pudding at " + x + "," + y);
+					Assert.Equal(new Vector3(x * 88, y * 88, -(x * 10 + y) / 1000f), t.PuddingGameObject.transform.localPosition);
+				}
+		}
+
+		[Fact]
+		public void ChainIsClearedThePuddingsAboveFallAndNewOnesDropIn()
+		{
+			using (Game game = Play(21))
+			{
+				Assert.True(PP_GamePlayDatas.IsGamePlay);
+				for (int x = 0; x < 7; x++)
+					for (int y = 0; y < 9; y++)
+						Assert.Equal(Stripe(y), Tile(x, y).PuddingColor);
+				Assert.Equal("[Pudding_Red]", Player.Host.Describe(Tile(0, 0).PuddingGameObject.transform.Find("Img_Pudding").gameObject).Single());
+				Assert.Equal(PP_DefType.PUDDING_MAGIC.VERTICAL, Tile(3, 3).PuddingMagicType);
+				Assert.Equal("20", Text("UI/Moves/Label_Moves_Count"));
+				Assert.Equal("0", Text("UI/Score/Label_Score_Count"));
+				Assert.Equal("0 / 1", Text("UI/Goal/Label_Break_Count") + " " + Text("UI/Goal/Label_Slash") + " " + Text("UI/Goal/Label_Purpose_Count"));
+				Assert.False(Shown("Slide_Goals/Switch"));
+
+				string above = Tile(1, 1).PuddingGameObject.name;
+				Drag(game, 0, 0, 1, 0, 2, 0);
+
+				Assert.Equal("19", Text("UI/Moves/Label_Moves_Count"));
+				Assert.Equal("600", Text("UI/Score/Label_Score_Count"));
+				AssertBoardFull();
+				Assert.Equal(above, Tile(1, 0).PuddingGameObject.name);
+				for (int x = 0; x < 7; x++)
+					for (int y = 0; y < 8; y++)
+						Assert.Equal(Stripe(x < 3 ? y + 1 : y), Tile(x, y).PuddingColor);
+				Assert.Contains(Tile(0, 8).PuddingColor, new[] { Red, Yellow, Orange });
+				Assert.True(((PP_Pudding_Mover)Object.FindObjectOfType(typeof(PP_Pudding_Mover))).AllowUseItem);
+				Assert.Empty(Errors(game));
+			}
+		}
+
+		[Fact]
+		public void GoalsSlideShowsTheStagesScoreAtTheStart()
+		{
+			using (Game game = new Game())
+			{
+				game.Do("send BT_Guest Click_GuestMode");
+				PP_GamePlayDatas.GameStageNum = 21;
+				GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("GamePlay");
+				game.Do("wait 1");
+				Assert.Contains("\"SCORE 50000 POINTS!\"", game.Screen("Slide_Goals"));
+				Assert.False(Shown("Slide_Goals/Switch/Main/Condition_2"));
+				game.Do("wait 1.5");
+				Assert.False(Shown("Slide_Goals/Switch"));
+			}
+		}
+
+		/// <summary>Three same-coloured neighbours on the board, in drag order.</summary>
+		static int[] FindChain()
+		{
+			for (int x = 0; x < 7; x++)
+				for (int y = 0; y < 9; y++)
+					foreach (int[] b in Around(x, y, Tile(x, y).PuddingColor))
+						foreach (int[] c in Around(b[0], b[1], Tile(x, y).PuddingColor))
+							if (c[0] != x || c[1] != y) return new[] { x, y, b[0], b[1], c[0], c[1] };
+			return null;
+		}
+
+		static IEnumerable<int[]> Around(int x, int y, PP_DefType.PUDDING_COLOR color)
+		{
+			for (int dx = -1; dx <= 1; dx++)
+				for (int dy = -1; dy <= 1; dy++)
+					if ((dx != 0 || dy != 0) && PP_GamePlayDatas.IsValidPuddingTilePos(x + dx, y + dy) && Tile(x + dx, y + dy).PuddingColor == color)
+						yield return new[] { x + dx, y + dy };
+		}
+
+		[Fact]
+		public void ReachingTheGoalWinsTheStageWithItsStarsAndAHeartBack()
+		{
+			using (Game game = Play(1))
+			{
+				int hearts = PP_PreferenceManager.GetHeartCount();
+				Drag(game, FindChain());
+
+				Assert.Contains("Img_star01_full", game.Screen("Slide_LevelComp"));
+				Assert.DoesNotContain("Img_star02_full", game.Screen("Slide_LevelComp"));
+				game.Do("wait 3");
+				Assert.Contains("Label_Score  \"600\"", game.Screen("Slide_LevelComp"));
+				Assert.Equal(1, PP_PreferenceManager.GetStarCount(1));
+				Assert.Equal(2, PP_PreferenceManager.GetLastClearStageNum());
+				Assert.Equal(hearts + 1, PP_PreferenceManager.GetHeartCount());
+				Assert.Equal("2", PP_GamePlayDatas.GAMEINFOs.game_level);
+				Assert.Equal(1, PP_GamePlayDatas.Is_Success_GamePlay);
+				Assert.Equal(1, game.Host.Server.LogCount("m_stage_success_nf"));
+				Assert.DoesNotContain("m_xml_game_end.php", game.Host.Server.Requests);
+
+				game.Do("wait 1.5");
+				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
+				Assert.Contains(game.Host.Errors, e => e.Contains("Scene 'WorldMap' is not in scenes/"));
+				Assert.Empty(Errors(game));
+			}
+		}
+
+		[Fact]
+		public void OutOfMovesShowsNoMoreMovesAndClosingItFailsTheStage()
+		{
+			using (Game game = Play(22))
+			{
+				Drag(game, 0, 0, 1, 0, 2, 0);
+
+				Assert.Equal(0, Moves());
+				string slide = game.Screen("Slide_NoMoreMoves");
+				Assert.Contains("Label_ConditionInfo_1_1  \"0\"", slide);
+				Assert.Contains("icn_X", slide);
+				Assert.Contains("Label_RubyCount  \"20\"", slide);
+
+				game.Do("tap Slide_NoMoreMoves/Switch/Main/BT_Close");
+				Assert.Equal(-1, PP_GamePlayDatas.Is_Success_GamePlay);
+				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
+				Assert.Equal("1", PP_GamePlayDatas.GAMEINFOs.game_level);
+				Assert.Equal(1, game.Host.Server.LogCount("m_stage_fail_nf"));
+				Assert.Empty(Errors(game));
+			}
+		}
+
+		[Fact]
+		public void NoChainLeftShowsGameFailedWhichClosesByItselfAndFailsTheStage()
+		{
+			using (Game game = Play(23))
+			{
+				Drag(game, 0, 0, 1, 0, 2, 0);
+
+				Assert.Equal(4, Moves());
+				Assert.Contains("Label_ConditionInfo_1_1  \"0\"", game.Screen("Slide_GameFailed"));
+				Assert.Equal(0, PP_GamePlayDatas.Is_Success_GamePlay);
+				game.Do("wait 3");
+				Assert.Equal(-2, PP_GamePlayDatas.Is_Success_GamePlay);
+				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
+				Assert.Empty(Errors(game));
+			}
+		}
+
+		[Fact]
+		public void ChainOfTwoDoesNothingAndDraggingBackShortensTheChain()
+		{
+			using (Game game = Play(21))
+			{
+				Drag(game, 0, 0, 1, 0);
+				Assert.Equal(20, Moves());
+				Assert.Equal(0, Score());
+				AssertBoardFull();
+				Assert.Equal(Red, Tile(0, 0).PuddingColor);
+
+				string fourth = Tile(3, 0).PuddingGameObject.name;
+				Drag(game, 0, 0, 1, 0, 2, 0, 3, 0, 2, 0);
+				Assert.Equal(19, Moves());
+				Assert.Equal(600, Score());
+				Assert.Equal(fourth, Tile(3, 0).PuddingGameObject.name);
+				Assert.Equal(Red, Tile(3, 0).PuddingColor);
+				Assert.Equal(Yellow, Tile(2, 0).PuddingColor);
+				Assert.Empty(Errors(game));
+			}
+		}
+
+		[Fact]
+		public void SkippedCellsOfTheColourJoinTheChainAndSevenMakeAMagicPudding()
+		{
+			using (Game game = Play(21))
+			{
+				// The drag moves in three steps from one end of the red bottom row to the other,
+				// touching every other cell: the path between them is found.
+				Drag(game, 0, 0, 6, 0);
+				Assert.Equal(19, Moves());
+				Assert.Equal(3 * 200 + 3 * 250 + 300, Score());
+				AssertBoardFull();
+				for (int x = 0; x < 7; x++) Assert.Equal(Yellow, Tile(x, 0).PuddingColor);
+				int magic = 0;
+				for (int x = 0; x < 7; x++)
+					for (int y = 0; y < 9; y++)
+						if (Tile(x, y).PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL) magic++;
+				Assert.Equal(2, magic);
+
+				// A cell of the colour that no same-coloured path reaches does not join.
+				Drag(game, 0, 0, 0, 3);
+				Assert.Equal(19, Moves());
+				Assert.Empty(Errors(game));
+			}
+		}
+
+		[Fact]
+		public void MagicPuddingAtTheChainsEndClearsItsColumn()
+		{
+			using (Game game = Play(21))
+			{
+				Drag(game, 1, 3, 2, 3, 3, 3);
+				// Three chained (200 each, the magic one included) and the other eight of column 3 (50 each).
+				Assert.Equal(3 * 200 + 8 * 50, Score());
+				Assert.Equal(19, Moves());
+				AssertBoardFull();
+				Assert.Empty(Errors(game));
+			}
+		}
+
+		static List<string> Hinted()
+		{
+			List<string> hinted = new List<string>();
+			for (int x = 0; x < 7; x++)
+				for (int y = 0; y < 9; y++)
+					if (Tile(x, y).PuddingClass.Img_Eye.gameObject.activeSelf) hinted.Add(x + "," + y);
+			return hinted;
+		}
+
+		[Fact]
+		public void AfterFiveSecondsWithoutAMoveAChainIsHinted()
+		{
+			using (Game game = Play(21))
+			{
+				Assert.Empty(Hinted());
+				game.Do("wait 2.6");
+				Assert.Equal(new[] { "0,0", "1,0", "2,0", "3,0", "4,0", "5,0", "6,0" }, Hinted());
+
+				// A move starts the five seconds again.
+				Drag(game, 0, 1, 1, 1);
+				game.Do("wait 3.5");
+				Assert.Empty(Hinted());
+				game.Do("wait 0.8");
+				Assert.NotEmpty(Hinted());
+			}
+		}
+
+		[Fact]
+		public void WinWithMovesLeftPlaysTheParadeBeforeTheStars()
+		{
+			using (Game game = Play(24))
+			{
+				Drag(game, 0, 0, 1, 0, 2, 0);
+				Assert.Equal(4, Moves());
+				game.Do("wait 12");
+				Assert.Equal(0, Moves());
+				Assert.True(Score() >= 1500, "score " + Score());
+				string slide = game.Screen("Slide_LevelComp");
+				Assert.Contains("Img_star03_full", slide);
+				Assert.Equal(3, PP_PreferenceManager.GetStarCount(24));
+				// Not the player's top stage: the reached stage stays.
+				Assert.Equal("1", PP_GamePlayDatas.GAMEINFOs.game_level);
+				Assert.Equal(1, PP_PreferenceManager.GetLastClearStageNum());
+				Assert.Empty(Errors(game));
+			}
+		}
+	}
+}
