@@ -15,17 +15,31 @@ namespace Game.Tests
 		const PP_DefType.PUDDING_COLOR Yellow = PP_DefType.PUDDING_COLOR.YELLOW;
 		const PP_DefType.PUDDING_COLOR Orange = PP_DefType.PUDDING_COLOR.ORANGE;
 
-		/// <summary>A guest (the title's guest button) starts the stage as the game-start reply does:
-		/// the stage number set, then the GamePlay scene. The goals slide has closed when it returns.</summary>
+		/// <summary>Stands in for the world map's PP_GameStartManager: takes the game-start reply
+		/// (the server's for a Facebook player, a local one for a guest) as its
+		/// PP_Protocol_GameStart_Response does: the session and stage set, then the GamePlay scene.</summary>
+		public class GameStartManager : MonoBehaviour
+		{
+			public int Stage;
+
+			public void PP_Protocol_GameStart_Response(ELLAFEN_GameStart reply)
+			{
+				PP_GamePlayDatas.Session_Key = reply.session_key;
+				PP_GamePlayDatas.GameStageNum = Stage;
+				GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("GamePlay");
+			}
+		}
+
+		/// <summary>The title's guest (or Facebook) button, then the stage started as the map's
+		/// play button does (PP_Protocol_GameStart). The goals slide has closed when it returns.</summary>
 		// TODO when the world map lands: title → guest → map → stage popup → PlayGame.
-		static Game Play(int stage)
+		static Game Play(int stage, bool facebook = false)
 		{
 			Game game = new Game();
-			game.Do("send BT_Guest Click_GuestMode");
+			game.Do(facebook ? "send BT_Facebook Click_Button" : "send BT_Guest Click_GuestMode");
 			PlayerPrefs.SetInt("PlayTutorial_" + stage, 1);
-			PP_GamePlayDatas.Session_Key = "100";
-			PP_GamePlayDatas.GameStageNum = stage;
-			GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("GamePlay");
+			new GameObject("GameStartManager").AddComponent<GameStartManager>().Stage = stage;
+			PP_Protocol_GameStart.Request("GameStartManager", stage.ToString(), "0", "0", "0", "0");
 			game.Do("wait 2.5");
 			return game;
 		}
@@ -107,8 +121,8 @@ namespace Game.Tests
 			using (Game game = new Game())
 			{
 				game.Do("send BT_Guest Click_GuestMode");
-				PP_GamePlayDatas.GameStageNum = 21;
-				GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("GamePlay");
+				new GameObject("GameStartManager").AddComponent<GameStartManager>().Stage = 21;
+				PP_Protocol_GameStart.Request("GameStartManager", "21", "0", "0", "0", "0");
 				game.Do("wait 1");
 				Assert.Contains("\"SCORE 50000 POINTS!\"", game.Screen("Slide_Goals"));
 				Assert.False(Shown("Slide_Goals/Switch/Main/Condition_2"));
@@ -159,6 +173,21 @@ namespace Game.Tests
 				game.Do("wait 1.5");
 				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
 				Assert.Contains(game.Host.Errors, e => e.Contains("Scene 'WorldMap' is not in scenes/"));
+				Assert.Empty(Errors(game));
+			}
+		}
+
+		[Fact]
+		public void FacebookPlayersWinIsSentToTheServer()
+		{
+			using (Game game = Play(1, facebook: true))
+			{
+				Drag(game, FindChain());
+				Assert.Contains("m_xml_game_end.php", game.Host.Server.Requests);
+				Assert.Contains("Img_star01_full", game.Screen("Slide_LevelComp"));
+				Assert.Equal("2", PP_GamePlayDatas.GAMEINFOs.game_level);
+				Assert.Equal(1, PP_PreferenceManager.GetStarCount(1));
+				Assert.Equal(0, game.Host.Server.LogCount("m_stage_success_nf"));
 				Assert.Empty(Errors(game));
 			}
 		}
@@ -246,6 +275,42 @@ namespace Game.Tests
 				Drag(game, 0, 0, 0, 3);
 				Assert.Equal(19, Moves());
 				Assert.Empty(Errors(game));
+			}
+		}
+
+		/// <summary>The path PathFindManager finds between two red cells of a board drawn top row
+		/// first ('#' red, '.' yellow), or "none".</summary>
+		static string Path(string picture, int x0, int y0, int x1, int y1)
+		{
+			string[] rows = picture.Split('/');
+			PP_GamePlayDatas.InitTiles();
+			for (int x = 0; x < 7; x++)
+				for (int y = 0; y < 9; y++)
+				{
+					PP_Data_Pudding t = Tile(x, y);
+					t.PosX = x;
+					t.PosY = y;
+					t.AllowTouch = true;
+					t.PuddingType = PP_DefType.PUDDING_TYPE.NORMAL;
+					t.PuddingColor = rows[8 - y][x] == '#' ? Red : Yellow;
+				}
+			GameObject go = new GameObject("PathFindManager");
+			PathFindManager finder = go.AddComponent<PathFindManager>();
+			finder.mPP_PuddingDragManager = go.AddComponent<PP_PuddingDragManager>();
+			List<Data_PuddingPos> path = finder.FindShortestDistance(x0, y0, x1, y1);
+			return path == null ? "none" : string.Join(" ", path.Select(p => p.PosX + "," + p.PosY));
+		}
+
+		[Fact]
+		public void PathFindingFollowsTheColourAroundOtherColours()
+		{
+			using (new Game())
+			{
+				const string empty = "......./......./......./......./......./";
+				Assert.Equal("0,0 1,0 2,0", Path(empty + "......./......./......./###....", 0, 0, 2, 0));
+				Assert.Equal("0,0 1,0 2,1 1,2 0,2", Path(empty + "......./###..../..#..../###....", 0, 0, 0, 2));
+				Assert.Equal("0,0 0,1 0,2 1,3 2,3 3,3 4,2 4,1 5,0 6,0", Path(empty + "#####../#...#../#...#../#...###", 0, 0, 6, 0));
+				Assert.Equal("none", Path(empty + "......./......./......./#.#....", 0, 0, 2, 0));
 			}
 		}
 
