@@ -2,8 +2,11 @@
 // puddings, the fall and refill, and the ends of a stage (win, out of moves, no chain left).
 // Stages 21-24 of the server data have boards whose chains are known: rows of one colour each
 // (red, yellow, orange from the bottom row up), so every row is a chain of 7 and no two rows join.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -30,30 +33,91 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The title's guest (or Facebook) button, then the stage started as the map's
-		/// play button does (PP_Protocol_GameStart). The goals slide has closed when it returns.</summary>
-		// TODO when the world map lands: title → guest → map → stage popup → PlayGame.
-		static Game Play(int stage, bool facebook = false)
+		/// <summary>A stage being played, the goals slide closed. Errors counts what it logged since
+		/// it started, the world map's missing scene left out while that scene is not in scenes/.</summary>
+		sealed class Stage : IDisposable
 		{
-			Game game = new Game();
-			game.Do(facebook ? "send BT_Facebook Click_Button" : "send BT_Guest Click_GuestMode");
-			PlayerPrefs.SetInt("PlayTutorial_" + stage, 1);
-			new GameObject("GameStartManager").AddComponent<GameStartManager>().Stage = stage;
-			PP_Protocol_GameStart.Request("GameStartManager", stage.ToString(), "0", "0", "0", "0");
-			game.Do("wait 2.5");
-			return game;
-		}
+			public static bool MapHere { get { return File.Exists(System.IO.Path.Combine(SceneFile.Root, "WorldMap.txt")); } }
 
-		/// <summary>The errors logged, but for the load of the world map, whose scene is not here yet.</summary>
-		static List<string> Errors(Game game)
-		{
-			return game.Host.Errors.Where(e => !e.Contains("Scene 'WorldMap'") && !e.Contains("PP_WorldMap.Managed_Start")).ToList();
+			public readonly Game Game;
+			readonly int errorsBefore;
+
+			Stage(Game game)
+			{
+				Game = game;
+				errorsBefore = game.Host.Errors.Count;
+			}
+
+			/// <summary>Guest (or Facebook) on the title, then the stage started as the map's play
+			/// button does: PP_GameStartManager.GameStart on the map, or without the map's scene a
+			/// stand-in for its reply (PP_Protocol_GameStart). Stage 1's tutorial counts as played.</summary>
+			public static Stage Play(int number, bool facebook = false, string wait = "2.5")
+			{
+				Game game = new Game();
+				PlayerPrefs.SetInt("PlayTutorial_1", 1);
+				game.Do(facebook ? "send BT_Facebook Click_Button" : "send BT_Guest Click_GuestMode");
+				Stage stage = new Stage(game);
+				GameObject starter = GameObject.Find("GameStartManager");
+				if (starter != null) starter.GetComponent<PP_GameStartManager>().GameStart(number);
+				else
+				{
+					new GameObject("GameStartManager").AddComponent<GameStartManager>().Stage = number;
+					PP_Protocol_GameStart.Request("GameStartManager", number.ToString(), "0", "0", "0", "0");
+				}
+				game.Do("wait " + wait);
+				return stage;
+			}
+
+			/// <summary>As a new guest plays: title, guest, the map, stage 1's popup, Play; stage 1
+			/// given the level data of stage levelOf first. Without the map's scene, stage levelOf
+			/// started from the title.</summary>
+			public static Stage FromMap(int levelOf = 1)
+			{
+				if (!MapHere) return Play(levelOf);
+				Game game = new Game();
+				PlayerPrefs.SetInt("PlayTutorial_1", 1);
+				game.Do("send BT_Guest Click_GuestMode");
+				game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
+				PP_GAME first = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[0], data = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[levelOf - 1];
+				first.board_data = data.board_data;
+				first.moves = data.moves;
+				first.star_point_1 = data.star_point_1;
+				first.star_point_2 = data.star_point_2;
+				first.star_point_3 = data.star_point_3;
+				Stage stage = new Stage(game);
+				game.Do("tap Stage_1");
+				game.Do("tap BT_Play");
+				game.Do("wait 2.5");
+				return stage;
+			}
+
+			public List<string> Errors
+			{
+				get
+				{
+					return Game.Host.Errors.Skip(errorsBefore)
+						.Where(e => MapHere || (!e.Contains("Scene 'WorldMap'") && !e.Contains("PP_WorldMap.Managed_Start"))).ToList();
+				}
+			}
+
+			/// <summary>Back on the world map, with its popup for the stage's end (or, without the
+			/// map's scene, its load tried).</summary>
+			public void AssertBackOnTheMap(string panel)
+			{
+				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
+				if (MapHere) Assert.Contains(panel, Game.Screen("Popup_RankAndStage"));
+				else Assert.Contains(Game.Host.Errors, e => e.Contains("Scene 'WorldMap' is not in scenes/"));
+			}
+
+			public void Do(string command) { Game.Do(command); }
+			public string Screen(string name) { return Game.Screen(name); }
+			public void Dispose() { Game.Dispose(); }
 		}
 
 		static PP_Data_Pudding Tile(int x, int y) { return PP_GamePlayDatas.PuddingTile[x, y]; }
 
 		/// <summary>A drag over the puddings of these cells, by their objects' names, as a player names them.</summary>
-		static void Drag(Game game, params int[] xy)
+		static void Drag(Stage game, params int[] xy)
 		{
 			List<string> names = new List<string>();
 			for (int i = 0; i < xy.Length; i += 2) names.Add(Tile(xy[i], xy[i + 1]).PuddingGameObject.name);
@@ -66,7 +130,7 @@ namespace Game.Tests
 
 		static PP_DefType.PUDDING_COLOR Stripe(int y) { return new[] { Red, Yellow, Orange }[y % 3]; }
 
-		static int Score() { return (int)((PP_GameScoreManager)Object.FindObjectOfType(typeof(PP_GameScoreManager))).CurrentScore; }
+		static int Score() { return (int)((PP_GameScoreManager)UnityEngine.Object.FindObjectOfType(typeof(PP_GameScoreManager))).CurrentScore; }
 
 		static int Moves() { return GameObject.Find("GameMoveManager").GetComponent<PP_GameMoveManager>().CurrentMoves; }
 
@@ -86,7 +150,7 @@ namespace Game.Tests
 		[Fact]
 		public void ChainIsClearedThePuddingsAboveFallAndNewOnesDropIn()
 		{
-			using (Game game = Play(21))
+			using (Stage game = Stage.FromMap(21))
 			{
 				Assert.True(PP_GamePlayDatas.IsGamePlay);
 				for (int x = 0; x < 7; x++)
@@ -110,20 +174,16 @@ namespace Game.Tests
 					for (int y = 0; y < 8; y++)
 						Assert.Equal(Stripe(x < 3 ? y + 1 : y), Tile(x, y).PuddingColor);
 				Assert.Contains(Tile(0, 8).PuddingColor, new[] { Red, Yellow, Orange });
-				Assert.True(((PP_Pudding_Mover)Object.FindObjectOfType(typeof(PP_Pudding_Mover))).AllowUseItem);
-				Assert.Empty(Errors(game));
+				Assert.True(((PP_Pudding_Mover)UnityEngine.Object.FindObjectOfType(typeof(PP_Pudding_Mover))).AllowUseItem);
+				Assert.Empty(game.Errors);
 			}
 		}
 
 		[Fact]
 		public void GoalsSlideShowsTheStagesScoreAtTheStart()
 		{
-			using (Game game = new Game())
+			using (Stage game = Stage.Play(21, wait: "1"))
 			{
-				game.Do("send BT_Guest Click_GuestMode");
-				new GameObject("GameStartManager").AddComponent<GameStartManager>().Stage = 21;
-				PP_Protocol_GameStart.Request("GameStartManager", "21", "0", "0", "0", "0");
-				game.Do("wait 1");
 				Assert.Contains("\"SCORE 50000 POINTS!\"", game.Screen("Slide_Goals"));
 				Assert.False(Shown("Slide_Goals/Switch/Main/Condition_2"));
 				game.Do("wait 1.5");
@@ -153,7 +213,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReachingTheGoalWinsTheStageWithItsStarsAndAHeartBack()
 		{
-			using (Game game = Play(1))
+			using (Stage game = Stage.FromMap())
 			{
 				int hearts = PP_PreferenceManager.GetHeartCount();
 				Drag(game, FindChain());
@@ -167,35 +227,34 @@ namespace Game.Tests
 				Assert.Equal(hearts + 1, PP_PreferenceManager.GetHeartCount());
 				Assert.Equal("2", PP_GamePlayDatas.GAMEINFOs.game_level);
 				Assert.Equal(1, PP_GamePlayDatas.Is_Success_GamePlay);
-				Assert.Equal(1, game.Host.Server.LogCount("m_stage_success_nf"));
-				Assert.DoesNotContain("m_xml_game_end.php", game.Host.Server.Requests);
+				Assert.Equal(1, game.Game.Host.Server.LogCount("m_stage_success_nf"));
+				Assert.DoesNotContain("m_xml_game_end.php", game.Game.Host.Server.Requests);
 
 				game.Do("wait 1.5");
-				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
-				Assert.Contains(game.Host.Errors, e => e.Contains("Scene 'WorldMap' is not in scenes/"));
-				Assert.Empty(Errors(game));
+				game.AssertBackOnTheMap("Success_Panel");
+				Assert.Empty(game.Errors);
 			}
 		}
 
 		[Fact]
 		public void FacebookPlayersWinIsSentToTheServer()
 		{
-			using (Game game = Play(1, facebook: true))
+			using (Stage game = Stage.Play(1, facebook: true))
 			{
 				Drag(game, FindChain());
-				Assert.Contains("m_xml_game_end.php", game.Host.Server.Requests);
+				Assert.Contains("m_xml_game_end.php", game.Game.Host.Server.Requests);
 				Assert.Contains("Img_star01_full", game.Screen("Slide_LevelComp"));
 				Assert.Equal("2", PP_GamePlayDatas.GAMEINFOs.game_level);
 				Assert.Equal(1, PP_PreferenceManager.GetStarCount(1));
-				Assert.Equal(0, game.Host.Server.LogCount("m_stage_success_nf"));
-				Assert.Empty(Errors(game));
+				Assert.Equal(0, game.Game.Host.Server.LogCount("m_stage_success_nf"));
+				Assert.Empty(game.Errors);
 			}
 		}
 
 		[Fact]
 		public void OutOfMovesShowsNoMoreMovesAndClosingItFailsTheStage()
 		{
-			using (Game game = Play(22))
+			using (Stage game = Stage.FromMap(22))
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
 
@@ -207,17 +266,17 @@ namespace Game.Tests
 
 				game.Do("tap Slide_NoMoreMoves/Switch/Main/BT_Close");
 				Assert.Equal(-1, PP_GamePlayDatas.Is_Success_GamePlay);
-				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
+				game.AssertBackOnTheMap("You ran out of moves");
 				Assert.Equal("1", PP_GamePlayDatas.GAMEINFOs.game_level);
-				Assert.Equal(1, game.Host.Server.LogCount("m_stage_fail_nf"));
-				Assert.Empty(Errors(game));
+				Assert.Equal(1, game.Game.Host.Server.LogCount("m_stage_fail_nf"));
+				Assert.Empty(game.Errors);
 			}
 		}
 
 		[Fact]
 		public void NoChainLeftShowsGameFailedWhichClosesByItselfAndFailsTheStage()
 		{
-			using (Game game = Play(23))
+			using (Stage game = Stage.Play(23))
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
 
@@ -226,15 +285,15 @@ namespace Game.Tests
 				Assert.Equal(0, PP_GamePlayDatas.Is_Success_GamePlay);
 				game.Do("wait 3");
 				Assert.Equal(-2, PP_GamePlayDatas.Is_Success_GamePlay);
-				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
-				Assert.Empty(Errors(game));
+				game.AssertBackOnTheMap("Fail_Panel");
+				Assert.Empty(game.Errors);
 			}
 		}
 
 		[Fact]
 		public void ChainOfTwoDoesNothingAndDraggingBackShortensTheChain()
 		{
-			using (Game game = Play(21))
+			using (Stage game = Stage.Play(21))
 			{
 				Drag(game, 0, 0, 1, 0);
 				Assert.Equal(20, Moves());
@@ -249,14 +308,14 @@ namespace Game.Tests
 				Assert.Equal(fourth, Tile(3, 0).PuddingGameObject.name);
 				Assert.Equal(Red, Tile(3, 0).PuddingColor);
 				Assert.Equal(Yellow, Tile(2, 0).PuddingColor);
-				Assert.Empty(Errors(game));
+				Assert.Empty(game.Errors);
 			}
 		}
 
 		[Fact]
 		public void SkippedCellsOfTheColourJoinTheChainAndSevenMakeAMagicPudding()
 		{
-			using (Game game = Play(21))
+			using (Stage game = Stage.Play(21))
 			{
 				// The drag moves in three steps from one end of the red bottom row to the other,
 				// touching every other cell: the path between them is found.
@@ -274,7 +333,7 @@ namespace Game.Tests
 				// A cell of the colour that no same-coloured path reaches does not join.
 				Drag(game, 0, 0, 0, 3);
 				Assert.Equal(19, Moves());
-				Assert.Empty(Errors(game));
+				Assert.Empty(game.Errors);
 			}
 		}
 
@@ -317,14 +376,14 @@ namespace Game.Tests
 		[Fact]
 		public void MagicPuddingAtTheChainsEndClearsItsColumn()
 		{
-			using (Game game = Play(21))
+			using (Stage game = Stage.Play(21))
 			{
 				Drag(game, 1, 3, 2, 3, 3, 3);
 				// Three chained (200 each, the magic one included) and the other eight of column 3 (50 each).
 				Assert.Equal(3 * 200 + 8 * 50, Score());
 				Assert.Equal(19, Moves());
 				AssertBoardFull();
-				Assert.Empty(Errors(game));
+				Assert.Empty(game.Errors);
 			}
 		}
 
@@ -340,7 +399,7 @@ namespace Game.Tests
 		[Fact]
 		public void AfterFiveSecondsWithoutAMoveAChainIsHinted()
 		{
-			using (Game game = Play(21))
+			using (Stage game = Stage.Play(21))
 			{
 				Assert.Empty(Hinted());
 				game.Do("wait 2.6");
@@ -358,7 +417,7 @@ namespace Game.Tests
 		[Fact]
 		public void WinWithMovesLeftPlaysTheParadeBeforeTheStars()
 		{
-			using (Game game = Play(24))
+			using (Stage game = Stage.Play(24))
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.Equal(4, Moves());
@@ -371,7 +430,7 @@ namespace Game.Tests
 				// Not the player's top stage: the reached stage stays.
 				Assert.Equal("1", PP_GamePlayDatas.GAMEINFOs.game_level);
 				Assert.Equal(1, PP_PreferenceManager.GetLastClearStageNum());
-				Assert.Empty(Errors(game));
+				Assert.Empty(game.Errors);
 			}
 		}
 	}
