@@ -175,6 +175,7 @@ namespace Game.Tests
 						Assert.Equal(Stripe(x < 3 ? y + 1 : y), Tile(x, y).PuddingColor);
 				Assert.Contains(Tile(0, 8).PuddingColor, new[] { Red, Yellow, Orange });
 				Assert.True(((PP_Pudding_Mover)UnityEngine.Object.FindObjectOfType(typeof(PP_Pudding_Mover))).AllowUseItem);
+				Assert.False(Shown("Slide_LevelComp/Switch") || Shown("Slide_NoMoreMoves/Switch") || Shown("Slide_GameFailed/Switch"));
 				Assert.Empty(game.Errors);
 			}
 		}
