@@ -4,9 +4,7 @@
 // (red, yellow, orange from the bottom row up), so every row is a chain of 7 and no two rows join.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -18,27 +16,10 @@ namespace Game.Tests
 		const PP_DefType.PUDDING_COLOR Yellow = PP_DefType.PUDDING_COLOR.YELLOW;
 		const PP_DefType.PUDDING_COLOR Orange = PP_DefType.PUDDING_COLOR.ORANGE;
 
-		/// <summary>Stands in for the world map's PP_GameStartManager: takes the game-start reply
-		/// (the server's for a Facebook player, a local one for a guest) as its
-		/// PP_Protocol_GameStart_Response does: the session and stage set, then the GamePlay scene.</summary>
-		public class GameStartManager : MonoBehaviour
-		{
-			public int Stage;
-
-			public void PP_Protocol_GameStart_Response(ELLAFEN_GameStart reply)
-			{
-				PP_GamePlayDatas.Session_Key = reply.session_key;
-				PP_GamePlayDatas.GameStageNum = Stage;
-				GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("GamePlay");
-			}
-		}
-
-		/// <summary>A stage being played, the goals slide closed. Errors counts what it logged since
-		/// it started, the world map's missing scene left out while that scene is not in scenes/.</summary>
+		/// <summary>A stage being played, the goals slide closed; Errors holds what was logged since
+		/// it started.</summary>
 		sealed class Stage : IDisposable
 		{
-			public static bool MapHere { get { return File.Exists(System.IO.Path.Combine(SceneFile.Root, "WorldMap.txt")); } }
-
 			public readonly Game Game;
 			readonly int errorsBefore;
 
@@ -48,32 +29,10 @@ namespace Game.Tests
 				errorsBefore = game.Host.Errors.Count;
 			}
 
-			/// <summary>Guest (or Facebook) on the title, then the stage started as the map's play
-			/// button does: PP_GameStartManager.GameStart on the map, or without the map's scene a
-			/// stand-in for its reply (PP_Protocol_GameStart). Stage 1's tutorial counts as played.</summary>
-			public static Stage Play(int number, bool facebook = false, string wait = "2.5")
-			{
-				Game game = new Game();
-				PlayerPrefs.SetInt("PlayTutorial_1", 1);
-				game.Do(facebook ? "send BT_Facebook Click_Button" : "send BT_Guest Click_GuestMode");
-				Stage stage = new Stage(game);
-				GameObject starter = GameObject.Find("GameStartManager");
-				if (starter != null) starter.GetComponent<PP_GameStartManager>().GameStart(number);
-				else
-				{
-					new GameObject("GameStartManager").AddComponent<GameStartManager>().Stage = number;
-					PP_Protocol_GameStart.Request("GameStartManager", number.ToString(), "0", "0", "0", "0");
-				}
-				game.Do("wait " + wait);
-				return stage;
-			}
-
 			/// <summary>As a new guest plays: title, guest, the map, stage 1's popup, Play; stage 1
-			/// given the level data of stage levelOf first. Without the map's scene, stage levelOf
-			/// started from the title.</summary>
+			/// given the level data of stage levelOf first. Stage 1's tutorial counts as played.</summary>
 			public static Stage FromMap(int levelOf = 1)
 			{
-				if (!MapHere) return Play(levelOf);
 				Game game = new Game();
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
 				game.Do("send BT_Guest Click_GuestMode");
@@ -91,22 +50,26 @@ namespace Game.Tests
 				return stage;
 			}
 
-			public List<string> Errors
+			/// <summary>Guest (or Facebook) on the map, then the stage started as the stage popup's
+			/// Play does (PP_GameStartManager.GameStart): for the stages past the map's last.</summary>
+			public static Stage Play(int number, bool facebook = false, string wait = "2.5")
 			{
-				get
-				{
-					return Game.Host.Errors.Skip(errorsBefore)
-						.Where(e => MapHere || (!e.Contains("Scene 'WorldMap'") && !e.Contains("PP_WorldMap.Managed_Start"))).ToList();
-				}
+				Game game = new Game();
+				PlayerPrefs.SetInt("PlayTutorial_1", 1);
+				game.Do(facebook ? "send BT_Facebook Click_Button" : "send BT_Guest Click_GuestMode");
+				Stage stage = new Stage(game);
+				GameObject.Find("GameStartManager").GetComponent<PP_GameStartManager>().GameStart(number);
+				game.Do("wait " + wait);
+				return stage;
 			}
 
-			/// <summary>Back on the world map, with its popup for the stage's end (or, without the
-			/// map's scene, its load tried).</summary>
+			public List<string> Errors { get { return Game.Host.Errors.Skip(errorsBefore).ToList(); } }
+
+			/// <summary>Back on the world map, its stage popup showing the stage's end.</summary>
 			public void AssertBackOnTheMap(string panel)
 			{
 				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
-				if (MapHere) Assert.Contains(panel, Game.Screen("Popup_RankAndStage"));
-				else Assert.Contains(Game.Host.Errors, e => e.Contains("Scene 'WorldMap' is not in scenes/"));
+				Assert.Contains(panel, Game.Screen("Popup_RankAndStage"));
 			}
 
 			public void Do(string command) { Game.Do(command); }
