@@ -196,6 +196,10 @@ namespace Game.Tests
 
 				game.Do("wait 1.5");
 				game.AssertBackOnTheMap("Success_Panel");
+				game.Do("tap Popup_RankAndStage/Switch/Main/Success_Panel/BT_Continue");
+				game.Do("wait 2");
+				Assert.Contains("1Star  [stage_star_1]", game.Screen("Stage_1"));
+				Assert.Contains("LevelBall  [levelball_score]", game.Screen("Stage_2"));
 				Assert.Empty(game.Errors);
 			}
 		}
