@@ -238,9 +238,16 @@ namespace Player
 			}
 		}
 
-		/// <summary>What a player sees of an object: label texts in quotes, sprite names in brackets.</summary>
+		/// <summary>What a player sees of an object: label texts in quotes, sprite names in brackets, and
+		/// where a touch reaches it (@x,y on the screen) when it can be touched.</summary>
 		public static IEnumerable<string> Describe(GameObject go)
 		{
+			BoxCollider box = go.GetComponent<BoxCollider>();
+			if (box != null && box.enabled)
+			{
+				Vector3 p = go.transform.position;
+				yield return string.Format(CultureInfo.InvariantCulture, "@{0:0},{1:0}", p.x, p.y);
+			}
 			foreach (Component c in go.GetComponents<Component>())
 			{
 				if (c is tk2dTextMesh) yield return Quote(((tk2dTextMesh)c).text);

@@ -113,6 +113,7 @@ namespace Game.Tests
 		[Fact]
 		public void ChainIsClearedThePuddingsAboveFallAndNewOnesDropIn()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.FromMap(21))
 			{
 				Assert.True(PP_GamePlayDatas.IsGamePlay);
@@ -146,6 +147,7 @@ namespace Game.Tests
 		[Fact]
 		public void GoalsSlideShowsTheStagesScoreAtTheStart()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(21, wait: "1"))
 			{
 				Assert.Contains("\"SCORE 50000 POINTS!\"", game.Screen("Slide_Goals"));
@@ -177,6 +179,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReachingTheGoalWinsTheStageWithItsStarsAndAHeartBack()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.FromMap())
 			{
 				int hearts = PP_PreferenceManager.GetHeartCount();
@@ -207,6 +210,7 @@ namespace Game.Tests
 		[Fact]
 		public void FacebookPlayersWinIsSentToTheServer()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(1, facebook: true))
 			{
 				Drag(game, FindChain());
@@ -222,6 +226,7 @@ namespace Game.Tests
 		[Fact]
 		public void OutOfMovesShowsNoMoreMovesAndClosingItFailsTheStage()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.FromMap(22))
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
@@ -244,6 +249,7 @@ namespace Game.Tests
 		[Fact]
 		public void NoChainLeftShowsGameFailedWhichClosesByItselfAndFailsTheStage()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(23))
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
@@ -261,6 +267,7 @@ namespace Game.Tests
 		[Fact]
 		public void ChainOfTwoDoesNothingAndDraggingBackShortensTheChain()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(21))
 			{
 				Drag(game, 0, 0, 1, 0);
@@ -283,6 +290,7 @@ namespace Game.Tests
 		[Fact]
 		public void SkippedCellsOfTheColourJoinTheChainAndSevenMakeAMagicPudding()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(21))
 			{
 				// The drag moves in three steps from one end of the red bottom row to the other,
@@ -331,6 +339,7 @@ namespace Game.Tests
 		[Fact]
 		public void PathFindingFollowsTheColourAroundOtherColours()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (new Game())
 			{
 				const string empty = "......./......./......./......./......./";
@@ -344,6 +353,7 @@ namespace Game.Tests
 		[Fact]
 		public void MagicPuddingAtTheChainsEndClearsItsColumn()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(21))
 			{
 				Drag(game, 1, 3, 2, 3, 3, 3);
@@ -367,6 +377,7 @@ namespace Game.Tests
 		[Fact]
 		public void AfterFiveSecondsWithoutAMoveAChainIsHinted()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(21))
 			{
 				Assert.Empty(Hinted());
@@ -385,6 +396,7 @@ namespace Game.Tests
 		[Fact]
 		public void WinWithMovesLeftPlaysTheParadeBeforeTheStars()
 		{
+			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(24))
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);

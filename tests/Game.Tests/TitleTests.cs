@@ -91,7 +91,7 @@ namespace Game.Tests
 					string title = again.Screen("Loader");
 					Assert.Contains("BT_Play", title);
 					Assert.DoesNotContain("BT_Guest", title);
-					Assert.DoesNotContain("Img  [btn_facebook]", title);
+					Assert.Null(GameObject.Find("BT_Facebook/Img"));
 
 					again.Do("send BT_Facebook Click_LoginLogout");
 					title = again.Screen("Loader");
