@@ -121,26 +121,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TraysReachingTheBottomRowAreBroughtDownAndTheLastWinsTheStage()
+		public void TraysReachingTheBottomRowAreBroughtDownNewOnesDropInAndTheLastWinsTheStage()
 		{
 			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = new Stage(26))
 			{
-				Assert.Equal("0 / 3", Goal());
+				Assert.Equal("0 / 4", Goal());
 				Assert.True(Shown("UI/Goal/Goal_Icecream"));
 				Assert.Equal(new[] { "0,1", "1,1", "6,1" }, Cells(T.BRING));
 				Assert.Equal(7, GameObject.Find("Board/BringDownPointCanvas").transform.childCount);
 
-				// The two trays above the chain drop onto the bottom row and are taken to the goal;
-				// with the third still on the board no new one comes in.
+				// The two trays above the chain drop onto the bottom row and are taken to the goal.
+				// Two are still to bring with one on the board, so a new one drops in at the top.
 				game.Move(0, 0, 1, 0, 2, 0);
-				Assert.Equal("2 / 3", Goal());
-				Assert.Equal(new[] { "6,1" }, Cells(T.BRING));
-				Assert.Equal(1, PP_GamePlayDatas.BringDownCount);
+				Assert.Equal("2 / 4", Goal());
+				List<string> trays = Cells(T.BRING);
+				Assert.Equal(2, trays.Count);
+				Assert.Equal("6,1", trays[1]);
+				Assert.EndsWith(",8", trays[0]);
 
+				// One to bring and one on the board: none drops in.
 				game.Move(4, 0, 5, 0, 6, 0);
-				Assert.Equal("3 / 3", Goal());
-				Assert.Empty(Cells(T.BRING));
+				Assert.Equal("3 / 4", Goal());
+				Assert.Equal(trays[0], Assert.Single(Cells(T.BRING)));
+
+				// The puddings under the last tray cleared, three at a time.
+				for (int i = 0; i < 4 && Cells(T.BRING).Count > 0; i++)
+				{
+					int[] tray = Cell(T.BRING);
+					int x = tray[0], y = tray[1], side = x < 6 ? x + 1 : x - 1;
+					if (y >= 3) game.Move(x, y - 1, x, y - 2, x, y - 3);
+					else if (y == 2) game.Move(x, 1, x, 0, side, 0);
+					else game.Move(x, 0, side, 0, side, 1);
+				}
+				Assert.Equal("4 / 4", Goal());
 				game.Do("wait 12");
 				Assert.Contains("Img_star01_full", game.Screen("Slide_LevelComp"));
 				AssertNoErrors(game);
@@ -341,13 +355,19 @@ namespace Game.Tests
 				Assert.Contains("cannon_2turn_idle", game.Look(0, 4));
 				Assert.Contains("cannon_idle", game.Look(0, 6));
 				Assert.Equal(T.MOLD_1, Tile(3, 4).PuddingType);
+				Assert.Equal(2 * 600, Score());
 
+				// The row is cleared: the mold goes, the ice thaws, and the magic pudding in it
+				// clears its column too (50 a pudding, 200 for itself).
 				game.Move(4, 8, 5, 8, 6, 8);
 				Assert.Contains("cannon_idle", game.Look(0, 4));
 				Assert.Empty(Cells(T.MOLD_1));
-				Assert.Equal(ice, Name(5, 4));
-				Assert.Equal(T.NORMAL, Tile(5, 4).PuddingType);
+				Assert.Empty(Cells(T.ICE));
+				Assert.Equal(T.NORMAL, GameObject.Find(ice).GetComponent<PP_Pudding>().GetPuddingType());
+				Assert.Equal(3 * 600 + 8 * 50 + 200, Score());
 				Assert.Equal(new[] { T.CANNON_3, T.CANNON_2 }, new[] { Tile(0, 4), Tile(0, 6) }.Select(t => t.PuddingType));
+				game.Move(4, 8, 5, 8, 6, 8);
+				Assert.Contains("cannon_1turn_idle", game.Look(0, 4));
 				AssertNoErrors(game);
 			}
 		}
