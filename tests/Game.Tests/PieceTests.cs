@@ -77,7 +77,6 @@ namespace Game.Tests
 
 		static bool Shown(string path) { return GameObject.Find(path) != null; }
 
-
 		static int Score() { return (int)GameObject.Find("GameScoreManager").GetComponent<PP_GameScoreManager>().CurrentScore; }
 
 		static void AssertNoErrors(Stage game) { Assert.Empty(game.Game.Host.Errors); }
