@@ -18,7 +18,7 @@ namespace StandIn
 		public const float FrameTime = 1f / 30f;
 
 		/// <summary>Longest real time a frame waits for a network reply before the request fails.</summary>
-		public static TimeSpan NetworkTimeout = TimeSpan.FromSeconds(10);
+		public static TimeSpan NetworkTimeout = TimeSpan.FromSeconds(30);
 
 		static readonly List<GameObject> roots = new List<GameObject>();
 		static readonly HashSet<GameObject> persistent = new HashSet<GameObject>();

@@ -118,7 +118,7 @@ namespace Game.Tests
 					again.Do("send BT_Play Click_Button");
 					Assert.Equal("WorldMap", Engine.ActiveScene);
 					Assert.Equal(SyncManager.DefCurrentGameState.Facebook, SyncManager.CurrentGameState);
-					Assert.Empty(again.Host.Errors);
+					Assert.Equal("", string.Join("\n", again.Host.Errors));
 				}
 			}
 		}

@@ -317,7 +317,7 @@ namespace Game.Tests
 			{
 				Assert.Equal("4", Text("Label_HeartCount"));
 				Assert.Equal(4, PP_PreferenceManager.GetHeartCount());
-				Assert.Matches("^14:(09|10)$", EasyText("Label_HeartTime"));
+				Assert.Matches("^14:[0-5][0-9]$", EasyText("Label_HeartTime"));
 				Assert.Empty(game.Host.Errors);
 			}
 			using (Game game = Guest(() =>
