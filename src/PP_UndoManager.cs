@@ -135,6 +135,7 @@ public class PP_UndoManager : MonoBehaviour {
 				mPP_GamePuddingSetter.SetPuddingTypeAndColor (i, j);
 				mPP_GamePuddingSetter.SetPuddingAllowTouch (i, j);
 				mPP_GamePuddingSetter.SetPuddingAllowMove (i, j);
+				mPP_GamePuddingSetter.SetPuddingPos (PP_GamePlayDatas.PuddingTile[i, j].PuddingGameObject, i, j);
 				
 				// Position, type and colour are pushed onto the new component so the view matches
 				// the restored data.
