@@ -1,8 +1,7 @@
 // The items and controls of a running stage: hammer, wand, swap, friend help, boosters bought with
 // jewels, five more moves or bomb turns, undo, pause, the in-game settings (retry, exit) and the
-// speed button. Stage 21 of the server data has rows of one colour (red, yellow, orange from the
-// bottom up) and a red magic pudding at (3, 3); stage 22 the same rows with one move. A Facebook
-// player, whom the server lets play stage 1 only, plays stage 1 with stage 21's rows.
+// speed button. Each test plays stage 1 with the board of stage 21 of the server data: rows of one
+// colour (red, yellow, orange from the bottom up) and a red magic pudding at (3, 3).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -16,29 +15,32 @@ namespace Game.Tests
 		const PP_DefType.PUDDING_COLOR Yellow = PP_DefType.PUDDING_COLOR.YELLOW;
 		const PP_DefType.PUDDING_COLOR Orange = PP_DefType.PUDDING_COLOR.ORANGE;
 
-		/// <summary>A guest (or Facebook player) who has reached stage 20, so the hammer, wand and swap
-		/// are open, plays the stage as its popup's Play starts it; level changes the stage's data first.</summary>
-		static Game Play(int stage, bool facebook = false, Action<PP_GAME> level = null)
+		/// <summary>A guest who has reached stage 20, so the hammer, wand and swap are open, plays
+		/// stage 1 from the map (its popup's Play), the stage given stage 21's board, moves and goal,
+		/// then what level changes. A Facebook player's map opens with its own popups over the stages,
+		/// so the stage starts as Play starts it (PP_GameStartManager.GameStart).</summary>
+		static Game Play(bool facebook = false, Action<PP_GAME> level = null)
 		{
 			Game game = new Game();
 			PlayerPrefs.SetInt("PlayTutorial_1", 1);
 			game.Do(facebook ? "send BT_Facebook Click_Button" : "send BT_Guest Click_GuestMode");
 			PP_GamePlayDatas.GAMEINFOs.game_level = "20";
-			if (level != null) level(PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[stage - 1]);
-			GameObject.Find("GameStartManager").GetComponent<PP_GameStartManager>().GameStart(stage);
+			PP_GAME stage = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[0], rows = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[20];
+			stage.board_data = rows.board_data;
+			stage.moves = rows.moves;
+			stage.star_point_1 = rows.star_point_1;
+			stage.star_point_2 = rows.star_point_2;
+			stage.star_point_3 = rows.star_point_3;
+			if (level != null) level(stage);
+			if (facebook) GameObject.Find("GameStartManager").GetComponent<PP_GameStartManager>().GameStart(1);
+			else
+			{
+				game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
+				game.Do("tap Stage_1");
+				game.Do("tap BT_Play");
+			}
 			game.Do("wait 2.5");
 			return game;
-		}
-
-		/// <summary>The stage takes stage 21's rows, moves and score goal.</summary>
-		static void Rows(PP_GAME g)
-		{
-			PP_GAME rows = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[20];
-			g.board_data = rows.board_data;
-			g.moves = rows.moves;
-			g.star_point_1 = rows.star_point_1;
-			g.star_point_2 = rows.star_point_2;
-			g.star_point_3 = rows.star_point_3;
 		}
 
 		static PP_Data_Pudding Tile(int x, int y) { return PP_GamePlayDatas.PuddingTile[x, y]; }
@@ -77,7 +79,7 @@ namespace Game.Tests
 		public void HammerArmedByItsButtonDestroysTheTappedPuddingAndSpendsOne()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				Assert.Equal("3", Text("BT_Itm_hammer/CountBg/Label_ItemCount02"));
 				game.Do("tap BT_Itm_hammer");
@@ -101,7 +103,7 @@ namespace Game.Tests
 		public void FacebookPlayersHammerTakesATicketAndSpendsTheServersStock()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(1, true, Rows))
+			using (Game game = Play(true))
 			{
 				game.Do("tap BT_Itm_hammer");
 				game.Do("tap " + Name(5, 0));
@@ -119,7 +121,7 @@ namespace Game.Tests
 		public void WithNoStockTheItemOffersThreeForJewels()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				SetStock("5", "0");
 				game.Do("tap BT_Itm_hammer");
@@ -144,7 +146,7 @@ namespace Game.Tests
 		public void WithTooFewJewelsBuyingOpensTheJewelShop()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				SetStock("6", "0");
 				PP_GamePlayDatas.GAMEINFOs.jewel = "11";
@@ -165,7 +167,7 @@ namespace Game.Tests
 		public void FacebookPlayerBuysABoosterFromTheServer()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(1, true, Rows))
+			using (Game game = Play(true))
 			{
 				SetStock("7", "0");
 				game.Do("tap BT_Itm_swap");
@@ -186,7 +188,7 @@ namespace Game.Tests
 		public void WandClearsEveryPieceOfTheTappedColour()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				game.Do("tap BT_Itm_wand");
 				game.Do("tap " + Name(2, 1));
@@ -206,7 +208,7 @@ namespace Game.Tests
 		public void SwapExchangesTheTwoTappedPieces()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				string red = Name(4, 0), yellow = Name(4, 1);
 				game.Do("tap BT_Itm_swap");
@@ -229,11 +231,11 @@ namespace Game.Tests
 		// ---- friend help ----
 
 		[Fact]
-		public void FriendHelpShowsOnceAtSixMovesLeftAndGivesAMagicPudding()
+		public void FriendHelpShowsAtSixMovesLeftAndGivesAMagicPudding()
 		{
 			if (Isolated.Elsewhere(this)) return;
 			// Friend help comes from MAGIC_PUDDING_LEVEL on.
-			using (Game game = Play(1, true, g => { Rows(g); g.moves = "7"; PP_GamePlayDatas.GAMEINFOs.GAMEOPTION.OPTIONs.First(o => o.option == "MAGIC_PUDDING_LEVEL").value = "1"; }))
+			using (Game game = Play(true, g => { g.moves = "7"; PP_GamePlayDatas.GAMEINFOs.GAMEOPTION.OPTIONs.First(o => o.option == "MAGIC_PUDDING_LEVEL").value = "1"; }))
 			{
 				Assert.False(Shown("BT_Itm_question"));
 				Drag(game, 0, 0, 1, 0, 2, 0);
@@ -257,7 +259,7 @@ namespace Game.Tests
 		public void OutOfMovesFiveMoreForJewelsAndTheStageGoesOn()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(22))
+			using (Game game = Play(level: g => g.moves = "1"))
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.True(Shown("Slide_NoMoreMoves/Switch"));
@@ -279,7 +281,7 @@ namespace Game.Tests
 		{
 			if (Isolated.Elsewhere(this)) return;
 			// A red time pudding with one turn on the top row (cell 3, 8).
-			using (Game game = Play(21, level: g => { g.bomb_limit_count = "1"; g.board_data = g.board_data.Remove(2 * (8 * 7 + 3), 2).Insert(2 * (8 * 7 + 3), "61"); }))
+			using (Game game = Play(level: g => { g.bomb_limit_count = "1"; g.board_data = g.board_data.Remove(2 * (8 * 7 + 3), 2).Insert(2 * (8 * 7 + 3), "61"); }))
 			{
 				Assert.Equal(PP_DefType.PUDDING_TYPE.TIME_NORMAL, Tile(3, 8).PuddingType);
 				Drag(game, 0, 0, 1, 0, 2, 0);
@@ -304,7 +306,7 @@ namespace Game.Tests
 		public void UndoKeyPutsTheBoardAndMovesBackAsBeforeTheMove()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.Equal(19, Moves());
@@ -332,7 +334,7 @@ namespace Game.Tests
 		public void PauseHoldsTheBoardUntilContinueAndExitFailsTheStage()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(1, true, Rows))
+			using (Game game = Play(true))
 			{
 				game.Do("tap BT_Pause");
 				Assert.True(Shown("PopUp_GamePause/Img_Background"));
@@ -357,7 +359,7 @@ namespace Game.Tests
 		public void SettingsRetryGoesBackThroughTheMapAndStartsTheStageAgainForAHeart()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				int hearts = PP_PreferenceManager.GetHeartCount();
 				Drag(game, 0, 0, 1, 0, 2, 0);
@@ -372,7 +374,7 @@ namespace Game.Tests
 				game.Do("wait 2.5");
 
 				Assert.Equal("GamePlay", PP_SceneManager.CurrentSceneName);
-				Assert.Equal(21, PP_GamePlayDatas.GameStageNum);
+				Assert.Equal(1, PP_GamePlayDatas.GameStageNum);
 				Assert.Equal(20, Moves());
 				Assert.Equal(hearts - 1, PP_PreferenceManager.GetHeartCount());
 				Assert.Empty(game.Host.Errors);
@@ -383,7 +385,7 @@ namespace Game.Tests
 		public void SettingsContinueClosesAndExitFailsTheStageToTheMap()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				game.Do("tap BT_Setting");
 				Assert.Contains("BT_Retry", game.Screen("Popup_Setting_Ingame"));
@@ -407,7 +409,7 @@ namespace Game.Tests
 		public void SpeedButtonStepsTheGameSpeedDownAndBack()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play(21))
+			using (Game game = Play())
 			{
 				game.Do("tap PopUp_SpeedChange/BT_Speed");
 				Assert.Equal("Speed x 0.5", Text("PopUp_SpeedChange/BT_Speed/Label"));
