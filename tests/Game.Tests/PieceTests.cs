@@ -172,7 +172,7 @@ namespace Game.Tests
 				Assert.Equal(T.EMPTY_2, Tile(6, 0).PuddingType);
 
 				// Bare chocolate: the hammer hits it where no pudding covers it.
-				game.Do("send Items/BT_Itm_hammer Click_Item");
+				game.Do("send PP_BT_Itm_hammer Click_Item");
 				game.Do("tap " + PP_GamePlayDatas.ExternalTile[6, 0].PuddingGameObject.name);
 				game.Settle();
 				Assert.Equal(PP_DefType.TARGET_CHOCOLATE.NORMAL, choco(6));
