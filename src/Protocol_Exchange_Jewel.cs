@@ -145,9 +145,8 @@ public class Protocol_Exchange_Jewel
 					{
 						if(Convert.ToInt32(LIFEPRICENode.lid) == addHeartType)
 						{
-							// Adds param_count to coin, not to life; e.g. coin 100, param_count 5,
-							// price 10, jewel 50 gives coin 105 and jewel 40.
-							socialInfo.coin = (Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.coin) + Convert.ToInt32(LIFEPRICENode.param_count)).ToString();
+							// The lives are added by the popup; coin stays as it is.
+							socialInfo.coin = PP_GamePlayDatas.GAMEINFOs.coin;
 							socialInfo.jewel = (Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.jewel) - Convert.ToInt32(LIFEPRICENode.price)).ToString();
 							break;
 						}
@@ -161,7 +160,7 @@ public class Protocol_Exchange_Jewel
 					{
 						if(Convert.ToInt32(LIFEPRICENode.lid) == addHeartType)
 						{
-							socialInfo.coin = (Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.coin) + Convert.ToInt32(LIFEPRICENode.param_count)).ToString();
+							socialInfo.coin = PP_GamePlayDatas.GAMEINFOs.coin;
 							socialInfo.jewel = (Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.jewel) - Convert.ToInt32(LIFEPRICENode.price)).ToString();
 							break;
 						}
