@@ -72,6 +72,15 @@ public class DailyBonus_Anim : MonoBehaviour
 		HideIcons();
 	}
 
+	/// <summary>
+	/// The popup may close before the 2 s are up, which stops the coroutine; the next opening
+	/// must not show the old reward.
+	/// </summary>
+	private void OnDisable()
+	{
+		HideIcons();
+	}
+
 	private void HideIcons()
 	{
 		Img_Coin.SetActive(false);
