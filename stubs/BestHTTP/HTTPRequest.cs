@@ -43,6 +43,7 @@ namespace BestHTTP
 		Task sending;
 		volatile HTTPRequestStates state = HTTPRequestStates.Initial;
 		string failure;
+		int sentFrame;
 
 		public HTTPRequest(Uri uri, HTTPMethods methodType)
 		{
@@ -63,6 +64,7 @@ namespace BestHTTP
 		{
 			if (state != HTTPRequestStates.Initial) return this;
 			state = HTTPRequestStates.Processing;
+			sentFrame = Engine.FrameCount;
 			timeout = new CancellationTokenSource(Engine.NetworkTimeout);
 			sending = Post(timeout.Token);
 			Engine.TrackNetwork(sending);
@@ -96,10 +98,11 @@ namespace BestHTTP
 		bool Done { get { return state >= HTTPRequestStates.Finished; } }
 
 		/// <summary>True while the request is still on its way (a coroutine waits on it, and the next
-		/// frame waits for it again); a failure is logged when the wait ends.</summary>
+		/// frame waits for it again), and in the frame it was sent, however fast the reply (the game
+		/// goes on in a later frame, as on a device); a failure is logged when the wait ends.</summary>
 		public bool MoveNext()
 		{
-			if (!Done)
+			if (!Done || Engine.FrameCount == sentFrame)
 			{
 				if (sending != null) Engine.TrackNetwork(sending);
 				return true;
