@@ -14,16 +14,6 @@ namespace Game.Tests
 {
 	public class EventTests
 	{
-		/// <summary>The server's data changed by the test, in a temporary file.</summary>
-		static string Data(Action<XElement> change)
-		{
-			XDocument doc = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "data.xml"));
-			change(doc.Root);
-			string file = Path.Combine(Path.GetTempPath(), "data-" + Guid.NewGuid().ToString("N") + ".xml");
-			doc.Save(file);
-			return file;
-		}
-
 		/// <summary>Every event on for the next hour.</summary>
 		static string EventsOn()
 		{

@@ -166,14 +166,11 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The server's data with a special offer running.</summary>
-		static string DataWithSpecialOffer()
+		/// <summary>The server's data changed by the test, in a temporary file.</summary>
+		internal static string Data(Action<XElement> change)
 		{
 			XDocument doc = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "data.xml"));
-			doc.Root.Element("CROSSPROMOTIONINFO").AddBeforeSelf(new XElement("SPECIAL_OFFER",
-				new XAttribute("start_date", DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")),
-				new XAttribute("end_date", DateTime.UtcNow.AddDays(2).AddHours(5).ToString("yyyy-MM-dd HH:mm:ss")),
-				new XAttribute("left_time", "190800")));
+			change(doc.Root);
 			string file = Path.Combine(Path.GetTempPath(), "data-" + Guid.NewGuid().ToString("N") + ".xml");
 			doc.Save(file);
 			return file;
@@ -183,7 +180,10 @@ namespace Game.Tests
 		public void SpecialSaleFromStage25SellsTheBundleOnlyWhenPaid()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			string data = DataWithSpecialOffer();
+			string data = Data(root => root.Element("CROSSPROMOTIONINFO").AddBeforeSelf(new XElement("SPECIAL_OFFER",
+				new XAttribute("start_date", DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")),
+				new XAttribute("end_date", DateTime.UtcNow.AddDays(2).AddHours(5).ToString("yyyy-MM-dd HH:mm:ss")),
+				new XAttribute("left_time", "190800"))));
 			using (Game first = Guest(serverData: data))
 			{
 				// The sale is for players from stage 25 on: a guest whose save is there comes back.
@@ -250,22 +250,33 @@ namespace Game.Tests
 		public void LuckyPuddingPaysTheServersCardAndDealsAgain()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Facebook())
+			// The server pays a wheel slot with each pick too: here only items, so coins are the card's.
+			string data = Data(root => root.Element("DAILYCARDINFO").Elements("DAILYBONUSREWARD").Where(r => (string)r.Attribute("r_type") != "item").Remove());
+			using (Game game = Facebook(data))
 			{
 				int jewels = int.Parse(Jewels);
+				int coins = int.Parse(Coins);
 				game.Do("tap BT_MagicSpin1");
 				Assert.Equal("2", Label("btn_Pudding003/Label_price"));
 				game.Do("tap btn_Pudding003");
 
+				// The server's card is turned first, alone; then the others, and the totals are the server's.
 				Assert.Equal("m_xml_daily_card.php", game.Host.Server.Requests.Last());
-				Assert.Single(Enumerable.Range(1, 5), i => On("Reward_0" + i + "/Label_RewardValue") != null);
-				game.Do("wait 3");
+				int card = Assert.Single(Enumerable.Range(1, 5), i => On("Reward_0" + i + "/Label_RewardValue") != null);
+				int won = int.Parse(Label("Reward_0" + card + "/Label_RewardValue").Replace(",", ""));
+				game.Do("wait 1");
+				Assert.Equal(5, Enumerable.Range(1, 5).Count(i => On("Reward_0" + i + "/Label_RewardValue") != null));
 				Assert.Equal((jewels - 2).ToString(), Jewels);
+				Assert.Equal((coins + won).ToString(), Coins);
+				Assert.Equal(PP_Utils.AddComma(Coins), Label("Label_CoinCount"));
+
+				// Then the puddings are dealt again for another pick.
+				game.Do("wait 2");
 				Assert.Equal(5, Enumerable.Range(1, 5).Count(i => On("btn_Pudding00" + i) != null));
 				Assert.Null(On("Reward_01/Label_RewardValue"));
-				Assert.Equal(PP_Utils.AddComma(Coins), Label("Label_CoinCount"));
 				Assert.Empty(game.Host.Errors);
 			}
+			File.Delete(data);
 		}
 
 		[Fact]
