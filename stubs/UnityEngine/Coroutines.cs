@@ -169,9 +169,7 @@ namespace StandIn
 					co.child = child;
 					return;
 				}
-				// Moved on between frames (by the host's input, which a device takes within a
-				// frame), the routine goes on a frame later, after what that frame loads.
-				co.startFrame = Engine.InFrame ? Engine.FrameCount : Engine.FrameCount + 1;
+				co.startFrame = Engine.FrameCount;
 				return;
 			}
 		}

@@ -36,9 +36,6 @@ namespace StandIn
 
 		public static string ActiveScene { get; private set; } = "";
 		public static int FrameCount { get; private set; }
-
-		/// <summary>True while a frame runs; the host's input comes between frames.</summary>
-		internal static bool InFrame { get; private set; }
 		public static bool QuitRequested { get; internal set; }
 
 		/// <summary>Forgets every object and setting, for a fresh start (each test begins here).</summary>
@@ -61,7 +58,6 @@ namespace StandIn
 			pendingScene = null;
 			ActiveScene = "";
 			FrameCount = 0;
-			InFrame = false;
 			QuitRequested = false;
 			EarlyUpdate = null;
 			LateFrame = null;
@@ -288,7 +284,6 @@ namespace StandIn
 			WaitForNetwork();
 			Time.Advance(FrameTime);
 			FrameCount++;
-			InFrame = true;
 
 			RunPendingStarts();
 
@@ -310,7 +305,6 @@ namespace StandIn
 
 			EndOfFrame();
 			Input.EndFrame();
-			InFrame = false;
 		}
 
 		static void Guard(Action a)

@@ -1,7 +1,7 @@
 // Friends and messages: the message centre, inviting friends, asking friends for lives and keys,
 // unlocking the next chapter, friend ranks and pictures, connecting Facebook from the map. Played
 // from the title as the Facebook stand-in's player (stubs/Facebook/facebook.txt), whose friends are
-// the server's players Anna and Ben (stubs/GameServer/data.xml), who have left the player messages.
+// the server's players Anna and Ben (stubs/GameServer/data.xml).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,11 +102,24 @@ namespace Game.Tests
 			};
 		}
 
+		/// <summary>Messages Anna and Ben have left the player: coins, a life, requests for a life and a key, bonus moves.</summary>
+		static void FriendsMessages(XDocument doc)
+		{
+			string[][] sent = { new[] { Anna, "coin" }, new[] { Anna, "normal" }, new[] { Anna, "key_request" },
+				new[] { Ben, "coin" }, new[] { Ben, "request" }, new[] { Ben, "booster_respond" } };
+			foreach (string[] m in sent)
+			{
+				doc.Root.Element("PLAYERS").Elements("PLAYER").First(p => (string)p.Attribute("uid") == m[0]).Add(new XElement("SENT",
+					new XAttribute("type", m[1]), new XAttribute("to", Me), m[1] == "key_request" ? new XAttribute("target_box", "1") : null));
+			}
+		}
+
 		[Fact]
 		public void MessageCentreTakesGiftsAndAnswersFriends()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = new Game())
+			using (Launches launches = new Launches(FriendsMessages))
+			using (Game game = launches.Launch(launches.File("save")))
 			{
 				ToMap(game);
 				// Anna's and Ben's six messages and the daily bonus's coins.
