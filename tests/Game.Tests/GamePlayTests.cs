@@ -37,12 +37,7 @@ namespace Game.Tests
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
 				game.Do("send BT_Guest Click_GuestMode");
 				game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
-				PP_GAME first = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[0], data = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[levelOf - 1];
-				first.board_data = data.board_data;
-				first.moves = data.moves;
-				first.star_point_1 = data.star_point_1;
-				first.star_point_2 = data.star_point_2;
-				first.star_point_3 = data.star_point_3;
+				GiveStage1TheLevelOf(levelOf);
 				Stage stage = new Stage(game);
 				game.Do("tap Stage_1");
 				game.Do("tap BT_Play");
@@ -50,13 +45,26 @@ namespace Game.Tests
 				return stage;
 			}
 
+			/// <summary>Stage 1 given the level data of stage levelOf (its board, moves and goals).</summary>
+			static void GiveStage1TheLevelOf(int levelOf)
+			{
+				PP_GAME first = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[0], data = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[levelOf - 1];
+				first.board_data = data.board_data;
+				first.moves = data.moves;
+				first.star_point_1 = data.star_point_1;
+				first.star_point_2 = data.star_point_2;
+				first.star_point_3 = data.star_point_3;
+			}
+
 			/// <summary>Guest (or Facebook) on the map, then the stage started as the stage popup's
-			/// Play does (PP_GameStartManager.GameStart): for the stages past the map's last.</summary>
-			public static Stage Play(int number, bool facebook = false, string wait = "2.5")
+			/// Play does (PP_GameStartManager.GameStart): for the stages past the map's last, or
+			/// stage 1 given the level data of stage levelOf.</summary>
+			public static Stage Play(int number, bool facebook = false, string wait = "2.5", int levelOf = 1)
 			{
 				Game game = new Game();
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
 				game.Do(facebook ? "send BT_Facebook Click_Button" : "send BT_Guest Click_GuestMode");
+				if (number == 1) GiveStage1TheLevelOf(levelOf);
 				Stage stage = new Stage(game);
 				GameObject.Find("GameStartManager").GetComponent<PP_GameStartManager>().GameStart(number);
 				game.Do("wait " + wait);
@@ -180,7 +188,7 @@ namespace Game.Tests
 		public void ReachingTheGoalWinsTheStageWithItsStarsAndAHeartBack()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Stage game = Stage.FromMap())
+			using (Stage game = Stage.FromMap(24))
 			{
 				int hearts = PP_PreferenceManager.GetHeartCount();
 				Drag(game, FindChain());
@@ -211,7 +219,7 @@ namespace Game.Tests
 		public void FacebookPlayersWinIsSentToTheServer()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Stage game = Stage.Play(1, facebook: true))
+			using (Stage game = Stage.Play(1, facebook: true, levelOf: 24))
 			{
 				Drag(game, FindChain());
 				Assert.Contains("m_xml_game_end.php", game.Game.Host.Server.Requests);

@@ -178,7 +178,7 @@ namespace Game.Tests
 				game.Do("tap Stage_1");
 				string popup = game.Screen("Popup_RankAndStage");
 				Assert.Contains("Label_StageNum  \"LEVEL 1\"", popup);
-				Assert.Contains("Label  \"SCORE 500 POINTS!\"", popup);
+				Assert.Contains("Label  \"SCORE 2,500 POINTS!\"", popup);
 				Assert.DoesNotContain("star01_full", popup);
 				Assert.NotNull(On("Item_A/Btn_Lock"));
 				Assert.Null(On("Item_A/Btn_Buy"));
