@@ -189,17 +189,6 @@ namespace UnityEngine
 			return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			foreach (GameObject go in transform.SelfAndDescendants())
-			{
-				if (!go.activeInHierarchy) continue;
-				T c = go.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
@@ -253,7 +242,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return attachedTo.GetComponent(type); }
 		public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return attachedTo.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { attachedTo.SendMessage(methodName); }
@@ -477,11 +465,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			Coroutines.StopByName(this, methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Coroutines.StopAll(this);
 		}
 
 		public static void print(object message)

@@ -241,14 +241,10 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = "i:" + value; Save(); }
 		public static void SetString(string key, string value) { Values[key] = "s:" + value; Save(); }
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
 		public static void DeleteKey(string key)
 		{
 			if (Values.Remove(key)) Save();
 		}
-
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public static class Resources
