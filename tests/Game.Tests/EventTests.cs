@@ -17,7 +17,7 @@ namespace Game.Tests
 		/// <summary>Every event on for the next hour.</summary>
 		static string EventsOn()
 		{
-			return Data(root =>
+			return Game.Data(root =>
 			{
 				XElement events = root.Element("EVENTS");
 				events.SetAttributeValue("mobile_event", "1");
@@ -69,7 +69,7 @@ namespace Game.Tests
 		public void HalloweenShopsServeTheEventAndNotTodayHidesItsPopup()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			string data = Data(root => root.Element("EVENTS").SetAttributeValue("event_halloween", "3600"));
+			string data = Game.Data(root => root.Element("EVENTS").SetAttributeValue("event_halloween", "3600"));
 			using (Game game = new Game(serverData: data))
 			{
 				PlayerPrefs.SetInt("PlayTutorial_1", 1);
@@ -130,7 +130,7 @@ namespace Game.Tests
 		{
 			if (Isolated.Elsewhere(this)) return;
 			string data = EventsOn();
-			using (Game game = Guest(serverData: data))
+			using (Game game = Game.Guest(serverData: data))
 			{
 				Assert.DoesNotContain(new[] { "Popup_Halloween", "Popup_ThanksGiving", "Popup_Chrismas", "Popup_NewYear", "PopupAttractMobileEvent" }, Shown);
 				Assert.Null(On("UI_Top/BT_Halloween"));
@@ -147,7 +147,7 @@ namespace Game.Tests
 		{
 			if (Isolated.Elsewhere(this)) return;
 			// 40 stages: the ones past the data's own are copies of its last.
-			string data = Data(root =>
+			string data = Game.Data(root =>
 			{
 				root.Element("GAMEOPTION").Elements().First(o => (string)o.Attribute("option") == "MOBILE_MAX_LEVEL").SetAttributeValue("value", 40);
 				XElement games = root.Element("GAMEINFO");
@@ -160,7 +160,7 @@ namespace Game.Tests
 					games.Add(copy);
 				}
 			});
-			using (Game first = Guest(serverData: data))
+			using (Game first = Game.Guest(serverData: data))
 			{
 				Assert.Null(PP_GamePlayDatas.GAMEINFOs.MESSAGEINFO.MESSAGEs);
 				PP_GamePlayDatas.GAMEINFOs.game_level = "31";
@@ -184,7 +184,7 @@ namespace Game.Tests
 		public void AfterAGameTheNewBoostAndComingSoonNoticesShowInTurn()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Guest())
+			using (Game game = Game.Guest())
 			{
 				// As a game that opened boost 2 and reached the last stage leaves them for the map,
 				// moving there within a frame.

@@ -55,10 +55,8 @@ namespace Game.Tests
 				string data = null;
 				if (edit != null)
 				{
-					XDocument doc = XDocument.Load(Path.Combine(SceneFile.Root, "..", "stubs/GameServer/data.xml"));
-					edit(doc);
-					data = File("data.xml");
-					doc.Save(data);
+					data = Game.Data(root => edit(root.Document));
+					paths.Add(data);
 				}
 				Server = GameServer.Server.Start(0, data);
 			}

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Board;
 
 namespace Game.Tests
 {
@@ -33,27 +34,13 @@ namespace Game.Tests
 			/// given the level data of stage levelOf first. Stage 1's tutorial counts as played.</summary>
 			public static Stage FromMap(int levelOf = 1)
 			{
-				Game game = new Game();
-				PlayerPrefs.SetInt("PlayTutorial_1", 1);
-				game.Do("send BT_Guest Click_GuestMode");
-				game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
+				Game game = Game.Guest();
 				GiveStage1TheLevelOf(levelOf);
 				Stage stage = new Stage(game);
 				game.Do("tap Stage_1");
 				game.Do("tap BT_Play");
 				game.Do("wait 2.5");
 				return stage;
-			}
-
-			/// <summary>Stage 1 given the level data of stage levelOf (its board, moves and goals).</summary>
-			static void GiveStage1TheLevelOf(int levelOf)
-			{
-				PP_GAME first = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[0], data = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[levelOf - 1];
-				first.board_data = data.board_data;
-				first.moves = data.moves;
-				first.star_point_1 = data.star_point_1;
-				first.star_point_2 = data.star_point_2;
-				first.star_point_3 = data.star_point_3;
 			}
 
 			/// <summary>Guest (or Facebook) on the map, then the stage started as the stage popup's
@@ -84,26 +71,6 @@ namespace Game.Tests
 			public string Screen(string name) { return Game.Screen(name); }
 			public void Dispose() { Game.Dispose(); }
 		}
-
-		static PP_Data_Pudding Tile(int x, int y) { return PP_GamePlayDatas.PuddingTile[x, y]; }
-
-		/// <summary>A drag over the puddings of these cells, by their objects' names, as a player names them.</summary>
-		static void Drag(Stage game, params int[] xy)
-		{
-			List<string> names = new List<string>();
-			for (int i = 0; i < xy.Length; i += 2) names.Add(Tile(xy[i], xy[i + 1]).PuddingGameObject.name);
-			game.Do("drag " + string.Join(" ", names));
-		}
-
-		static string Text(string path) { return GameObject.Find(path).GetComponent<EasyFontTextMesh>().Text; }
-
-		static bool Shown(string path) { return GameObject.Find(path) != null; }
-
-		static PP_DefType.PUDDING_COLOR Stripe(int y) { return new[] { Red, Yellow, Orange }[y % 3]; }
-
-		static int Score() { return (int)((PP_GameScoreManager)UnityEngine.Object.FindObjectOfType(typeof(PP_GameScoreManager))).CurrentScore; }
-
-		static int Moves() { return GameObject.Find("GameMoveManager").GetComponent<PP_GameMoveManager>().CurrentMoves; }
 
 		/// <summary>The board is still: every cell of the 7 x 9 board holds a shown pudding at its place.</summary>
 		static void AssertBoardFull()
@@ -136,7 +103,7 @@ namespace Game.Tests
 				Assert.False(Shown("Slide_Goals/Switch"));
 
 				string above = Tile(1, 1).PuddingGameObject.name;
-				Drag(game, 0, 0, 1, 0, 2, 0);
+				Drag(game.Game, 0, 0, 1, 0, 2, 0);
 
 				Assert.Equal("19", Text("UI/Moves/Label_Moves_Count"));
 				Assert.Equal("600", Text("UI/Score/Label_Score_Count"));
@@ -191,7 +158,7 @@ namespace Game.Tests
 			using (Stage game = Stage.FromMap(24))
 			{
 				int hearts = PP_PreferenceManager.GetHeartCount();
-				Drag(game, FindChain());
+				Drag(game.Game, FindChain());
 
 				Assert.Contains("Img_star01_full", game.Screen("Slide_LevelComp"));
 				Assert.DoesNotContain("Img_star02_full", game.Screen("Slide_LevelComp"));
@@ -221,7 +188,7 @@ namespace Game.Tests
 			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(1, facebook: true, levelOf: 24))
 			{
-				Drag(game, FindChain());
+				Drag(game.Game, FindChain());
 				Assert.Contains("m_xml_game_end.php", game.Game.Host.Server.Requests);
 				Assert.Contains("Img_star01_full", game.Screen("Slide_LevelComp"));
 				Assert.Equal("2", PP_GamePlayDatas.GAMEINFOs.game_level);
@@ -237,7 +204,7 @@ namespace Game.Tests
 			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.FromMap(22))
 			{
-				Drag(game, 0, 0, 1, 0, 2, 0);
+				Drag(game.Game, 0, 0, 1, 0, 2, 0);
 
 				Assert.Equal(0, Moves());
 				string slide = game.Screen("Slide_NoMoreMoves");
@@ -260,7 +227,7 @@ namespace Game.Tests
 			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(23))
 			{
-				Drag(game, 0, 0, 1, 0, 2, 0);
+				Drag(game.Game, 0, 0, 1, 0, 2, 0);
 
 				Assert.Equal(4, Moves());
 				Assert.Contains("Label_ConditionInfo_1_1  \"0\"", game.Screen("Slide_GameFailed"));
@@ -278,14 +245,14 @@ namespace Game.Tests
 			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(21))
 			{
-				Drag(game, 0, 0, 1, 0);
+				Drag(game.Game, 0, 0, 1, 0);
 				Assert.Equal(20, Moves());
 				Assert.Equal(0, Score());
 				AssertBoardFull();
 				Assert.Equal(Red, Tile(0, 0).PuddingColor);
 
 				string fourth = Tile(3, 0).PuddingGameObject.name;
-				Drag(game, 0, 0, 1, 0, 2, 0, 3, 0, 2, 0);
+				Drag(game.Game, 0, 0, 1, 0, 2, 0, 3, 0, 2, 0);
 				Assert.Equal(19, Moves());
 				Assert.Equal(600, Score());
 				Assert.Equal(fourth, Tile(3, 0).PuddingGameObject.name);
@@ -303,7 +270,7 @@ namespace Game.Tests
 			{
 				// The drag moves in three steps from one end of the red bottom row to the other,
 				// touching every other cell: the path between them is found.
-				Drag(game, 0, 0, 6, 0);
+				Drag(game.Game, 0, 0, 6, 0);
 				Assert.Equal(19, Moves());
 				Assert.Equal(3 * 200 + 3 * 250 + 300, Score());
 				AssertBoardFull();
@@ -315,7 +282,7 @@ namespace Game.Tests
 				Assert.Equal(2, magic);
 
 				// A cell of the colour that no same-coloured path reaches does not join.
-				Drag(game, 0, 0, 0, 3);
+				Drag(game.Game, 0, 0, 0, 3);
 				Assert.Equal(19, Moves());
 				Assert.Empty(game.Errors);
 			}
@@ -364,7 +331,7 @@ namespace Game.Tests
 			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(21))
 			{
-				Drag(game, 1, 3, 2, 3, 3, 3);
+				Drag(game.Game, 1, 3, 2, 3, 3, 3);
 				// Three chained (200 each, the magic one included) and the other eight of column 3 (50 each).
 				Assert.Equal(3 * 200 + 8 * 50, Score());
 				Assert.Equal(19, Moves());
@@ -393,7 +360,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { "0,0", "1,0", "2,0", "3,0", "4,0", "5,0", "6,0" }, Hinted());
 
 				// A move starts the five seconds again.
-				Drag(game, 0, 1, 1, 1);
+				Drag(game.Game, 0, 1, 1, 1);
 				game.Do("wait 3.5");
 				Assert.Empty(Hinted());
 				game.Do("wait 0.8");
@@ -407,7 +374,7 @@ namespace Game.Tests
 			if (Isolated.Elsewhere(this)) return;
 			using (Stage game = Stage.Play(24))
 			{
-				Drag(game, 0, 0, 1, 0, 2, 0);
+				Drag(game.Game, 0, 0, 1, 0, 2, 0);
 				Assert.Equal(4, Moves());
 				game.Do("wait 12");
 				Assert.Equal(0, Moves());

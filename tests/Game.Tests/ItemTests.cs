@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Board;
 
 namespace Game.Tests
 {
@@ -25,13 +26,8 @@ namespace Game.Tests
 			PlayerPrefs.SetInt("PlayTutorial_1", 1);
 			game.Do(facebook ? "send BT_Facebook Click_Button" : "send BT_Guest Click_GuestMode");
 			PP_GamePlayDatas.GAMEINFOs.game_level = "20";
-			PP_GAME stage = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[0], rows = PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[20];
-			stage.board_data = rows.board_data;
-			stage.moves = rows.moves;
-			stage.star_point_1 = rows.star_point_1;
-			stage.star_point_2 = rows.star_point_2;
-			stage.star_point_3 = rows.star_point_3;
-			if (level != null) level(stage);
+			GiveStage1TheLevelOf(21);
+			if (level != null) level(PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[0]);
 			if (facebook) GameObject.Find("GameStartManager").GetComponent<PP_GameStartManager>().GameStart(1);
 			else
 			{
@@ -43,24 +39,9 @@ namespace Game.Tests
 			return game;
 		}
 
-		static PP_Data_Pudding Tile(int x, int y) { return PP_GamePlayDatas.PuddingTile[x, y]; }
-
-		static string Name(int x, int y) { return Tile(x, y).PuddingGameObject.name; }
-
-		static void Drag(Game game, params int[] xy)
-		{
-			game.Do("drag " + string.Join(" ", Enumerable.Range(0, xy.Length / 2).Select(i => Name(xy[2 * i], xy[2 * i + 1]))));
-		}
-
 		static string Stock(string iid) { return PP_GamePlayDatas.GAMEINFOs.ITEMINFO.ITEMs.First(i => i.iid == iid).leftCount; }
 
 		static void SetStock(string iid, string count) { PP_GamePlayDatas.GAMEINFOs.ITEMINFO.ITEMs.First(i => i.iid == iid).leftCount = count; }
-
-		static string Text(string path) { return GameObject.Find(path).GetComponent<EasyFontTextMesh>().Text; }
-
-		static bool Shown(string path) { return GameObject.Find(path) != null; }
-
-		static int Moves() { return GameObject.Find("GameMoveManager").GetComponent<PP_GameMoveManager>().CurrentMoves; }
 
 		static int MagicCount()
 		{
@@ -70,8 +51,6 @@ namespace Game.Tests
 					if (Tile(x, y).PuddingMagicType != PP_DefType.PUDDING_MAGIC.NORMAL) n++;
 			return n;
 		}
-
-		static PP_DefType.PUDDING_COLOR Stripe(int y) { return new[] { Red, Yellow, Orange }[y % 3]; }
 
 		// ---- hammer ----
 

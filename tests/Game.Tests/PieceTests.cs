@@ -8,6 +8,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using T = PP_DefType.PUDDING_TYPE;
+using static Game.Tests.Board;
 
 namespace Game.Tests
 {
@@ -32,9 +33,7 @@ namespace Game.Tests
 			/// fall, the refill and every piece's turn).</summary>
 			public void Move(params int[] xy)
 			{
-				string names = "";
-				for (int i = 0; i < xy.Length; i += 2) names += " " + Tile(xy[i], xy[i + 1]).PuddingGameObject.name;
-				Game.Do("drag" + names);
+				Drag(Game, xy);
 				Settle();
 			}
 
@@ -54,10 +53,6 @@ namespace Game.Tests
 			public void Dispose() { Game.Dispose(); }
 		}
 
-		static PP_Data_Pudding Tile(int x, int y) { return PP_GamePlayDatas.PuddingTile[x, y]; }
-
-		static string Name(int x, int y) { return Tile(x, y).PuddingGameObject.name; }
-
 		/// <summary>The cells holding a piece of this type, as "x,y".</summary>
 		static List<string> Cells(T type)
 		{
@@ -72,12 +67,6 @@ namespace Game.Tests
 
 		/// <summary>The goal label, "done / goal".</summary>
 		static string Goal() { return Text("UI/Goal/Label_Break_Count") + " / " + Text("UI/Goal/Label_Purpose_Count"); }
-
-		static string Text(string path) { return GameObject.Find(path).GetComponent<EasyFontTextMesh>().Text; }
-
-		static bool Shown(string path) { return GameObject.Find(path) != null; }
-
-		static int Score() { return (int)GameObject.Find("GameScoreManager").GetComponent<PP_GameScoreManager>().CurrentScore; }
 
 		static void AssertNoErrors(Stage game) { Assert.Empty(game.Game.Host.Errors); }
 

@@ -13,17 +13,6 @@ namespace Game.Tests
 {
 	public class ShopTests
 	{
-		/// <summary>A guest on the map past the first run's tutorial; prefs are set on the title first.</summary>
-		internal static Game Guest(Action onTitle = null, string serverData = null)
-		{
-			Game game = new Game(serverData: serverData);
-			PlayerPrefs.SetInt("PlayTutorial_1", 1);
-			if (onTitle != null) onTitle();
-			game.Do("send BT_Guest Click_GuestMode");
-			game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
-			return game;
-		}
-
 		/// <summary>A Facebook player on the map, past the title's free spin, daily bonus and invitation.</summary>
 		internal static Game Facebook(string serverData = null)
 		{
@@ -47,7 +36,7 @@ namespace Game.Tests
 		public void LivesShopTradesJewelsForLivesAdGivesNoneTooFewJewelsOpenJewelShop()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Guest(() =>
+			using (Game game = Game.Guest(() =>
 			{
 				PP_PreferenceManager.SetHeartCount(0);
 				PP_PreferenceManager.SetLastHeartTime(DateTime.UtcNow);
@@ -112,7 +101,7 @@ namespace Game.Tests
 		public void CoinShopTradesJewelsForCoinsAndTooFewJewelsOpenJewelShop()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Guest())
+			using (Game game = Game.Guest())
 			{
 				game.Do("tap BT_AddCoin");
 				game.Do("tap CoinShop001");
@@ -133,7 +122,7 @@ namespace Game.Tests
 		public void UnpaidJewelPurchaseGrantsNothing()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Guest())
+			using (Game game = Game.Guest())
 			{
 				game.Do("tap BT_AddJewel");
 				game.Do("tap Popup_BuyJewels/Switch/Main/Item_4");
@@ -167,24 +156,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>The server's data changed by the test, in a temporary file.</summary>
-		internal static string Data(Action<XElement> change)
-		{
-			XDocument doc = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "data.xml"));
-			change(doc.Root);
-			string file = Path.Combine(Path.GetTempPath(), "data-" + Guid.NewGuid().ToString("N") + ".xml");
-			doc.Save(file);
-			return file;
-		}
-
 		[Fact]
 		public void SpecialSaleFromStage25SellsTheBundleOnlyWhenPaid()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			string data = Data(root => root.Element("CROSSPROMOTIONINFO").AddBeforeSelf(new XElement("SPECIAL_OFFER",
+			string data = Game.Data(root => root.Element("CROSSPROMOTIONINFO").AddBeforeSelf(new XElement("SPECIAL_OFFER",
 				new XAttribute("start_date", DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")),
 				new XAttribute("end_date", DateTime.UtcNow.AddDays(2).AddHours(5).ToString("yyyy-MM-dd HH:mm:ss")),
 				new XAttribute("left_time", "190800"))));
-			using (Game first = Guest(serverData: data))
+			using (Game first = Game.Guest(serverData: data))
 			{
 				// The sale is for players from stage 25 on: a guest whose save is there comes back.
 				Assert.False(Shown("PopupSepcialSummerSale"));
@@ -251,7 +231,7 @@ namespace Game.Tests
 		{
 			if (Isolated.Elsewhere(this)) return;
 			// The server pays a wheel slot with each pick too: here only items, so coins are the card's.
-			string data = Data(root => root.Element("DAILYCARDINFO").Elements("DAILYBONUSREWARD").Where(r => (string)r.Attribute("r_type") != "item").Remove());
+			string data = Game.Data(root => root.Element("DAILYCARDINFO").Elements("DAILYBONUSREWARD").Where(r => (string)r.Attribute("r_type") != "item").Remove());
 			using (Game game = Facebook(data))
 			{
 				int jewels = int.Parse(Jewels);

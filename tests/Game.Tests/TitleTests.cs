@@ -157,11 +157,11 @@ namespace Game.Tests
 
 		static string DataWithVersions(string latest, string min)
 		{
-			string data = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data.xml"));
-			data = System.Text.RegularExpressions.Regex.Replace(data, "<VERSION [^>]*/>", "<VERSION latest_version=\"" + latest + "\" min_version=\"" + min + "\"/>");
-			string file = Path.Combine(Path.GetTempPath(), "data-" + System.Guid.NewGuid().ToString("N") + ".xml");
-			File.WriteAllText(file, data);
-			return file;
+			return Game.Data(root =>
+			{
+				root.Element("VERSION").SetAttributeValue("latest_version", latest);
+				root.Element("VERSION").SetAttributeValue("min_version", min);
+			});
 		}
 
 		[Fact]

@@ -13,19 +13,6 @@ namespace Game.Tests
 {
 	public class WorldMapTests
 	{
-		static string InRepo(string relative) { return Path.Combine(SceneFile.Root, "..", relative); }
-
-		/// <summary>A guest on the map, the first run's tutorial played; prefs are set on the title first.</summary>
-		static Game Guest(Action onTitle = null)
-		{
-			Game game = new Game();
-			PlayerPrefs.SetInt("PlayTutorial_1", 1);
-			if (onTitle != null) onTitle();
-			game.Do("send BT_Guest Click_GuestMode");
-			game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
-			return game;
-		}
-
 		/// <summary>
 		/// A guest coming back to a save at game_level/level_zone (a first run saves it), on a server
 		/// whose MOBILE_MAX_LEVEL is maxLevel. The second run is returned, on the title.
@@ -39,20 +26,20 @@ namespace Game.Tests
 
 			public Returning(int level, int zone, int maxLevel = 20, Action onFirstMap = null)
 			{
-				// The stages past 20 are copies of stage 20.
-				data = folder + ".xml";
-				XDocument doc = XDocument.Load(InRepo("stubs/GameServer/data.xml"));
-				doc.Root.Element("GAMEOPTION").Elements().First(o => (string)o.Attribute("option") == "MOBILE_MAX_LEVEL").SetAttributeValue("value", maxLevel);
-				XElement games = doc.Root.Element("GAMEINFO");
-				XElement last = games.Elements("GAME").Last();
-				for (int n = games.Elements("GAME").Count() + 1; n <= maxLevel; n++)
+				// The stages past the data's are copies of its last stage.
+				data = Game.Data(root =>
 				{
-					XElement copy = new XElement(last);
-					copy.SetAttributeValue("gid", n);
-					copy.SetAttributeValue("game_level", n);
-					games.Add(copy);
-				}
-				doc.Save(data);
+					root.Element("GAMEOPTION").Elements().First(o => (string)o.Attribute("option") == "MOBILE_MAX_LEVEL").SetAttributeValue("value", maxLevel);
+					XElement games = root.Element("GAMEINFO");
+					XElement last = games.Elements("GAME").Last();
+					for (int n = games.Elements("GAME").Count() + 1; n <= maxLevel; n++)
+					{
+						XElement copy = new XElement(last);
+						copy.SetAttributeValue("gid", n);
+						copy.SetAttributeValue("game_level", n);
+						games.Add(copy);
+					}
+				});
 				server = GameServer.Server.Start(0, data);
 				using (Game first = new Game(saveFolder: folder, server: server))
 				{
@@ -170,7 +157,7 @@ namespace Game.Tests
 		public void StageOpensItsPopupUnlessLocked()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Guest())
+			using (Game game = Game.Guest())
 			{
 				game.Do("tap Stage_2");
 				Assert.Null(On("Popup_RankAndStage/Switch"));
@@ -239,7 +226,7 @@ namespace Game.Tests
 		public void PlayUsesAHeartAndMovesToGamePlay()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Guest())
+			using (Game game = Game.Guest())
 			{
 				game.Do("tap Stage_1");
 				game.Do("tap BT_Play");
@@ -287,7 +274,7 @@ namespace Game.Tests
 		public void PlayWithoutHeartsOpensTheLivesShop()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Guest(() =>
+			using (Game game = Game.Guest(() =>
 			{
 				PP_PreferenceManager.SetHeartCount(0);
 				PP_PreferenceManager.SetLastHeartTime(DateTime.UtcNow);
@@ -309,7 +296,7 @@ namespace Game.Tests
 		{
 			if (Isolated.Elsewhere(this)) return;
 			int period = HeartManager.FeedHeartTimeSec;
-			using (Game game = Guest(() =>
+			using (Game game = Game.Guest(() =>
 			{
 				PP_PreferenceManager.SetHeartCount(1);
 				PP_PreferenceManager.SetLastHeartTime(DateTime.UtcNow.AddSeconds(-(3 * period + 50)));
@@ -320,7 +307,7 @@ namespace Game.Tests
 				Assert.Matches("^14:[0-5][0-9]$", EasyText("Label_HeartTime"));
 				Assert.Empty(game.Host.Errors);
 			}
-			using (Game game = Guest(() =>
+			using (Game game = Game.Guest(() =>
 			{
 				PP_PreferenceManager.SetHeartCount(4);
 				PP_PreferenceManager.SetLastHeartTime(DateTime.UtcNow.AddSeconds(-(3 * period + 50)));
@@ -335,7 +322,7 @@ namespace Game.Tests
 		public void SettingsTurnSoundsAndNotificationsOnAndOff()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Guest())
+			using (Game game = Game.Guest())
 			{
 				game.Do("tap Slot_ConnectFacebook_A/BT_Setting");
 				Assert.NotNull(On("btn_SoundOn"));
