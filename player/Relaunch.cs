@@ -17,16 +17,19 @@ namespace Player
 {
 	static class Relaunch
 	{
+		static bool launched;
 		static Dictionary<FieldInfo, object> initial;
 
-		/// <summary>The first launch finds the statics as the program started; each later one puts them back.</summary>
+		/// <summary>The first launch finds the statics as the program started; each later one puts them
+		/// back (read from the throwaway copy when a later launch first needs them).</summary>
 		public static void ResetGameStatics()
 		{
-			if (initial == null)
+			if (!launched)
 			{
-				initial = ReadInitialStatics();
+				launched = true;
 				return;
 			}
+			if (initial == null) initial = ReadInitialStatics();
 			foreach (KeyValuePair<FieldInfo, object> pair in initial) pair.Key.SetValue(null, Fresh(pair.Value));
 		}
 
