@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the built-in components the game uses: colliders for
 // picking, renderers, textures and sprites (blank placeholders), the camera (orthographic: a screen
-// point is the world point), and the Animator and Animation (they remember the state played).
+// point is the world point), and the Animator and Animation (there is nothing to animate).
 using System;
 
 namespace UnityEngine
@@ -99,22 +99,15 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		/// <summary>The state last played, for the host's view.</summary>
-		public string CurrentState { get; private set; }
-
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			CurrentState = stateName;
 		}
 	}
 
 	public class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-
 		public bool Play()
 		{
-			isPlaying = true;
 			return true;
 		}
 	}

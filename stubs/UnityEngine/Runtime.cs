@@ -121,7 +121,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static int frameCount { get { return Engine.FrameCount; } }
 
 		internal static void Reset()
@@ -129,14 +128,12 @@ namespace UnityEngine
 			timeScale = 1f;
 			time = 0f;
 			deltaTime = 0f;
-			unscaledTime = 0f;
 		}
 
 		internal static void Advance(float dt)
 		{
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			unscaledTime += dt;
 		}
 	}
 
@@ -286,7 +283,6 @@ namespace UnityEngine
 				}
 			if (best == null) return false;
 			hitInfo.collider = best;
-			hitInfo.point = new Vector3(ray.origin.x, ray.origin.y, bestZ);
 			return true;
 		}
 	}
@@ -296,18 +292,15 @@ namespace UnityEngine
 		Default,
 	}
 
-	/// <summary>The on-screen keyboard: the host types into the one that is open.</summary>
+	/// <summary>The on-screen keyboard: it opens with the text given; no one types on this device.</summary>
 	public sealed class TouchScreenKeyboard
 	{
-		public static TouchScreenKeyboard Current { get; private set; }
-
 		public string text;
 		public bool done;
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure)
 		{
-			Current = new TouchScreenKeyboard { text = text };
-			return Current;
+			return new TouchScreenKeyboard { text = text };
 		}
 	}
 }
