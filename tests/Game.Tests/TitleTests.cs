@@ -183,6 +183,9 @@ namespace Game.Tests
 				game.Do("send PopupRestrictedUpdate Click_Update");
 				Assert.True(Shown("PopupRestrictedUpdate"));
 				Assert.StartsWith("market://", Application.LastOpenedURL);
+				game.Do("tap BT_Guest");
+				game.Do("wait 3");
+				Assert.Equal("Loader", Engine.ActiveScene);
 			}
 		}
 
