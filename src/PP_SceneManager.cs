@@ -19,6 +19,8 @@ public class PP_SceneManager : MonoBehaviour
 	{
 		DontDestroyOnLoad(gameObject);
 		CurrentSceneName = SceneManager.GetActiveScene().name;
+		AudioController.SetCategoryVolume("BGMs", PP_PreferenceManager.GetIsMusicSound() ? 1f : 0f);
+		AudioController.SetCategoryVolume("Effects", PP_PreferenceManager.GetIsEffectSound() ? 1f : 0f);
 	}
 	
 	/// <summary>

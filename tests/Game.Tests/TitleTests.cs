@@ -155,6 +155,19 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void SavedMusicOffHoldsAtTheNextStart()
+		{
+			if (Isolated.Elsewhere(this)) return;
+			using (Game game = new Game())
+			{
+				game.Do("send BT_Setting ClickButton");
+				game.Do("send PP_Popup_Setting_Loader Click_MusicButton");
+				using (Game again = new Game(saveFolder: game.SaveFolder, server: game.Host.Server))
+					Assert.Equal(0f, AudioController.GetCategoryVolume("BGMs"));
+			}
+		}
+
 		static string DataWithVersions(string latest, string min)
 		{
 			return Game.Data(root =>
