@@ -111,6 +111,11 @@ namespace Game.Tests
 				game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
 				Assert.Null(On("PopupNewStageUpdate/Switch"));
 				Assert.False(PP_ChapterMover.IsTouch());
+
+				// Stage 7 lies clear of chapter 2's key boxes.
+				Assert.NotNull(On("Keybox_4"));
+				game.Do("tap Stage_7");
+				Assert.Contains("Label_StageNum  \"LEVEL 7\"", game.Screen("Popup_RankAndStage"));
 				Assert.Empty(game.Host.Errors);
 			}
 		}
