@@ -125,7 +125,8 @@ public class PP_WorldMap_StartPoint : MonoBehaviour
 
 	/// <summary>
 	/// True only when MaxStage has reached level_zone and some box for the current game_level is
-	/// still unopened. Convert.ToInt32 throws if level_zone is not numeric.
+	/// still unopened; that box's tid goes to the lock, as a tap on the lock gives it, for the popup
+	/// the queue opens. Convert.ToInt32 throws if level_zone is not numeric.
 	/// </summary>
 	private bool CheckLastStageInLeve()
 	{
@@ -137,6 +138,7 @@ public class PP_WorldMap_StartPoint : MonoBehaviour
 				if (tBOX.level_requirement.Equals(PP_GamePlayDatas.GAMEINFOs.game_level) && tBOX.opened.Equals("false"))
 				{
 					result = true;
+					PP_LockedManager.Instance.TID = tBOX.tid;
 				}
 			}
 		}

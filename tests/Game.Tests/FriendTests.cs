@@ -251,7 +251,7 @@ namespace Game.Tests
 			{
 				ToMap(game);
 				Assert.Equal("levelball_grey", Sprite("Stage_11/Img/ball/LevelBall"));
-				game.Do("tap Img_lock");
+				// The map's queue opens the lock's popup on arrival; Buy there buys this box's keys.
 				Assert.Equal("2", Text("Popup_UnlockNextStage/Switch/Main/btn_Buy/Label_price"));
 				game.Do("tap Popup_UnlockNextStage/Switch/Main/btn_Buy");
 				Assert.Equal("18", EasyText("Label_RubyCount"));
