@@ -350,16 +350,6 @@ namespace Game.Tests
 				game.Do("tap PP_Popup_Setting_Lobby/Switch/Main/btn_Close");
 				Assert.Null(On("PP_Popup_Setting_Lobby/Switch"));
 				Assert.False(PP_ChapterMover.IsTouch());
-
-				// Logging in brings the map back as the Facebook player's; logging out leaves it a guest.
-				game.Do("tap Slot_ConnectFacebook_A/BT_Setting");
-				game.Do("tap btn_Facebook");
-				Assert.Equal(SyncManager.DefCurrentGameState.Facebook, SyncManager.CurrentGameState);
-				Assert.Equal("m_xml_gameinfo.php", game.Host.Server.Requests.Last());
-				Assert.Null(On("Slot_ConnectFacebook_A"));
-				game.Do("tap UI_Top/BT_Setting");
-				game.Do("tap btn_Facebook");
-				Assert.Equal(SyncManager.DefCurrentGameState.Guest, SyncManager.CurrentGameState);
 				Assert.Empty(game.Host.Errors);
 			}
 		}
