@@ -131,6 +131,8 @@ namespace Game.Tests
 			{
 				game.Do("send BT_Setting ClickButton");
 				Assert.True(Shown("PP_Popup_Setting_Loader"));
+				game.Do("tap BT_Guest");
+				Assert.Equal("Loader", Engine.ActiveScene);
 
 				game.Do("send PP_Popup_Setting_Loader Click_MusicButton");
 				Assert.False(PP_PreferenceManager.GetIsMusicSound());
