@@ -24,11 +24,11 @@ public class SpiderManager : Singleton<SpiderManager>
 	}
 	
 	/// <summary>
-	/// A single flag is shared by every spider moving in one turn, and each tween completion clears
-	/// it. The wait in MoveSpiderCoroutine therefore ends when the first tween finishes, not the
-	/// last.
+	/// A single flag is shared by every spider moving in one turn. Each tween completion lowers
+	/// mMovingSpiderCount, and the flag clears only when the last tween finishes.
 	/// </summary>
 	private bool mIsSpiderMoving;
+	private int mMovingSpiderCount;
 	
 	// 스파이더가 있는지 체크하는 함수
 	public bool ExistSpider()
@@ -272,6 +272,7 @@ public class SpiderManager : Singleton<SpiderManager>
 	IEnumerator MoveSpider( PP_Data_Pudding pudding, PP_Data_Pudding destPudding )
 	{
 		// Set before the tween starts. It is cleared only in SpiderTweenComplete.
+		mMovingSpiderCount++;
 		mIsSpiderMoving = true;
 		
 		// 거미줄로 이동할 때 
@@ -350,9 +351,10 @@ public class SpiderManager : Singleton<SpiderManager>
 
 	public void SpiderTweenComplete(TweenEvent data)
 	{
-		// Cleared first so that an exception below cannot leave MoveSpiderCoroutine waiting
+		// Updated first so that an exception below cannot leave MoveSpiderCoroutine waiting
 		// forever.
-		mIsSpiderMoving = false;
+		mMovingSpiderCount--;
+		mIsSpiderMoving = mMovingSpiderCount > 0;
 		
 		try
 		{
