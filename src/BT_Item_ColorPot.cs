@@ -135,16 +135,17 @@ public class BT_Item_ColorPot : MonoBehaviour
 
 
     /// <summary>
-    /// Any out-of-range touch is swallowed; posX and posY are still updated before the failing
-    /// index, so the stored pick may fall outside the board.
+    /// Any out-of-range touch is swallowed; posX and posY are only updated once the index is valid,
+    /// so the stored pick stays on the board.
     /// </summary>
     private void SetPosPointImg(int _posX, int _posY)
     {
         try
         {
+            Data_Block tile = GamePlayDatas.BlockTile[_posX, _posY];
             posX = _posX;
             posY = _posY;
-            if (GamePlayDatas.BlockTile[posX, posY].BlockType != DefType.BlockType.NoBlock)
+            if (tile.BlockType != DefType.BlockType.NoBlock)
             {
                 Vector3 pos = GamePlayDatas.BlockTile[posX, posY].BlockGameObject.transform.position;
 
