@@ -309,7 +309,9 @@ public class Block : MonoBehaviour
         {
             if (mGameViewer.StartPosY == 0)
             {
-                CheckGameClear();
+                // When the last move is used, CheckMoveCount has already decided the game.
+                if (!mGameClearManager.ClearMoveSwitch || mGameMoveManager.GetCurrentMoves() > 0)
+                    CheckGameClear();
             }
             else
             {
@@ -331,6 +333,7 @@ public class Block : MonoBehaviour
 
                 // 재귀
                 CheckIsDestroyBlock();
+                return;
             }
         }
         else
@@ -381,17 +384,13 @@ public class Block : MonoBehaviour
             // AllTweenComplete when nothing more moves.
             if (tweenType == DefType.TweenType.DownMove)
             {
-                bool isDestroy = CheckMaterial();
-                if (isDestroy)
-                {
-                    bool doDownMove = DownMovePlay();
-                    if (doDownMove == false)
-                        LeftMovePlay();
-                }
+                // Collected materials and ice broken by a landing block open space, so a fall
+                // comes before a slide left.
+                CheckMaterial();
+                if (mBlockChecker.CheckAllHowDoMoveDown().Count > 0)
+                    DownMovePlay();
                 else
-                {
                     LeftMovePlay();
-                }
             }
             else if (tweenType == DefType.TweenType.LeftMove)
             {
