@@ -299,10 +299,10 @@ public class CannonManager : MonoBehaviour
 
 
         // Waits only when a volley was fired. The reset method for that volley sets the flag
-        // through LogicComplete. When both kinds fire, the first reset already sets the flag, so
-        // the loop can end before the second volley is done.
+        // through LogicComplete. When both kinds fire, the loop waits until each reset has moved
+        // its counter off Shoot, so both volleys are done.
         if(CurrentTurn2 == TurnType.Shoot || CurrentTurn3 == TurnType.Shoot)
-            while(!isLogicComplete) yield return null;
+            while(CurrentTurn2 == TurnType.Shoot || CurrentTurn3 == TurnType.Shoot) yield return null;
 
 
         // Makes sure the flag is true on the charge-only path, where no reset method runs.
