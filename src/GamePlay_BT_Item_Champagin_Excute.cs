@@ -176,10 +176,11 @@ public class GamePlay_BT_Item_Champagin_Excute : MonoBehaviour
 	{
 		try
 		{
+			DefType.BlockType tmpType = GamePlayDatas.BlockTile[_posX,_posY].BlockType ;
 			posX = _posX ;
 			posY = _posY ;
 		
-			if (GamePlayDatas.BlockTile[posX,posY].BlockType != DefType.BlockType.NoBlock)
+			if (tmpType != DefType.BlockType.NoBlock)
 			{
 				Vector3 tmpPos = GamePlayDatas.BlockTile[posX,posY].BlockGameObject.transform.position ;
 				Itm_Champagne.transform.localPosition = new Vector3 (tmpPos.x, -225.0f, 0) ;
