@@ -161,6 +161,8 @@ public class KeyboxManager : Singleton<KeyboxManager> {
         foreach (var tbox in PP_GamePlayDatas.GAMEINFOs.TBOXINFO.TBOXs)
         {
             //Key 갯수
+            if (tbox.STARKEYINFO == null)
+                continue;
             foreach (PP_STARKEY keyInfo in tbox.STARKEYINFO.STARKEYs)
             {
                 if (int.TryParse(keyInfo.kid, out kid) && int.TryParse(keyInfo.star_requirement, out starRequirement))
