@@ -205,7 +205,7 @@ public class LevelManager : MonoBehaviour, IInitObject
         if (GameUtility.IsAnyArrayEmpty(mStars))
             return;
 
-        mStars[starCount - 1].transform.position = mStarPosition[starCount - 1];
+        mStars[starCount - 1].transform.localPosition = mStarPosition[starCount - 1];
         mStars[starCount - 1].transform.localScale = mStarScale;
         mStars[starCount - 1].SetActive(true);
     }
