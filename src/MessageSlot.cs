@@ -164,10 +164,10 @@ public class MessageSlot : MonoBehaviour
         Btn_Accept.SetActive(true);
         Btn_AcceptSend.SetActive(false);
         Btn_Send.SetActive(false);
-        // This type stores ACCEPTRECV_LIFE but shows the coin text and coin icon; Click_Send
+        // This type stores ACCEPTRECV_LIFE and shows the life text and heart icon; Click_Send
         // routes it to FacebookSendComplete_RecvLife.
-        SetSlotInfo(" friends gave\nyou coins.", fList);
-        Frame_acceptCoin.SetActive(true);
+        SetSlotInfo(" friends gave\nyou a life.", fList);
+        Frame_acceptLife.SetActive(true);
     }
 
     /**
