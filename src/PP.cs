@@ -8,7 +8,7 @@ public class ELLAFEN
 {
     //그 외의 자식 노드들
     [XmlElement("MBOXINFO")]
-    public PP_GAMEINFO MBOXINFO { get; set; }
+    public PP_MBOXINFO MBOXINFO { get; set; }
 
     /// <summary>
     /// An element whose class declares no members still yields a non-null object when present. Its
