@@ -317,6 +317,7 @@ public class PP_BT_Itm_hammer : MonoBehaviour
 
         // When the hammer was opened from the bomb popup the flag is only cleared; otherwise the
         // mover is told an item was used.
+        isNoMoreMoves = false;
         if (isBombExplode)
         {
             isBombExplode = false;
