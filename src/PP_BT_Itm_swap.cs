@@ -390,6 +390,7 @@ public class PP_BT_Itm_swap : MonoBehaviour
         PP_GamePlayDatas.GAMEINFOs.ITEMINFO = xmlELLAFEN_UseItem.ITEMINFO;
         this.CheckItemView();
         this.isActive = false;
+        this.isNoMoreMoves = false;
         this.Mask.SetActive(false);
         this.Wand_Blackscreens.SetActive(false);
         this.ItemUse02.SetActive(false);
