@@ -115,6 +115,22 @@ public class PP_GamePlay_PumpkinManager : MonoBehaviour {
 		yield return new WaitForSeconds (0.5f);
 	}
 
+	bool HasAvalabelToChangeCandy()
+	{
+		for(int x = 0; x < PP_GamePlayDatas.PuddingTile.GetLength(0); x++)
+		{
+			for(int y = 0; y < PP_GamePlayDatas.PuddingTile.GetLength(1); y++)
+			{
+				if(IsCheckAvalabelToChangeCandy(x, y))
+				{
+					return true;
+				}
+			}
+		}
+
+		return false;
+	}
+
 	bool IsCheckAvalabelToChangeCandy(int ranX, int ranY)
 	{		
 		if(PP_GamePlayDatas.PuddingTile[ranX,ranY].PuddingType == PP_DefType.PUDDING_TYPE.NORMAL && 
@@ -128,10 +144,15 @@ public class PP_GamePlay_PumpkinManager : MonoBehaviour {
 
 	/// <summary>
 	/// Picks random cells until one is a NORMAL block with no magic type. If no such cell exists on
-	/// the board, this loop never ends.
+	/// the board, no candy is launched.
 	/// </summary>
 	void ChangeNormalToTarget(int posX, int posY)
 	{
+		if(!HasAvalabelToChangeCandy())
+		{
+			return;
+		}
+
 		bool IsFinish = false;
 
 		int ranX = -1;
