@@ -1148,9 +1148,9 @@ public class PP_GamePuddingSetter : MonoBehaviour
 
 	public void ResetBlocks()
 	{
-		// Despawn re-parents the child and makes the list shorter while the loop walks forward, so
-		// some children can be skipped. Objects not spawned from the pool are left where they are.
-		for(int i = 0; i < PuddingCanvas.transform.childCount; i++)
+		// Despawn re-parents the child and makes the list shorter, so the loop walks backward to
+		// visit every child. Objects not spawned from the pool are left where they are.
+		for(int i = PuddingCanvas.transform.childCount - 1; i >= 0; i--)
 		{
 			GameObject child = PuddingCanvas.transform.GetChild(i).gameObject;
 
@@ -1160,7 +1160,7 @@ public class PP_GamePuddingSetter : MonoBehaviour
 			}
 		}
 		
-		for(int i = 0; i < ChocolateCanvas.transform.childCount; i++)
+		for(int i = ChocolateCanvas.transform.childCount - 1; i >= 0; i--)
 		{
 			GameObject child = ChocolateCanvas.transform.GetChild(i).gameObject;
 			
