@@ -12,9 +12,9 @@ public class PP_GameStartManager : MonoBehaviour
 	
 	public void GameStart( int _currentStageNum )
 	{	
-		// Ten stages per chapter, counted from stage 0: stage 25 maps to chapter 3 and stage 10 to
-		// chapter 2. This is set even when the player has no hearts.
-		PP_ChapterMover.LastPalyedChapter = _currentStageNum/10 + 1;
+		// Ten stages per chapter, counted from stage 1: stage 25 maps to chapter 3 and stage 10 to
+		// chapter 1. This is set even when the player has no hearts.
+		PP_ChapterMover.LastPalyedChapter = (_currentStageNum - 1)/10 + 1;
 		currentStageNum = _currentStageNum;
 				
 		if(PP_PreferenceManager.GetHeartCount() > 0)

@@ -121,6 +121,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PlayingAStageKeepsItsChapterForTheMapsHome()
+		{
+			if (Isolated.Elsewhere(this)) return;
+			using (Returning r = new Returning(12, 2, onFirstMap: () => PP_PreferenceManager.SetNewChapterPopupFlag(false)))
+			{
+				Game game = r.Game;
+				game.Do("send BT_Guest Click_GuestMode");
+				game.Do("tap PopupNewStageUpdate/Switch/Main/BT_Close");
+				// Stage 10 is chapter 1's last.
+				game.Do("tap Stage_10");
+				game.Do("tap BT_Play");
+
+				Assert.Equal(10, PP_GamePlayDatas.GameStageNum);
+				Assert.Equal(1, PP_ChapterMover.LastPalyedChapter);
+				AssertNoErrorsButMissingGamePlay(game);
+			}
+		}
+
+		[Fact]
 		public void DragScrollsAndLoadsChaptersHomeAndNavigatorGoBack()
 		{
 			if (Isolated.Elsewhere(this)) return;
