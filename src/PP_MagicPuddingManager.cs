@@ -151,8 +151,8 @@ public class PP_MagicPuddingManager : MonoBehaviour
 					bool canInsert = false;
 					
 					// Retries random cells until one passes every test: NORMAL type, one of the
-					// six plain colours, and no magic yet. CheckInsertMagicPudding checks only
-					// type and magic, not colour.
+					// six plain colours, and no magic yet. CheckInsertMagicPudding checks the
+					// same three tests.
 					do
 					{
 						int posX = Random.Range(0, PP_GamePlayDatas.PuddingTile.GetLength(0));
@@ -226,8 +226,9 @@ public class PP_MagicPuddingManager : MonoBehaviour
 	}
 	
     /// <summary>
-    /// True when at least one tile is NORMAL type with no magic, meaning the random search has a
-    /// possible target. The name reads the opposite way, but callers treat true as room to insert.
+    /// True when at least one tile is NORMAL type, one of the six plain colours and with no magic,
+    /// meaning the random search has a possible target. The name reads the opposite way, but
+    /// callers treat true as room to insert.
     /// </summary>
     private bool CheckInsertMagicPudding()
 	{
@@ -238,7 +239,13 @@ public class PP_MagicPuddingManager : MonoBehaviour
 			for(int j = 0; j < PP_GamePlayDatas.PuddingTile.GetLength(1); ++j)
 			{
 				if(PP_GamePlayDatas.PuddingTile[i, j].PuddingType == PP_DefType.PUDDING_TYPE.NORMAL &&
-				   PP_GamePlayDatas.PuddingTile[i, j].PuddingMagicType == PP_DefType.PUDDING_MAGIC.NORMAL)
+				   PP_GamePlayDatas.PuddingTile[i, j].PuddingMagicType == PP_DefType.PUDDING_MAGIC.NORMAL &&
+				   (PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.BLUE ||
+				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.GREEN ||
+				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.ORANGE ||
+				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.PURPLE ||
+				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.RED ||
+				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.YELLOW))
 				{
 					alreadHasMagic = true;
 					// This only leaves the inner loop; the outer loop keeps scanning, but the
@@ -582,8 +589,8 @@ public class PP_MagicPuddingManager : MonoBehaviour
 		currentMagicPuddingLevel = 0;
 		
 		
-		// Despawn reparents children to the pool, so indexes may shift while this loop runs.
-		for(int i = 0; i < MagicPuddingCanvas.transform.childCount; ++i)
+		// Despawn reparents children to the pool, so this loop runs from the last index down.
+		for(int i = MagicPuddingCanvas.transform.childCount - 1; i >= 0; --i)
 		{
 			if(PoolManager.Pools["PoolManager"].IsSpawned(MagicPuddingCanvas.transform.GetChild(i)) == true)
 			{
