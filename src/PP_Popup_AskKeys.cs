@@ -123,6 +123,7 @@ public class PP_Popup_AskKeys : MonoBehaviour
 				UnityEngine.Object.Destroy(mContent_AllFriends.transform.GetChild(i).gameObject);
 			}
 			Panel_Scroll_AllFriends.ContentLayoutContainer.layoutItems.Clear();
+			GetFriendsResponse_Coroutine_Type_AllFriends = 1;
 			StartCoroutine(GetFriendsResponse_Coroutine(saveFData_AllFriends, true));
 		}
 		else if (currentFListType == FListType.EllaFenFriends)
@@ -133,6 +134,7 @@ public class PP_Popup_AskKeys : MonoBehaviour
 				UnityEngine.Object.Destroy(mContent_EllaFenFriends.transform.GetChild(j).gameObject);
 			}
 			Panel_Scroll_EllaFenFriends.ContentLayoutContainer.layoutItems.Clear();
+			GetFriendsResponse_Coroutine_Type_EllaFenFriends = 1;
 			StartCoroutine(GetFriendsResponse_EllaFenFriends_Coroutine(saveFData_EllaFenFriends, true));
 		}
 	}
@@ -310,6 +312,7 @@ public class PP_Popup_AskKeys : MonoBehaviour
 	private void CloseTweenComplete()
 	{
 		Switch.SetActive(false);
+		isFind_A = false;
 		PP_ChapterMover.RemoveTouch(base.gameObject.name);
 		for (int i = 0; i < mContent_AllFriends.transform.childCount; i++)
 		{
@@ -352,6 +355,7 @@ public class PP_Popup_AskKeys : MonoBehaviour
 				UnityEngine.Object.Destroy(mContent_AllFriends.transform.GetChild(i).gameObject);
 			}
 			Panel_Scroll_AllFriends.ContentLayoutContainer.layoutItems.Clear();
+			GetFriendsResponse_Coroutine_Type_AllFriends = 1;
 			StartCoroutine(GetFriendsResponse_Coroutine(saveFData_AllFriends, true));
 		}
 	}
