@@ -137,6 +137,7 @@ public class PP_Popup_AskLives : MonoBehaviour
             Panel_Scroll_AllFriends.ContentLayoutContainer.layoutItems.Clear();
             // The list is rebuilt from the saved raw JSON, filtered by inputText inside the
             // coroutine.
+            GetFriendsResponse_Coroutine_Type_AllFriends = 1;
             StartCoroutine(GetFriendsResponse_Coroutine(saveFData_AllFriends, true));
         }
         else if(currentFListType == FListType.EllaFenFriends)
@@ -147,6 +148,7 @@ public class PP_Popup_AskLives : MonoBehaviour
                 Destroy(mContent_EllaFenFriends.transform.GetChild(i).gameObject);
             }
             Panel_Scroll_EllaFenFriends.ContentLayoutContainer.layoutItems.Clear();
+            GetFriendsResponse_Coroutine_Type_EllaFenFriends = 1;
             StartCoroutine(GetFriendsResponse_EllaFenFriends_Coroutine(saveFData_EllaFenFriends, true));
         }
     }
@@ -384,6 +386,9 @@ public class PP_Popup_AskLives : MonoBehaviour
 		// by name.
 		StopCoroutine("CheckListPoint");
 		StopCoroutine("CheckListPoint_EllaFenFriends");
+
+		isFind_A = false;
+		isFind_B = false;
 	}
 	
 
@@ -412,6 +417,7 @@ public class PP_Popup_AskLives : MonoBehaviour
 		if (isFind_A)
 		{
 			isFind_A = false;
+			GetFriendsResponse_Coroutine_Type_AllFriends = 1;
 
             //키워드를 모두 삭제
             inputText = string.Empty;
