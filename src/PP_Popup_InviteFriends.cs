@@ -365,6 +365,8 @@ public class PP_Popup_InviteFriends : MonoBehaviour
 
 		PP_ChapterMover.RemoveTouch(this.gameObject.name);
 
+		isFind_A = false;
+
 		for (int i = 0; i < mContent_AllFriends.transform.childCount; i++)
 		{
 			Destroy(mContent_AllFriends.transform.GetChild(i).gameObject);
@@ -870,6 +872,9 @@ public class PP_Popup_InviteFriends : MonoBehaviour
 					idx += 1;
 				}
 			}
+			FB_Friends_Data[] trimmedData = new FB_Friends_Data[ idx ];
+			System.Array.Copy( tdata.data, trimmedData, idx );
+			tdata.data = trimmedData;
 			string tempFDataStr = JsonFx.Json.JsonWriter.Serialize( tdata );
 			
 			data = tempFDataStr;
