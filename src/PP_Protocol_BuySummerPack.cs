@@ -97,7 +97,15 @@ public class ProtocolBuySummerPack
 		
 		if (resData != null)
 		{
-			BuySummerPackRes res = (BuySummerPackRes)xmlSerializer.Deserialize( new StringReader(resData) );
+			BuySummerPackRes res = null;
+			try
+			{
+				res = (BuySummerPackRes)xmlSerializer.Deserialize( new StringReader(resData) );
+			}
+			catch (InvalidOperationException e)
+			{
+				Debug.Log("ProtocolBuySummerPack / Response() / parse failed: " + e.Message);
+			}
 			
 			if (res != null)
 			{
