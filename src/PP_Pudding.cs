@@ -875,7 +875,11 @@ public class PP_Pudding : MonoBehaviour
         {
             if (mGameViewer.StartPosY == 0)
             {
-                CheckGameClear();
+                // When the last move is used, CheckMoveCount has already decided the game.
+                if (!mGameClearManager.ClearMoveSwitch || mGameMoveManager.GetCurrentMoves() > 0)
+                {
+                    CheckGameClear();
+                }
             }
             else
             {
@@ -900,6 +904,7 @@ public class PP_Pudding : MonoBehaviour
                 mBlockDestroyer.DestroyOverBlocks(data);
 
                 CheckIsDestroyBlock();
+                return;
             }
         }
         else
@@ -907,8 +912,8 @@ public class PP_Pudding : MonoBehaviour
             mGameViewer.CheckTopBlock();
         }
 
-        // This check runs after the recursion returns, so nested calls can check the miss
-        // percentage several times in one pass and may call GameOver more than once.
+        // This check runs only in the innermost call, so the miss percentage is checked once
+        // per pass.
         if (mGameClearManager.ClearDestroySwitch)
         {
             if (!mGameClearManager.CheckPercentForMiss())
@@ -923,7 +928,8 @@ public class PP_Pudding : MonoBehaviour
         if (tweenType == DefType.TweenType.DownMove)
         {
             // Only a downward landing can hammer ice. A hit starts CheckMoving again, but
-            // isCheckMoving stays true until AllTweenComplete, so that call is usually skipped.
+            // isCheckMoving stays true until AllTweenComplete, so that call is usually skipped and
+            // the fall check after the batch drops into the opened space.
             List<Data_BlockPos> hammeringBlockList = mBlockChecker.CheckHammeringIceBlock(posX, posY);
             if (hammeringBlockList != null)
             {
@@ -935,24 +941,20 @@ public class PP_Pudding : MonoBehaviour
 
         tweenCount--;
 
-        // Phase order: after a down batch, collect materials and drop again, otherwise slide left.
+        // Phase order: after a down batch, collect materials, then drop again if anything can
+        // fall, otherwise slide left.
         // After a left batch, always drop again. The cycle ends when a check finds nothing to move
         // and AllTweenComplete runs.
         if (tweenCount == 0)
         {
             if (tweenType == DefType.TweenType.DownMove)
             {
-                bool isCollectMaterial = CheckMaterial();
-                if (isCollectMaterial)
+                // Collected materials and ice broken by a landing block open space, so a fall
+                // comes before a slide left.
+                CheckMaterial();
+                if (mBlockChecker.CheckAllHowDoMoveDown().Count > 0)
                 {
-                    // When CheckMaterial returns true it has already destroyed blocks, so this
-                    // drops the gaps. If nothing moves, DownMovePlay has already called
-                    // AllTweenComplete, and LeftMovePlay may then call it a second time.
-                    bool result = DownMovePlay();
-                    if (!result)
-                    {
-                        LeftMovePlay();
-                    }
+                    DownMovePlay();
                 }
                 else
                 {
