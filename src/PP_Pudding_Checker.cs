@@ -151,9 +151,9 @@ public class PP_Pudding_Checker : MonoBehaviour
 			{
 				// A BRING piece slides diagonally down to the right only when the cell below is
 				// one of the listed blocking types (CHEESE only at level 2) and both the cell
-				// beside it and the cell diagonally below on that side are EMPTY_2. Unlike the
-				// other planners, there is no duplicate check, so one BRING piece can get moves on
-				// both sides.
+				// beside it and the cell diagonally below on that side are EMPTY_2. The left-hand
+				// rule below skips a move whose source or destination is already planned, so one
+				// BRING piece gets at most one move.
 				if (PP_GamePlayDatas.PuddingTile[i, j].PuddingType == PP_DefType.PUDDING_TYPE.BRING && PP_GamePlayDatas.IsValidPuddingTilePos(i, j - 1) && PP_GamePlayDatas.IsValidPuddingTilePos(i + 1, j - 1) && PP_GamePlayDatas.IsValidPuddingTilePos(i + 1, j) && (PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.ICE || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.ROTATOR || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.TIME_BOMB || (PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.CHEESE && PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingLevel == 2) || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.INK || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.BACTERIADISH || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.SPIDER_WEB || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.NINJA || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.NORMAL || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.CANNON_2 || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.CANNON_3 || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.GHOST) && PP_GamePlayDatas.PuddingTile[i + 1, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.EMPTY_2 && PP_GamePlayDatas.PuddingTile[i + 1, j].PuddingType == PP_DefType.PUDDING_TYPE.EMPTY_2)
 				{
 					if (list == null)
@@ -167,9 +167,8 @@ public class PP_Pudding_Checker : MonoBehaviour
 					pP_Data_Move.dstPosY = j - 1;
 					list.Add(pP_Data_Move);
 				}
-				// This is the mirror of the right-hand rule, toward x - 1. It is checked
-				// independently, so its move is appended after the right-hand one for the same
-				// source.
+				// This is the mirror of the right-hand rule, toward x - 1. Its move is dropped
+				// when the same source or the same destination is already planned.
 				if (PP_GamePlayDatas.PuddingTile[i, j].PuddingType == PP_DefType.PUDDING_TYPE.BRING && PP_GamePlayDatas.IsValidPuddingTilePos(i, j - 1) && PP_GamePlayDatas.IsValidPuddingTilePos(i - 1, j - 1) && PP_GamePlayDatas.IsValidPuddingTilePos(i - 1, j) && (PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.ICE || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.ROTATOR || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.TIME_BOMB || (PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.CHEESE && PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingLevel == 2) || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.INK || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.BACTERIADISH || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.SPIDER_WEB || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.NINJA || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.NORMAL || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.CANNON_2 || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.CANNON_3 || PP_GamePlayDatas.PuddingTile[i, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.GHOST) && PP_GamePlayDatas.PuddingTile[i - 1, j - 1].PuddingType == PP_DefType.PUDDING_TYPE.EMPTY_2 && PP_GamePlayDatas.PuddingTile[i - 1, j].PuddingType == PP_DefType.PUDDING_TYPE.EMPTY_2)
 				{
 					if (list == null)
@@ -181,7 +180,10 @@ public class PP_Pudding_Checker : MonoBehaviour
 					pP_Data_Move2.srcPosY = j;
 					pP_Data_Move2.dstPosX = i - 1;
 					pP_Data_Move2.dstPosY = j - 1;
-					list.Add(pP_Data_Move2);
+					if (!list.Exists((PP_Data_Move m) => (m.srcPosX == i && m.srcPosY == j) || (m.dstPosX == i - 1 && m.dstPosY == j - 1)))
+					{
+						list.Add(pP_Data_Move2);
+					}
 				}
 			}
 		}
