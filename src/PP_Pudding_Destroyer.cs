@@ -691,6 +691,7 @@ public class PP_Pudding_Destroyer : MonoBehaviour {
                 // board as a NORMAL piece. The score popup shows a fixed 200.
                 if (DestroyExType == DestroyExTypeDef.MagicHammer)
                 {
+                    int magicAddEffect = mPP_GameScoreManager.AddScore200_Pudding();
                     PP_SoundManager.PlaySound_PuddingDestroy();     // 푸딩 기존 삭제 사운드 재생한다. 어차피 파괴되면 이부분을 탄다고 보면됨
 
                     mPP_GamePlay_EffectManager.Play_Effect_PuddingExplosion(posX, posY, PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor);
