@@ -345,6 +345,8 @@ public class PP_Pudding_Mover : MonoBehaviour
 						HOTween.To(PP_GamePlayDatas.PuddingTile[data.srcPosX, data.srcPosY].PuddingGameObject.transform, moveTime_LeftRight, tweenParams);
 						
 						mPP_RotatorManager.ChangePuddingData(data.srcPosX, data.srcPosY, data.dstPosX, data.dstPosY);
+						
+						PP_GamePlayDatas.PuddingTile[data.dstPosX, data.dstPosY].isTween = true;
 					}
 				}
 				else
