@@ -47,7 +47,7 @@ public class Popup_DailyBonus : MonoBehaviour {
 	/// </summary>
 	public void ShowPopup (PP_CallBackDelegate _mPP_CallBackDelegate){
 		//check data
-		if(PP_GamePlayDatas.GAMEINFOs.EVENTDAILYBONUS.PP_HISTORYs == null){
+		if(PP_GamePlayDatas.GAMEINFOs.EVENTDAILYBONUS == null || PP_GamePlayDatas.GAMEINFOs.EVENTDAILYBONUS.PP_HISTORYs == null){
 			if(_mPP_CallBackDelegate != null)
 				_mPP_CallBackDelegate();
 			return;
@@ -321,7 +321,10 @@ public class Popup_DailyBonus : MonoBehaviour {
 		}
 		
 		// The callback comes only after the grid is cleared and touch is released.
-		if(mPP_CallBackDelegate != null)
-			mPP_CallBackDelegate();
+		if(mPP_CallBackDelegate != null){
+			PP_CallBackDelegate callback = mPP_CallBackDelegate;
+			mPP_CallBackDelegate = null;
+			callback();
+		}
 	}
 }
