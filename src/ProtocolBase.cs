@@ -27,7 +27,8 @@ public class ProtocolBase
 
 	private static void WritResDataToFile(string resData, string path, string dataFileName)
 	{
-		if( Application.platform == RuntimePlatform.OSXEditor ||
+		if( path == dataFilePath ||
+			Application.platform == RuntimePlatform.OSXEditor ||
 			Application.platform == RuntimePlatform.WindowsEditor )
 		{
 			if (!System.IO.Directory.Exists(path))
