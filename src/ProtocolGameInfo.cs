@@ -40,7 +40,15 @@ public class ProtocolGameInfo
 
 		XmlSerializer xmlSerializer = new XmlSerializer(typeof(ELLAFEN));
 		
-		ELLAFEN res = (ELLAFEN)xmlSerializer.Deserialize( new StringReader(resData) );
+		ELLAFEN res = null;
+		try
+		{
+			res = (ELLAFEN)xmlSerializer.Deserialize( new StringReader(resData) );
+		}
+		catch (Exception)
+		{
+			res = null;
+		}
 
 		if (res != null)
 		{
