@@ -39,6 +39,7 @@ public class Protocol_GameStart {
 			_params.Add("special_ball_1", item_1);
 			_params.Add("special_ball_2", item_2);
 			_params.Add("special_ball_3", item_3);
+			_params.Add("special_ball_4", item_4);
 		}
 		
 		WebClient webClient = GameObject.Find("WebClient").GetComponent<WebClient>();
