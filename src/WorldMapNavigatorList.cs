@@ -38,14 +38,14 @@ public class WorldMapNavigatorList : Singleton<WorldMapNavigatorList>
 		if(PP_SceneManager.BeforeSceneName.Equals("GamePlay")){
 			Singleton<WorldMapNavigatorManager>.Instance.SetTotalStarCount();
 			AdjustNavigationChapter(chapter);
-			// Stage numbers map to chapters by integer division by 10, e.g. stage 57 is chapter 5.
-			// The +1 compares this with the 1-based zone.
-			int gameStageChapter = PP_GamePlayDatas.GameStageNum / 10;
+			// Stages 1 to 10 give 0 here and stage 57 gives 5; the +1 compares this with the
+			// 1-based zone.
+			int gameStageChapter = (PP_GamePlayDatas.GameStageNum - 1) / 10;
 			if(mIsFristStart){
 				StartCoroutine("LoadMapCoroutineOnStart", chapter);
 			} else {
 				if(chapter != gameStageChapter + 1){
-					AdjustNavigationChapter(gameStageChapter);
+					AdjustNavigationChapter(gameStageChapter + 1);
 				}
 				if(mNaviListLoadEndDelegate != null){
 					mNaviListLoadEndDelegate();
