@@ -6,6 +6,7 @@ public class WorldMap_BT_Effect : MonoBehaviour
 	
 	void Start ()
 	{
+		SetState();
 	}
 	
 	void Update ()
