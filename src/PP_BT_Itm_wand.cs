@@ -361,6 +361,7 @@ public class PP_BT_Itm_wand : MonoBehaviour {
 			}
 		}
 		
+		isNoMoreMoves = false;
 		if(isBombExplode)
 		{
 			isBombExplode = false;
