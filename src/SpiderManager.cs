@@ -24,10 +24,9 @@ public class SpiderManager : Singleton<SpiderManager>
 	}
 	
 	/// <summary>
-	/// A single flag is shared by every spider moving in one turn. Each tween completion lowers
-	/// mMovingSpiderCount, and the flag clears only when the last tween finishes.
+	/// The spiders of one turn still moving: each move raises it, each tween completion lowers it,
+	/// so it is zero again when the last tween finishes.
 	/// </summary>
-	private bool mIsSpiderMoving;
 	private int mMovingSpiderCount;
 	
 	// 스파이더가 있는지 체크하는 함수
@@ -122,7 +121,7 @@ public class SpiderManager : Singleton<SpiderManager>
 					processAnim = idleSpiderList[i].PuddingClass.SetSpiderState(SpiderManager.SpiderState.Move);
 					processAnim.play();
 
-					// Moves run in parallel as separate coroutines, and only mIsSpiderMoving is
+					// Moves run in parallel as separate coroutines, and only mMovingSpiderCount is
 					// awaited below.
 					StartCoroutine(MoveSpider(idleSpiderList[i], destPudding));
 				}
@@ -130,7 +129,7 @@ public class SpiderManager : Singleton<SpiderManager>
 		}
 		
 		// 스파이더 이동이 완료될때까지 대기
-		while(mIsSpiderMoving)
+		while(mMovingSpiderCount > 0)
 			 yield return null;
 		
 		// 이동이 완료됐으면 대기 애니메이션 플레이 (거미줄이 만들어지는 애니메이션 플레이)
@@ -271,9 +270,8 @@ public class SpiderManager : Singleton<SpiderManager>
 	
 	IEnumerator MoveSpider( PP_Data_Pudding pudding, PP_Data_Pudding destPudding )
 	{
-		// Set before the tween starts. It is cleared only in SpiderTweenComplete.
+		// Raised before the tween starts. It is lowered only in SpiderTweenComplete.
 		mMovingSpiderCount++;
-		mIsSpiderMoving = true;
 		
 		// 거미줄로 이동할 때 
 		if ( destPudding.PuddingType == PP_DefType.PUDDING_TYPE.SPIDER_WEB )
@@ -354,7 +352,6 @@ public class SpiderManager : Singleton<SpiderManager>
 		// Updated first so that an exception below cannot leave MoveSpiderCoroutine waiting
 		// forever.
 		mMovingSpiderCount--;
-		mIsSpiderMoving = mMovingSpiderCount > 0;
 		
 		try
 		{
