@@ -872,9 +872,7 @@ public class PP_Popup_InviteFriends : MonoBehaviour
 					idx += 1;
 				}
 			}
-			FB_Friends_Data[] trimmedData = new FB_Friends_Data[ idx ];
-			System.Array.Copy( tdata.data, trimmedData, idx );
-			tdata.data = trimmedData;
+			System.Array.Resize( ref tdata.data, idx );
 			string tempFDataStr = JsonFx.Json.JsonWriter.Serialize( tdata );
 			
 			data = tempFDataStr;
