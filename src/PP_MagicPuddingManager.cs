@@ -165,13 +165,7 @@ public class PP_MagicPuddingManager : MonoBehaviour
 						}
 						else
 						{
-							if(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.BLUE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.GREEN ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.ORANGE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.PURPLE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.RED ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.YELLOW
-							   )
+							if(IsPlainColor(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor))
 							{
 								if(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingMagicType == PP_DefType.PUDDING_MAGIC.NORMAL)
 								{
@@ -225,6 +219,19 @@ public class PP_MagicPuddingManager : MonoBehaviour
 		Reset();
 	}
 	
+	/// <summary>
+	/// The six plain colours: a magic pudding is only ever placed on one of them.
+	/// </summary>
+	private static bool IsPlainColor(PP_DefType.PUDDING_COLOR color)
+	{
+		return color == PP_DefType.PUDDING_COLOR.BLUE ||
+			   color == PP_DefType.PUDDING_COLOR.GREEN ||
+			   color == PP_DefType.PUDDING_COLOR.ORANGE ||
+			   color == PP_DefType.PUDDING_COLOR.PURPLE ||
+			   color == PP_DefType.PUDDING_COLOR.RED ||
+			   color == PP_DefType.PUDDING_COLOR.YELLOW;
+	}
+	
     /// <summary>
     /// True when at least one tile is NORMAL type, one of the six plain colours and with no magic,
     /// meaning the random search has a possible target. The name reads the opposite way, but
@@ -240,12 +247,7 @@ public class PP_MagicPuddingManager : MonoBehaviour
 			{
 				if(PP_GamePlayDatas.PuddingTile[i, j].PuddingType == PP_DefType.PUDDING_TYPE.NORMAL &&
 				   PP_GamePlayDatas.PuddingTile[i, j].PuddingMagicType == PP_DefType.PUDDING_MAGIC.NORMAL &&
-				   (PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.BLUE ||
-				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.GREEN ||
-				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.ORANGE ||
-				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.PURPLE ||
-				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.RED ||
-				    PP_GamePlayDatas.PuddingTile[i, j].PuddingColor == PP_DefType.PUDDING_COLOR.YELLOW))
+				   IsPlainColor(PP_GamePlayDatas.PuddingTile[i, j].PuddingColor))
 				{
 					alreadHasMagic = true;
 					// This only leaves the inner loop; the outer loop keeps scanning, but the
@@ -286,13 +288,7 @@ public class PP_MagicPuddingManager : MonoBehaviour
 						}
 						else
 						{
-							if(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.BLUE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.GREEN ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.ORANGE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.PURPLE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.RED ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.YELLOW
-							   )
+							if(IsPlainColor(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor))
 							{
 								if(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingMagicType == PP_DefType.PUDDING_MAGIC.NORMAL)
 								{
@@ -384,13 +380,7 @@ public class PP_MagicPuddingManager : MonoBehaviour
 						}
 						else
 						{
-							if(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.BLUE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.GREEN ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.ORANGE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.PURPLE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.RED ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.YELLOW
-							   )
+							if(IsPlainColor(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor))
 							{
 								if(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingMagicType == PP_DefType.PUDDING_MAGIC.NORMAL)
 								{
@@ -503,13 +493,7 @@ public class PP_MagicPuddingManager : MonoBehaviour
 						}
 						else
 						{
-							if(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.BLUE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.GREEN ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.ORANGE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.PURPLE ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.RED ||
-							   PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor == PP_DefType.PUDDING_COLOR.YELLOW
-							   )
+							if(IsPlainColor(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingColor))
 							{
 								if(PP_GamePlayDatas.PuddingTile[posX, posY].PuddingMagicType == PP_DefType.PUDDING_MAGIC.NORMAL)
 								{
