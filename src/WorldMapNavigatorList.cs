@@ -27,8 +27,8 @@ public class WorldMapNavigatorList : Singleton<WorldMapNavigatorList>
 	public int CurrentMaxStage;
 	
 	/// <summary>
-	/// Coming back from gameplay after the first build, the existing list is only re-centred. On
-	/// the first start, or from other scenes, the list is built.
+	/// The map scene is loaded afresh each time, so its first ManagedStart builds the list, from
+	/// gameplay too; a later one only re-centres the existing list.
 	/// </summary>
 	public void ManagedStart(NaviListLoadEndDelegate naviListLoadEndDelegate){		
 		mNaviListLoadEndDelegate = naviListLoadEndDelegate;
@@ -84,10 +84,9 @@ public class WorldMapNavigatorList : Singleton<WorldMapNavigatorList>
 	}
 	
 	/// <summary>
-	/// Static, so it survives scene reloads; only the first ManagedStart after launch rebuilds from
-	/// GamePlay.
+	/// Set again with each new map scene, whose navigator starts empty.
 	/// </summary>
-	static bool mIsFristStart = true;
+	bool mIsFristStart = true;
 	IEnumerator LoadMapCoroutineOnStart(int chapterNum){
 		mIsFristStart = false;
 		GetComponent<WorldMapNavigatorManager>().SetNavigatorSize();

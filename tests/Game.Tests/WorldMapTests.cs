@@ -135,6 +135,14 @@ namespace Game.Tests
 
 				Assert.Equal(10, PP_GamePlayDatas.GameStageNum);
 				Assert.Equal(1, PP_ChapterMover.LastPalyedChapter);
+
+				// Back on the map, the navigator lists the chapters again.
+				game.Do("tap BT_Pause");
+				game.Do("tap PopUp_GamePause/Img_Background/BT_Exit");
+				game.Do("wait 1");
+				Assert.Equal("WorldMap", PP_SceneManager.CurrentSceneName);
+				Assert.Equal("0/30", EasyText("ChapterNavi_1/Label_Star"));
+				Assert.NotNull(On("ChapterNavi_2/Img_Current"));
 				AssertNoErrorsButMissingGamePlay(game);
 			}
 		}
