@@ -317,6 +317,7 @@ namespace Game.Tests
 			{
 				game.Do("tap BT_Pause");
 				Assert.True(Shown("PopUp_GamePause/Img_Background"));
+				game.Do("tap BT_Pause");
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.Equal(20, Moves());
 				game.Do("tap PopUp_GamePause/Img_Background/BT_Continue");
@@ -368,8 +369,10 @@ namespace Game.Tests
 			{
 				game.Do("tap BT_Setting");
 				Assert.Contains("BT_Retry", game.Screen("Popup_Setting_Ingame"));
+				game.Do("tap BT_Pause");
+				Drag(game, 0, 0, 1, 0, 2, 0);
 				game.Do("tap Popup_Setting_Ingame/Switch/Main/BT_Continue");
-				Assert.False(Shown("Popup_Setting_Ingame/Switch"));
+				Assert.False(Shown("Popup_Setting_Ingame/Switch") || Shown("PopUp_GamePause/Img_Background"));
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.Equal(19, Moves());
 
