@@ -157,6 +157,10 @@ public class PP_GamePlay : MonoBehaviour
 		PP_GamePlayDatas.IsGamePlay = true;
 		// -1 is the documented initial state; the clear and fail paths overwrite it.
 		PP_GamePlayDatas.Is_Success_GamePlay = -1;
+		// The level data sets the goal flag of this stage's mission only, so an earlier stage's are cleared.
+		PP_GamePlayDatas.Is_Success_ClearTypeTGTBRK = 0;
+		PP_GamePlayDatas.Is_Success_ClearTypeQUOTA = 0;
+		PP_GamePlayDatas.Is_Success_ClearTypeTGTDRP = 0;
 		// Counts the turns of this play for the end-of-game log.
 		PP_GamePlayDatas.MoveCount = 0;
 

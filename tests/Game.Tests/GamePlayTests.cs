@@ -222,6 +222,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FailPopupShowsNoGoalOfAStagePlayedBefore()
+		{
+			if (Isolated.Elsewhere(this)) return;
+			using (Stage game = Stage.Play(3))
+			{
+				game.Do("tap BT_Pause");
+				game.Do("tap PopUp_GamePause/Img_Background/BT_Exit");
+				GiveStage1TheLevelOf(22);
+				GameObject.Find("GameStartManager").GetComponent<PP_GameStartManager>().GameStart(1);
+				game.Do("wait 2.5");
+				Drag(game.Game, 0, 0, 1, 0, 2, 0);
+				game.Do("tap Slide_NoMoreMoves/Switch/Main/BT_Close");
+				game.AssertBackOnTheMap("LEVEL 1");
+				Assert.False(Shown("Popup_RankAndStage/Switch/Main/Fail_Panel/checkBox_2"));
+			}
+		}
+
+		[Fact]
 		public void NoChainLeftShowsGameFailedWhichClosesByItselfAndFailsTheStage()
 		{
 			if (Isolated.Elsewhere(this)) return;
