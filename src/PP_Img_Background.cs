@@ -36,10 +36,10 @@ public class PP_Img_Background : MonoBehaviour
 			tempInt = tempInt % 28;
 		}
 
-		// A multiple of 28 becomes 0 after the modulo, so it is mapped to picture 1.
+		// A multiple of 28 becomes 0 after the modulo, so it is mapped to picture 28.
 		if (tempInt == 0)
 		{
-			tempInt = 1;
+			tempInt = 28;
 		}
 
 		// The number is padded to three digits, so 7 gives ingame007 and 15 gives ingame015.

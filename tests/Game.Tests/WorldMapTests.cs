@@ -148,6 +148,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StageOfChapter56PlaysOnTheLastBackground()
+		{
+			if (Isolated.Elsewhere(this)) return;
+			using (Returning r = new Returning(560, 56, maxLevel: 560))
+			{
+				Game game = r.Game;
+				game.Do("send BT_Guest Click_GuestMode");
+				game.Do("tap Stage_560");
+				game.Do("tap BT_Play");
+				game.Do("wait 2.5");
+				Assert.Equal("ingame028", On("Img_Background").GetComponent<SpriteRenderer>().sprite.name);
+				Assert.Empty(game.Host.Errors);
+			}
+		}
+
+		[Fact]
 		public void DragScrollsAndLoadsChaptersHomeAndNavigatorGoBack()
 		{
 			if (Isolated.Elsewhere(this)) return;
