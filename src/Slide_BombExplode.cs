@@ -322,9 +322,8 @@ public class Slide_BombExplode : MonoBehaviour {
 			
 			if (o.iid.Equals("7"))
 			{
-				// Unlike the two tools above, this unlock is checked against the current stage
-				// number, not the game level. It has no collider to switch.
-				if (Convert.ToInt32(o.unlock_level)<=PP_GamePlayDatas.GameStageNum)
+				// Unlike the two tools above, it has no collider to switch.
+				if (Convert.ToInt32(o.unlock_level)<=Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.game_level))
 				{
 					if ( Convert.ToInt32(o.leftCount)>0 )
 					{

@@ -352,9 +352,8 @@ public class Slide_NoMoreMoves : MonoBehaviour {
             
             if (mPP_ITEM.iid.Equals("7"))				// 핀볼
             {
-                // This item compares against GameStageNum rather than game_level like the two
-                // above, and it has no collider to toggle.
-                if (System.Convert.ToInt32(mPP_ITEM.unlock_level) <= PP_GamePlayDatas.GameStageNum)
+                // Unlike the two above, this item has no collider to toggle.
+                if (System.Convert.ToInt32(mPP_ITEM.unlock_level) <= System.Convert.ToInt32(PP_GamePlayDatas.GAMEINFOs.game_level))
                 {
                     if (System.Convert.ToInt32(mPP_ITEM.leftCount) > 0)
                     {

@@ -242,6 +242,7 @@ namespace Game.Tests
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.True(Shown("Slide_NoMoreMoves/Switch"));
+				Assert.False(Shown("Slide_NoMoreMoves/Switch/Main/Boost03/BoostLock"));
 				game.Do("tap Slide_NoMoreMoves/Switch/Main/BT_Plus5");
 
 				Assert.False(Shown("Slide_NoMoreMoves/Switch"));
@@ -266,6 +267,7 @@ namespace Game.Tests
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				game.Do("wait 1");
 				Assert.Contains("BT_Plus5", game.Screen("Slide_BombExplode"));
+				Assert.False(Shown("Slide_BombExplode/Switch/Main/Boost03/BoostLock"));
 				game.Do("tap Slide_BombExplode/Switch/Main/BT_Plus5");
 
 				Assert.False(Shown("Slide_BombExplode/Switch"));
