@@ -843,7 +843,7 @@ public class PP_GameClearManager : MonoBehaviour {
 
 	public int GetRewardCoin( int starCount )
 	{
-		return 9999;
+		return starCount == 3 ? star_reward_3 : starCount == 2 ? star_reward_2 : star_reward_1;
 	}
 	
 	/// <summary>

@@ -174,6 +174,9 @@ namespace Game.Tests
 
 				game.Do("wait 1.5");
 				game.AssertBackOnTheMap("Success_Panel");
+				// One star pays the stage's star_reward_1 (10 coins).
+				Assert.Contains("RewardCoin  \"10\"", game.Screen("Success_Panel"));
+				Assert.Equal("1010", PP_GamePlayDatas.GAMEINFOs.coin);
 				game.Do("tap Popup_RankAndStage/Switch/Main/Success_Panel/BT_Continue");
 				game.Do("wait 2");
 				Assert.Contains("1Star  [stage_star_1]", game.Screen("Stage_1"));
