@@ -117,6 +117,7 @@ public class ProtocolBuySummerPack
 					ItemManager.AddItemCount("5", itemIncrease);
 					ItemManager.AddItemCount("6", itemIncrease);
 					ItemManager.AddItemCount("7", itemIncrease);
+					SyncManager.SaveDeviceGameData();
 				}
 				else
 				{

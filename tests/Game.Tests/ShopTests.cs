@@ -187,6 +187,7 @@ namespace Game.Tests
 					Assert.Equal("11000", Coins);
 					Assert.Equal("11,000", Label("Label_CoinCount"));
 					Assert.Equal(new[] { "5", "5", "5" }, new[] { "5", "6", "7" }.Select(LeftCount));
+					Assert.Contains("coin=\"11000\"", File.ReadAllText(Path.Combine(game.SaveFolder, "GameData.xml")));
 					Assert.False(Shown("PopupSepcialSummerSale"));
 
 					// The sale's button on the map opens it again.
