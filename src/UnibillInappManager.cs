@@ -2,8 +2,8 @@ using UnityEngine;
 using Unibill;
 
 /// <summary>
-/// Hooks Unibill purchase events and routes completed purchases to the jewel shop popup or the
-/// summer bundle popup.
+/// Hooks Unibill purchase events and routes completed purchases to the jewel shop popup, the
+/// Halloween jewel shop or the summer bundle popup.
 /// </summary>
 public class UnibillInappManager : MonoBehaviour
 {
@@ -150,6 +150,21 @@ public class UnibillInappManager : MonoBehaviour
 			{
 				mPopUp_Ruby.BuyItem_4(e);
 			}
+		}
+		
+		// The Halloween shop's packs are store items 4-7: its BuyItem_1..4 reads the receipt
+		// from its fields.
+		int halloweenPack = System.Array.IndexOf(items, e.PurchasedItem) - 3;
+		if(mPopup_Halloween_jewelShop != null && halloweenPack >= 1 && halloweenPack <= 4)
+		{
+			mPopup_Halloween_jewelShop.receipt = e.Receipt;
+			if(StaticSet.GamePlatformType != StaticSet.PP_PlatformType.Amazon)
+			{
+				AInAppData status  = JsonFx.Json.JsonReader.Deserialize<AInAppData>(e.Receipt);
+				mPopup_Halloween_jewelShop.signature = status.signature;
+				mPopup_Halloween_jewelShop.purchaseData = status.json;
+			}
+			mPopup_Halloween_jewelShop.SendMessage("BuyItem_" + halloweenPack);
 		}
 		
 		// The bundle is handled apart from the jewel packs, so it still works when the jewel popup

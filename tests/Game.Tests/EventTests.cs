@@ -105,6 +105,13 @@ namespace Game.Tests
 				Assert.True(Shown("Popup_Halloween_jewelShop"));
 				game.Do("tap Popup_Halloween_jewelShop/Switch/Main/Item_1");
 				Assert.DoesNotContain(game.Host.Server.Requests, r => r.StartsWith("m_xml_buy_jewel"));
+				// Paid, the pack's 150 jewels come through the server and the overlay goes.
+				jewels = int.Parse(Jewels);
+				Unibiller.SetTestPaid(true);
+				game.Do("tap Popup_Halloween_jewelShop/Switch/Main/Item_1");
+				Assert.Equal("m_xml_buy_jewel.php", game.Host.Server.Requests.Last());
+				Assert.Equal((jewels + 150).ToString(), Jewels);
+				Assert.Null(On("PP_SceneManager/Loading"));
 				game.Do("tap Popup_Halloween_jewelShop/Switch/Main/BT_Close");
 				Assert.Empty(game.Host.Errors);
 
