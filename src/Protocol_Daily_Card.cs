@@ -14,7 +14,7 @@ public class Protocol_Daily_Card
 	public static string SendGameObjectMethod;
 
 	/// <summary>
-	/// _card_idx is accepted but not sent; only spin_type goes to the server.
+	/// _card_idx, the picked card, is sent when given (the magic spin passes none).
 	/// </summary>
 	public static void Request (string _spin_type, string _card_idx, string _SendGameObjectName, string _SendGameObjectMethod)
 	{
@@ -41,6 +41,9 @@ public class Protocol_Daily_Card
 		dic.Add("version", StaticSet.GAMEVER);
 		dic.Add("access_token", StaticSet.Access_Token);
 		dic.Add("spin_type", _spin_type);
+		if(_card_idx != null) {
+			dic.Add("card_idx", _card_idx);
+		}
 
 		WebClient webClient = GameObject.Find("WebClient").GetComponent<WebClient>();
 		webClient.Request(url, dic, Response, null, null);

@@ -211,8 +211,8 @@ namespace GameServer
 		/// request does not say which popup asked (magic spin wheel or lucky-pudding cards), so one
 		/// spin draws both with System.Random and pays both: a wheel slot (DAILYBONUSINFO
 		/// reward_index, daily_reward its amount) and a card (target_card of card_1..card_5 laid out
-		/// from CARDDECK, card_reward its coins). total_reward is the coins added; coin and jewel are
-		/// the new totals.
+		/// from CARDDECK, card_reward its coins): the card_idx ("1".."5") the request names, else a
+		/// random one. total_reward is the coins added; coin and jewel are the new totals.
 		/// </summary>
 		XElement DailyCard(Dictionary<string, string> fields)
 		{
@@ -250,7 +250,8 @@ namespace GameServer
 			List<int> cards = new List<int>(mData.CardDeck);
 			while (cards.Count < 5) cards.Add(0);
 			cards = cards.Take(5).OrderBy(c => mRandom.Next()).ToList();
-			int target = mRandom.Next(5);
+			int cardIdx = IntField(fields, "card_idx");
+			int target = cardIdx >= 1 && cardIdx <= 5 ? cardIdx - 1 : mRandom.Next(5);
 			p.Coin += cards[target];
 
 			XElement reply = Solitaire();

@@ -228,7 +228,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LuckyPuddingPaysTheServersCardAndDealsAgain()
+		public void LuckyPuddingPaysThePickedCardAndDealsAgain()
 		{
 			if (Isolated.Elsewhere(this)) return;
 			// The server pays a wheel slot with each pick too: here only items, so coins are the card's.
@@ -241,20 +241,27 @@ namespace Game.Tests
 				Assert.Equal("2", Label("btn_Pudding003/Label_price"));
 				game.Do("tap btn_Pudding003");
 
-				// The server's card is turned first, alone; then the others, and the totals are the server's.
+				// The picked card is turned first, alone; then the others, and the totals are the server's.
+				Func<int> turned = () => Assert.Single(Enumerable.Range(1, 5), i => On("Reward_0" + i + "/Label_RewardValue") != null);
 				Assert.Equal("m_xml_daily_card.php", game.Host.Server.Requests.Last());
-				int card = Assert.Single(Enumerable.Range(1, 5), i => On("Reward_0" + i + "/Label_RewardValue") != null);
-				int won = int.Parse(Label("Reward_0" + card + "/Label_RewardValue").Replace(",", ""));
+				Assert.Equal(3, turned());
+				int won = int.Parse(Label("Reward_03/Label_RewardValue").Replace(",", ""));
 				game.Do("wait 1");
 				Assert.Equal(5, Enumerable.Range(1, 5).Count(i => On("Reward_0" + i + "/Label_RewardValue") != null));
 				Assert.Equal((jewels - 2).ToString(), Jewels);
 				Assert.Equal((coins + won).ToString(), Coins);
 				Assert.Equal(PP_Utils.AddComma(Coins), Label("Label_CoinCount"));
 
-				// Then the puddings are dealt again for another pick.
+				// Then the puddings are dealt again for another pick, which turns the card picked.
 				game.Do("wait 2");
-				Assert.Equal(5, Enumerable.Range(1, 5).Count(i => On("btn_Pudding00" + i) != null));
-				Assert.Null(On("Reward_01/Label_RewardValue"));
+				foreach (int pick in new[] { 1, 5, 2 })
+				{
+					Assert.Equal(5, Enumerable.Range(1, 5).Count(i => On("btn_Pudding00" + i) != null));
+					Assert.Null(On("Reward_01/Label_RewardValue"));
+					game.Do("tap btn_Pudding00" + pick);
+					Assert.Equal(pick, turned());
+					game.Do("wait 3");
+				}
 				Assert.Empty(game.Host.Errors);
 			}
 			File.Delete(data);
