@@ -54,6 +54,7 @@ public class WebClient : Singleton<WebClient>
 		if (dataNetworkForReConnect != null)
 		{
 			StartCoroutine("Post_Request_Coroutine", dataNetworkForReConnect);
+			dataNetworkForReConnect = null;
 			ReConnectUI.SetActive(false);
 		}
 		else

@@ -33,7 +33,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StartWithoutServerShowsReconnect()
+		public void StartWithoutServerShowsReconnectWhichResendsTheFailedRequestOnce()
 		{
 			if (Isolated.Elsewhere(this)) return;
 			GameServer.Server down = GameServer.Server.Start(0);
@@ -43,6 +43,24 @@ namespace Game.Tests
 				Assert.Contains("ReConnectUI", game.Screen("PP_SceneManager"));
 				Assert.DoesNotContain("Loading", game.Screen("PP_SceneManager"));
 				Assert.False(Facebook.isInit);
+
+				// With the server back, Reconnect sends the failed request once: a later "Connection lost"
+				// with nothing failed (the jewel shop offline) resends nothing.
+				GameServer.Server up = GameServer.Server.Start(down.Port);
+				game.Do("tap BT_Reconnect");
+				Assert.True(Facebook.isInit);
+				PlayerPrefs.SetInt("PlayTutorial_1", 1);
+				game.Do("send BT_Guest Click_GuestMode");
+				game.Do("tap BT_AddJewel");
+				Application.internetReachability = NetworkReachability.NotReachable;
+				game.Do("tap Popup_BuyJewels/Switch/Main/Item_1");
+				Assert.Contains("ReConnectUI", game.Screen("PP_SceneManager"));
+				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				game.Do("tap BT_Reconnect");
+				Assert.Equal(1, up.Requests.Count(r => r == "m_xml_version.php"));
+				Assert.DoesNotContain("ReConnectUI", game.Screen("PP_SceneManager"));
+				Assert.Empty(game.Host.Errors);
+				up.Stop();
 			}
 		}
 
