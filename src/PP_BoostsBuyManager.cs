@@ -121,7 +121,7 @@ public class PP_BoostsBuyManager : MonoBehaviour
 			}
 			else if( m.iid.Equals("4") )
 			{
-				item4_Count = System.Convert.ToInt32(m.leftCount);
+				item4_Count = System.Convert.ToInt32(m.leftCount) - (isBuy_04 ? 1 : 0);
 			}
 		}
 	}
@@ -403,7 +403,7 @@ public class PP_BoostsBuyManager : MonoBehaviour
 			item4_Count++;
 		}
 		
-		// The refresh rereads item 4's count from game info, replacing the local change.
+		// The refresh rereads item 4's count from game info, less the one selected.
 		SetItemView();	
 	}	
 }

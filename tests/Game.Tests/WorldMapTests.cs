@@ -255,11 +255,14 @@ namespace Game.Tests
 				Assert.Equal("1000", PP_GamePlayDatas.GAMEINFOs.coin);
 				Assert.Null(On("Item_A/Selected"));
 
-				// Bonus moves use the one the player owns, and no coins.
+				// Bonus moves use the one the player owns, and no coins; its count shows it taken.
 				game.Do("tap BonusMove");
 				Assert.NotNull(On("BonusMove/Selected"));
 				Assert.True(PP_GamePlayDatas.Is_Item_BonusMoves);
 				Assert.Equal("1000", PP_GamePlayDatas.GAMEINFOs.coin);
+				Assert.Equal("0", EasyText("BonusMove/Label_Count"));
+				game.Do("tap BonusMove");
+				Assert.Equal("1", EasyText("BonusMove/Label_Count"));
 
 				// Closing the popup gives back the coins of a boost still chosen.
 				game.Do("tap Item_C/Btn_Buy");
