@@ -437,6 +437,11 @@ public class PP_Pudding_Destroyer : MonoBehaviour {
         mPP_GameScoreManager.EndAddScore();
 
         mPP_Pudding_Mover.RemoveMoveID("Destroy_Puddings");
+        // The last destroy of the pass clears the blast marks left on the pieces and cells that
+        // survived it, so the mark lasts only for the pass that set it.
+        if (mPP_Pudding_Mover.IsMove())
+            foreach (PP_Data_Pudding tile in PP_GamePlayDatas.PuddingTile)
+                tile.DestroyType = PP_DefType.DESTROY_TYPE.NORMAL;
         // Moves pieces into the gaps only after the move ID is removed, so the fall begins once
         // every nested destroy has finished.
         mPP_Pudding_Mover.MovePudding();

@@ -455,6 +455,11 @@ namespace Game.Tests
 				Assert.Equal(new[] { column[1], column[2], column[3], column[5], column[6] }, new[] { 0, 1, 2, 3, 5 }.Select(y => Name(3, y)));
 				Assert.Equal(T.EMPTY_1, Tile(3, 4).PuddingType);
 				Assert.Equal(2, GameObject.Find("Board/WarpHoleCanvas").transform.childCount);
+
+				// The blast's mark went with its turn: a chain through the pudding it freed scores 200 each.
+				int score = Score();
+				game.Move(0, 0, 1, 0, 2, 0);
+				Assert.Equal(score + 3 * 200, Score());
 				AssertNoErrors(game);
 			}
 		}
