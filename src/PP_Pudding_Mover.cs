@@ -756,10 +756,8 @@ public class PP_Pudding_Mover : MonoBehaviour
 	/// </summary>
 	public void TweenComplete(TweenEvent data)
 	{
-		// The landing animation needs more than three parms, while clearing isTween needs more
-		// than two. The two checks are separate, so isTween can be cleared even when the animation
-		// does not play.
-		if (data.parms.Length > 3)
+		// The landing animation plays when the flag in parms[2] is set.
+		if (data.parms.Length > 2)
 		{
 			if ((bool)data.parms[2])
 			{

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using StandIn;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Board;
@@ -103,12 +104,19 @@ namespace Game.Tests
 				Assert.False(Shown("Slide_Goals/Switch"));
 
 				string above = Tile(1, 1).PuddingGameObject.name;
+				float squash = 1;
+				Action watch = () => squash = Math.Min(squash, GameObject.Find(above).transform.localScale.y);
+				Engine.LateFrame += watch;
 				Drag(game.Game, 0, 0, 1, 0, 2, 0);
+				Engine.LateFrame -= watch;
 
 				Assert.Equal("19", Text("UI/Moves/Label_Moves_Count"));
 				Assert.Equal("600", Text("UI/Score/Label_Score_Count"));
 				AssertBoardFull();
 				Assert.Equal(above, Tile(1, 0).PuddingGameObject.name);
+				// It landed with the squash of PlayAnim_PuddingDown and is back to its full size.
+				Assert.Equal(0.7f, squash, 2);
+				Assert.Equal(Vector3.one, GameObject.Find(above).transform.localScale);
 				for (int x = 0; x < 7; x++)
 					for (int y = 0; y < 8; y++)
 						Assert.Equal(Stripe(x < 3 ? y + 1 : y), Tile(x, y).PuddingColor);
@@ -294,6 +302,7 @@ namespace Game.Tests
 				Drag(game.Game, 0, 0, 6, 0);
 				Assert.Equal(19, Moves());
 				Assert.Equal(3 * 200 + 3 * 250 + 300, Score());
+				game.Do("wait 0.5"); // the last landings' bounce
 				AssertBoardFull();
 				for (int x = 0; x < 7; x++) Assert.Equal(Yellow, Tile(x, 0).PuddingColor);
 				int magic = 0;
@@ -356,6 +365,7 @@ namespace Game.Tests
 				// Three chained (200 each, the magic one included) and the other eight of column 3 (50 each).
 				Assert.Equal(3 * 200 + 8 * 50, Score());
 				Assert.Equal(19, Moves());
+				game.Do("wait 0.5");
 				AssertBoardFull();
 				Assert.Empty(game.Errors);
 			}
