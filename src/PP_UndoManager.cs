@@ -100,10 +100,12 @@ public class PP_UndoManager : MonoBehaviour {
 
 	/// <summary>
 	/// Blocks are reset before new pudding objects are spawned, so the old objects are cleared
-	/// before every cell gets a fresh one.
+	/// before every cell gets a fresh one; the reset takes the chocolate too, so it is put back
+	/// where the restored data has it.
 	/// </summary>
 	void SetAllChangeForUndo (Data_Undo lastUndoData) {
 		mPP_GamePuddingSetter.ResetBlocks ();
+		RestoreChocolatePos ();
 
 		mPP_GameClearManager.CurrentBreakTargetCount = lastUndoData.CurrentBreakTargetCount;
 		mPP_GameClearManager.CurrentBringTargetCount = lastUndoData.CurrentBringTargetCount;

@@ -287,12 +287,15 @@ namespace Game.Tests
 		public void UndoKeyPutsTheBoardAndMovesBackAsBeforeTheMove()
 		{
 			if (Isolated.Elsewhere(this)) return;
-			using (Game game = Play())
+			// Chocolate under the red pudding at (0, 0), which the move breaks.
+			using (Game game = Play(level: g => g.board_data = "11" + g.board_data.Substring(2)))
 			{
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.Equal(19, Moves());
 				Assert.Equal(Yellow, Tile(0, 0).PuddingColor);
+				Assert.DoesNotContain("[Chocolate", game.Screen("Board/ChocolateCanvas"));
 				game.Do("key S");
+				Assert.Contains("@-264,-380  [Chocolate_1]", game.Screen("Board/ChocolateCanvas"));
 
 				Assert.Equal(20, Moves());
 				Assert.Equal("20", Text("UI/Moves/Label_Moves_Count"));
