@@ -107,13 +107,13 @@ public class PP_BT_Itm_hammer : MonoBehaviour
     public bool Click_Item_ForBombExplode()
     {
         isBombExplode = true;
-        return Click_Item();
+        return isBombExplode = Click_Item();
     }
 
     public bool Click_Item_ForNoMoreMoves()
     {
         isNoMoreMoves = true;
-        return Click_Item();
+        return isNoMoreMoves = Click_Item();
     }
 
     public bool Click_Item()

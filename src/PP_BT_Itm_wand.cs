@@ -156,19 +156,19 @@ public class PP_BT_Itm_wand : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The flag makes the bomb popup reappear when the wand is cancelled, and skips the
-	/// IsItemUseForActiveItem lock when a piece is destroyed.
+	/// The flag, kept only when the wand is armed, makes the bomb popup reappear when the wand is
+	/// cancelled, and skips the IsItemUseForActiveItem lock when a piece is destroyed.
 	/// </summary>
 	public bool Click_Item_ForBombExplode()
 	{
 		isBombExplode = true;
-		return Click_Item();
+		return isBombExplode = Click_Item();
 	}
 	
 	public bool Click_Item_ForNoMoreMoves()
 	{
 		isNoMoreMoves = true;
-		return Click_Item();
+		return isNoMoreMoves = Click_Item();
 	}
 	
 	

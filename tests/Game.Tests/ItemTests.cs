@@ -243,12 +243,22 @@ namespace Game.Tests
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.True(Shown("Slide_NoMoreMoves/Switch"));
 				Assert.False(Shown("Slide_NoMoreMoves/Switch/Main/Boost03/BoostLock"));
+				// The slide's hammer with none in stock only offers some.
+				SetStock("5", "0");
+				game.Do("tap Slide_NoMoreMoves/Switch/Main/Boost01");
+				game.Do("tap Popup_BuyBooster/Switch/Main/BT_Close");
 				game.Do("tap Slide_NoMoreMoves/Switch/Main/BT_Plus5");
 
 				Assert.False(Shown("Slide_NoMoreMoves/Switch"));
 				Assert.Equal(5, Moves());
 				Assert.Equal("5", Text("UI/Moves/Label_Moves_Count"));
 				Assert.Equal("11", PP_GamePlayDatas.GAMEINFOs.jewel);
+				// The hammer armed later from its button and cancelled leaves the slide shut.
+				SetStock("5", "3");
+				game.Do("tap BT_Itm_hammer");
+				Assert.True(Shown("PP_BT_Itm_hammer/Mask"));
+				game.Do("tap BT_Itm_hammer");
+				Assert.False(Shown("Slide_NoMoreMoves/Switch"));
 				Drag(game, 0, 0, 1, 0, 2, 0);
 				Assert.Equal(4, Moves());
 				Assert.Equal("GamePlay", PP_SceneManager.CurrentSceneName);
