@@ -22,7 +22,7 @@ public class GamePlay_PopUp_GamePause : MonoBehaviour
 	public void ClickContinue ()
 	{
 		// Releases the touch lock taken when the pause popup opened.
-		BlockTouchManager.RemoveTouch ("GamePlay_PopUp_GamePause") ;
+		PP_PuddingTouchManager.RemoveTouch ("GamePlay_PopUp_GamePause") ;
 		
 		Img_Background.SetActive (false) ;
 	}
