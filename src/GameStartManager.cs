@@ -18,21 +18,19 @@ public class GameStartManager : MonoBehaviour
 
 
         currentStageNum = _currentStageNum;
-        // The request is sent and the scene changes only if a heart could be spent; if not,
-        // nothing happens.
+        // The request is sent only if a heart could be spent; if not, nothing happens. The scene
+        // changes when the server answers.
         if (mHeartManager.UseHeart())
         {
             Protocol_GameStart.Request("GameStartManager", currentStageNum.ToString(), "0", "0", "0", "0");
             GamePlayDatas.GameStageNum = currentStageNum;
-
-            GameObject.Find("PP_SceneManager").GetComponent<PP_SceneManager>().MoveToScene("GamePlay");
         }
     }
 
     public void Protocol_GameStart_Response(OBTAREX_GameStart xmlOBTAREX_GameStart)
     {
         // A success response stores the session key, then moves to the GamePlay scene through
-        // TPSceneManager.
+        // PP_SceneManager.
         if (xmlOBTAREX_GameStart.result.Equals("success"))
         {
             GamePlayDatas.Session_Key = xmlOBTAREX_GameStart.session_key;
