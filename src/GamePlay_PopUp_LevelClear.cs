@@ -69,7 +69,7 @@ public class GamePlay_PopUp_LevelClear : MonoBehaviour
 		// a threshold. If no threshold is exceeded, the reward label is left unchanged.
 		if(int.Parse(GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[GamePlayDatas.GameStageNum-1].star_point_3)<mGameScoreManager.currentScore)
 		{
-			Label_Reward.Text = "Rewards : " + GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[GamePlayDatas.GameStageNum-1].star_reward_1 + " Coins";
+			Label_Reward.Text = "Rewards : " + GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[GamePlayDatas.GameStageNum-1].star_reward_3 + " Coins";
 		}
 		else if(int.Parse(GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[GamePlayDatas.GameStageNum-1].star_point_2)<mGameScoreManager.currentScore)
 		{
@@ -77,7 +77,7 @@ public class GamePlay_PopUp_LevelClear : MonoBehaviour
 		}
 		else if(int.Parse(GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[GamePlayDatas.GameStageNum-1].star_point_1)<mGameScoreManager.currentScore)
 		{
-			Label_Reward.Text = "Rewards : " + GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[GamePlayDatas.GameStageNum-1].star_reward_3 + " Coins";
+			Label_Reward.Text = "Rewards : " + GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[GamePlayDatas.GameStageNum-1].star_reward_1 + " Coins";
 		}
 		
 	}

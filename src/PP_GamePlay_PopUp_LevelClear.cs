@@ -73,13 +73,11 @@ public class PP_GamePlay_PopUp_LevelClear : MonoBehaviour {
 			// a score equal to a threshold does not reach that tier. If the score beats no
 			// threshold the label keeps whatever text it already had.
 			if (int.Parse (PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[PP_GamePlayDatas.GameStageNum - 1].star_point_3) < mGameScoreManager.CurrentScore) {
-				// Three stars pays star_reward_1 and one star pays star_reward_3, so the reward
-				// fields run in reverse order to the star points.
-				Label_Reward.Text = "Rewards : " + PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[PP_GamePlayDatas.GameStageNum - 1].star_reward_1 + " Coins";
+				Label_Reward.Text = "Rewards : " + PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[PP_GamePlayDatas.GameStageNum - 1].star_reward_3 + " Coins";
 			} else if (int.Parse (PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[PP_GamePlayDatas.GameStageNum - 1].star_point_2) < mGameScoreManager.CurrentScore) {
 				Label_Reward.Text = "Rewards : " + PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[PP_GamePlayDatas.GameStageNum - 1].star_reward_2 + " Coins";
 			} else if (int.Parse (PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[PP_GamePlayDatas.GameStageNum - 1].star_point_1) < mGameScoreManager.CurrentScore) {
-				Label_Reward.Text = "Rewards : " + PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[PP_GamePlayDatas.GameStageNum - 1].star_reward_3 + " Coins";
+				Label_Reward.Text = "Rewards : " + PP_GamePlayDatas.GAMEINFOs.GAMEINFO.GAMEs[PP_GamePlayDatas.GameStageNum - 1].star_reward_1 + " Coins";
 			}
 		}
 		
