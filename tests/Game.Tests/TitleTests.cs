@@ -133,9 +133,12 @@ namespace Game.Tests
 				game.Do("send BT_Facebook Click_Button");
 				using (Game again = new Game(saveFolder: game.SaveFolder, server: game.Host.Server))
 				{
+					PP_PreferenceManager.SetLastClearStageNum(10);
+					PP_PreferenceManager.SetStarCount(5, 3);
 					again.Do("send BT_Play Click_Button");
 					Assert.Equal("WorldMap", Engine.ActiveScene);
 					Assert.Equal(SyncManager.DefCurrentGameState.Facebook, SyncManager.CurrentGameState);
+					Assert.Equal(0, PP_PreferenceManager.GetStarCount(5));
 					Assert.Equal("", string.Join("\n", again.Host.Errors));
 				}
 			}
